@@ -1,0 +1,726 @@
+namespace BraceGUI;
+
+using Microsoft.Maui.Controls.Shapes;
+
+/// <summary>
+/// Factory methods that return new, pre-styled MAUI elements; nothing is cached, so every call
+/// yields a separate instance the caller owns.
+/// </summary>
+public static class GuiUtils
+{
+    /// <summary>
+    /// autoScaling is accepted but has no effect on the label built here.
+    /// </summary>
+    public static Label CreateBaseLabel(bool bold = false, bool italic = false, bool autoScaling=false)
+    {
+        Label lbl = new Label {TextColor = Color.FromArgb("#FFFFFF"),BackgroundColor=Colors.Transparent, FontSize = 16, VerticalTextAlignment = TextAlignment.Center,HorizontalTextAlignment=TextAlignment.Start};
+        if (bold) lbl.FontAttributes = FontAttributes.Bold;
+        // Plain assignment here replaces Bold rather than adding to it, which is why the next line
+        // sets the combined value when both flags are true.
+        if (italic) lbl.FontAttributes = FontAttributes.Italic;
+        // Must stay after the two single-flag lines so the combined value is the one left in
+        // place.
+        if(bold && italic) lbl.FontAttributes = FontAttributes.Bold | FontAttributes.Italic;
+
+        return lbl;
+    }
+
+
+    /// <summary>
+    /// Any icon without a branch below falls through to the defaults set here (regular font,
+    /// default glyph), so a new enum member shows that glyph until a branch is added for it.
+    /// </summary>
+    public static FontImageSource CreateIcon(BraceVisualConcept.BraceIcons icon, int fontSize)
+    {
+        // Every icon starts white at the requested size; callers that need another colour change
+        // Color on the returned source afterwards.
+        FontImageSource imgSrc = new FontImageSource()
+        {
+            FontFamily = "FA_Regular",
+            Glyph = "\uF004",
+            Color = Color.FromArgb("#ffffff"),
+            Size = fontSize,
+            FontAutoScalingEnabled = true
+        };
+        // Branches only override what differs from the defaults; a branch that sets just Glyph
+        // keeps the "FA_Regular" family from the initialiser.
+        if (icon == BraceVisualConcept.BraceIcons.Transact)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF25B";
+        } else if (icon == BraceVisualConcept.BraceIcons.TriangleBack)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF100";
+        } else if (icon == BraceVisualConcept.BraceIcons.TriangleForward)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF101";
+        } else if (icon == BraceVisualConcept.BraceIcons.AmountArrowRight)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF104";
+        } else if (icon == BraceVisualConcept.BraceIcons.TriangleRight)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF105";
+        } else if (icon == BraceVisualConcept.BraceIcons.AnimalDog)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uE4B9";
+        } else if (icon == BraceVisualConcept.BraceIcons.Flood)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF0EC";
+        } else if (icon == BraceVisualConcept.BraceIcons.ToolsWrench)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uE097";
+        } else if (icon == BraceVisualConcept.BraceIcons.AmountArrowDown)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF0AC";
+        } else if (icon == BraceVisualConcept.BraceIcons.AbsoluteIrregular)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF559";
+        } else if (icon == BraceVisualConcept.BraceIcons.NoResult)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF05E";
+        } else if (icon == BraceVisualConcept.BraceIcons.Export)
+        {
+            imgSrc.Glyph = "\uF0C9";
+        } else if (icon == BraceVisualConcept.BraceIcons.ClearSelection)
+        {
+            imgSrc.Glyph = "\uE0E3";
+        } else if (icon == BraceVisualConcept.BraceIcons.CloseDialog)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF02D";
+        } else if (icon == BraceVisualConcept.BraceIcons.ScrambleGraphics)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF5DC";
+        } else if (icon == BraceVisualConcept.BraceIcons.VectorGraphics)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF140";
+        } else if (icon == BraceVisualConcept.BraceIcons.SausageDog)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF207";
+        } else if (icon == BraceVisualConcept.BraceIcons.ToolsMagic)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF1FD";
+        } else if (icon == BraceVisualConcept.BraceIcons.Money)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF1EC";
+        } else if (icon == BraceVisualConcept.BraceIcons.Domain)
+        {
+            imgSrc.Glyph = "\uF133";
+        } else if (icon == BraceVisualConcept.BraceIcons.Games)
+        {
+            imgSrc.Glyph = "\uF274";
+        } else if (icon == BraceVisualConcept.BraceIcons.ArrowPointingLeft)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF0D9";
+        } else if (icon == BraceVisualConcept.BraceIcons.ArrowPointingRight)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF0DA";
+        } else if (icon == BraceVisualConcept.BraceIcons.BoxingGlove)
+        {
+            imgSrc.Glyph = "\uF218";
+        } else if (icon == BraceVisualConcept.BraceIcons.WaterDropFilled)
+        {
+            imgSrc.Glyph = "\uF217";
+        } else if (icon == BraceVisualConcept.BraceIcons.SavingMoney)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF79F";
+        } else if (icon == BraceVisualConcept.BraceIcons.ConfirmChanges)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF00C";
+        } else if (icon == BraceVisualConcept.BraceIcons.WebPageInProgress)
+        {
+            imgSrc.Glyph = "\uF14A";
+        } else if (icon == BraceVisualConcept.BraceIcons.WebPageInProgressFilled)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF14A";
+        } else if (icon == BraceVisualConcept.BraceIcons.OutlineUnchecked)
+        {
+            imgSrc.Glyph = "\uF111";
+        } else if (icon == BraceVisualConcept.BraceIcons.OutlineChecked)
+        {
+            imgSrc.Glyph = "\uF192";
+        } else if (icon == BraceVisualConcept.BraceIcons.Module)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF7F3";
+        } else if (icon == BraceVisualConcept.BraceIcons.ButtonClick)
+        {
+            imgSrc.Glyph = "\uF017";
+        } else if (icon == BraceVisualConcept.BraceIcons.SelectorChecked)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF76C";
+        } else if (icon == BraceVisualConcept.BraceIcons.SelectorUnchecked)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uE139";
+        } else if (icon == BraceVisualConcept.BraceIcons.ArrowIndicatingCollapsed)
+        {
+            imgSrc.Glyph = "\uE13B";
+        } else if (icon == BraceVisualConcept.BraceIcons.InformationMessage)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF05B";
+        } else if (icon == BraceVisualConcept.BraceIcons.Wallet)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF522";
+        } else if (icon == BraceVisualConcept.BraceIcons.BuisnessInvestment)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF44B";
+        } else if (icon == BraceVisualConcept.BraceIcons.Desktop)
+        {
+            imgSrc.Glyph = "\uF044";
+        } else if (icon == BraceVisualConcept.BraceIcons.TreeEmpty)
+        {
+            imgSrc.Glyph = "\uF070";
+        } else if (icon == BraceVisualConcept.BraceIcons.Theatre)
+        {
+            imgSrc.Glyph = "\uF11A";
+        } else if (icon == BraceVisualConcept.BraceIcons.TreeChecked)
+        {
+            imgSrc.Glyph = "\uF5B3";
+        } else if (icon == BraceVisualConcept.BraceIcons.RightEndArrow)
+        {
+            imgSrc.Glyph = "\uF049";
+        } else if (icon == BraceVisualConcept.BraceIcons.RightArrow)
+        {
+            imgSrc.Glyph = "\uF050";
+        } else if (icon == BraceVisualConcept.BraceIcons.File)
+        {
+            imgSrc.Glyph = "\uF15C";
+        } else if (icon == BraceVisualConcept.BraceIcons.LeftEndArrow)
+        {
+            imgSrc.Glyph = "\uF11B";
+        } else if (icon == BraceVisualConcept.BraceIcons.Cogs)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF0E3";
+        } else if (icon == BraceVisualConcept.BraceIcons.Warning)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF19D";
+        } else if (icon == BraceVisualConcept.BraceIcons.EmptyStar)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF500";
+        } else if (icon == BraceVisualConcept.BraceIcons.TreeCheckedIndeterminate)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uE19B";
+        } else if (icon == BraceVisualConcept.BraceIcons.VerticalEnum)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uE543";
+        } else if (icon == BraceVisualConcept.BraceIcons.TreeCollapsed)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uE098";
+        } else if (icon == BraceVisualConcept.BraceIcons.TheaterMask)
+        {
+            imgSrc.Glyph = "\uF2B5";
+        } else if (icon == BraceVisualConcept.BraceIcons.MissingPerson)
+        {
+            imgSrc.Glyph = "\uF256";
+        } else if (icon == BraceVisualConcept.BraceIcons.ChevronDownRegular)
+        {
+            imgSrc.Glyph = "\uF25B";
+        } else if (icon == BraceVisualConcept.BraceIcons.ChevronDown)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF25B";
+        } else if (icon == BraceVisualConcept.BraceIcons.Amount)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF004";
+        } else if (icon == BraceVisualConcept.BraceIcons.TreeUncheckedWithChildren)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uE4FD";
+        } else if (icon == BraceVisualConcept.BraceIcons.Caution)
+        {
+            imgSrc.Glyph = "\uF1DA";
+        } else if (icon == BraceVisualConcept.BraceIcons.InfoCircle)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF015";
+        } else if (icon == BraceVisualConcept.BraceIcons.Login)
+        {
+            imgSrc.Glyph = "\uF254";
+        } else if (icon == BraceVisualConcept.BraceIcons.Logout)
+        {
+            imgSrc.Glyph = "\uF251";
+        } else if (icon == BraceVisualConcept.BraceIcons.Register)
+        {
+            imgSrc.Glyph = "\uF252";
+        } else if (icon == BraceVisualConcept.BraceIcons.Profile)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF253";
+        } else if (icon == BraceVisualConcept.BraceIcons.TabIcon)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uE515";
+        } else if (icon == BraceVisualConcept.BraceIcons.Blank)
+        {
+            imgSrc.Glyph = "\uF03E";
+        } else if (icon == BraceVisualConcept.BraceIcons.QuestionCircle)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF05A";
+        } else if (icon == BraceVisualConcept.BraceIcons.SingleDot)
+        {
+            imgSrc.Glyph = "\uF084";
+        } else if (icon == BraceVisualConcept.BraceIcons.FolderOpen)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF201";
+        } else if (icon == BraceVisualConcept.BraceIcons.Home)
+        {
+            imgSrc.Glyph = "\uF022";
+        } else if (icon == BraceVisualConcept.BraceIcons.Copy)
+        {
+            imgSrc.Glyph = "\uF0CA";
+        } else if (icon == BraceVisualConcept.BraceIcons.UploadImage)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF222";
+        } else if (icon == BraceVisualConcept.BraceIcons.Settings)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF11A";
+        } else if (icon == BraceVisualConcept.BraceIcons.TableOfContent)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF753";
+        } else if (icon == BraceVisualConcept.BraceIcons.WarningDatabase)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF1EA";
+        } else if (icon == BraceVisualConcept.BraceIcons.Workspace)
+        {
+            imgSrc.Glyph = "\uF044";
+        } else if (icon == BraceVisualConcept.BraceIcons.StatisticustGroup)
+        {
+            imgSrc.Glyph = "\uE534";
+        } else if (icon == BraceVisualConcept.BraceIcons.StatisticustGroupGear)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uE53C";
+        } else if (icon == BraceVisualConcept.BraceIcons.Information)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF072";
+        } else if (icon == BraceVisualConcept.BraceIcons.Play)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF021";
+        } else if (icon == BraceVisualConcept.BraceIcons.Book)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF018";
+        } else if (icon == BraceVisualConcept.BraceIcons.TreeCheckedMyself)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF2F1";
+        } else if (icon == BraceVisualConcept.BraceIcons.Seat)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF4D7";
+        } else if (icon == BraceVisualConcept.BraceIcons.Bank)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF546";
+        } else if (icon == BraceVisualConcept.BraceIcons.GroupProject)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF548";
+        } else if (icon == BraceVisualConcept.BraceIcons.ResidenceAddress)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF24E";
+        } else if (icon == BraceVisualConcept.BraceIcons.Subscription)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF3ED";
+        } else if (icon == BraceVisualConcept.BraceIcons.ErrorMessage)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF074";
+        } else if (icon == BraceVisualConcept.BraceIcons.Journal)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF197";
+        } else if (icon == BraceVisualConcept.BraceIcons.CircleSymbol)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF2F5";
+        } else if (icon == BraceVisualConcept.BraceIcons.QuestionMarkCircle)
+        {
+            imgSrc.Glyph = "\uF0E8";
+        } else if (icon == BraceVisualConcept.BraceIcons.NumberInCircle)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uE533";
+        } else if (icon == BraceVisualConcept.BraceIcons.Exit)
+        {
+            imgSrc.Glyph = "\uF1E3";
+        } else if (icon == BraceVisualConcept.BraceIcons.DatabaseForeignKeyRef)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF163";
+        } else if (icon == BraceVisualConcept.BraceIcons.SymbolGraphics)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF717";
+        } else if (icon == BraceVisualConcept.BraceIcons.Save)
+        {
+            imgSrc.Glyph = "\uF0C8";
+        } else if (icon == BraceVisualConcept.BraceIcons.SaveRectFilled)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF0C8";
+        } else if (icon == BraceVisualConcept.BraceIcons.Undo)
+        {
+            imgSrc.Glyph = "\uF048";
+        } else if (icon == BraceVisualConcept.BraceIcons.Redo)
+        {
+            imgSrc.Glyph = "\uF051";
+        } else if (icon == BraceVisualConcept.BraceIcons.RedAlert)
+        {
+            imgSrc.Glyph = "\uF165";
+        } else if (icon == BraceVisualConcept.BraceIcons.QueryEditor)
+        {
+            imgSrc.Glyph = "\uF164";
+        } else if (icon == BraceVisualConcept.BraceIcons.SortByNumber)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF08D";
+        } else if (icon == BraceVisualConcept.BraceIcons.NumbersList)
+        {
+            imgSrc.Glyph = "\uF08D";
+        } else if (icon == BraceVisualConcept.BraceIcons.SortAlphabetically)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF1F8";
+        } else if (icon == BraceVisualConcept.BraceIcons.FullToc)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF1F8";
+        } else if (icon == BraceVisualConcept.BraceIcons.Alert)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF071";
+        } else if (icon == BraceVisualConcept.BraceIcons.FolderClosed)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF091";
+        } else if (icon == BraceVisualConcept.BraceIcons.User)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF007";
+        } else if (icon == BraceVisualConcept.BraceIcons.Multimedia)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uE592";
+        } else if (icon == BraceVisualConcept.BraceIcons.NewProduct)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF4FC";
+        } else if (icon == BraceVisualConcept.BraceIcons.BestLamp)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF4FD";
+        } else if (icon == BraceVisualConcept.BraceIcons.GraduationCap)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF502";
+        } else if (icon == BraceVisualConcept.BraceIcons.TableColumns)
+        {
+            imgSrc.Glyph = "\uF0F0";
+        } else if (icon == BraceVisualConcept.BraceIcons.Highlighting)
+        {
+            imgSrc.Glyph = "\uF234";
+        } else if (icon == BraceVisualConcept.BraceIcons.SymbolHighlighting)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF235";
+        } else if (icon == BraceVisualConcept.BraceIcons.Highlighter)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF221";
+        } else if (icon == BraceVisualConcept.BraceIcons.Receipt)
+        {
+            imgSrc.Glyph = "\uF5CD";
+        } else if (icon == BraceVisualConcept.BraceIcons.Specification)
+        {
+            imgSrc.FontFamily = "FA_Brands";
+            imgSrc.Glyph = "\uF167";
+        } else if (icon == BraceVisualConcept.BraceIcons.FollowUps)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF7A2";
+        } else if (icon == BraceVisualConcept.BraceIcons.ServerIsUp)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF08B";
+        } else if (icon == BraceVisualConcept.BraceIcons.ServerIsDown)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uE4BA";
+        } else if (icon == BraceVisualConcept.BraceIcons.ServerGetMessage)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF090";
+        } else if (icon == BraceVisualConcept.BraceIcons.ServerSendMessage)
+        {
+            imgSrc.FontFamily = "FA_Solid";
+            imgSrc.Glyph = "\uF045";
+        }
+        
+        return imgSrc;
+    }
+
+    public static Border CreateCardView()
+    {
+        Border bo = new Border() {StrokeThickness = 0, Background = Color.FromArgb("#404040") };
+        bo.Padding = new Thickness(20);
+
+        bo.StrokeShape = new RoundRectangle()
+        {
+            CornerRadius = new CornerRadius(20)
+        };
+
+        return bo;
+    }
+
+    public static Border CreateBanner(string text, string color)
+    {
+        Label lbl = CreateBaseLabel(true);
+        lbl.Text = text;
+        lbl.VerticalTextAlignment = TextAlignment.Center;
+        lbl.HorizontalTextAlignment = TextAlignment.Center;
+        lbl.FontSize = 12;
+        lbl.MaxLines = 1;
+        lbl.FontAutoScalingEnabled = true;
+        // Throws if color is not a string Color.FromArgb can parse, e.g. "#RRGGBB", "#RGB" or
+        // "#AARRGGBB".
+        Color col = Color.FromArgb(color);
+        // Picks a readable text colour from the background's luminosity: above 0.5 (e.g. yellow)
+        // gets black text, 0.5 or below (e.g. navy) gets white.
+        if (col.GetLuminosity() > 0.5f)
+        {
+            col = Colors.Black;
+        }else{
+            col = Colors.White;
+        }
+        lbl.TextColor = col;
+
+        Border bo = new Border() {StrokeThickness = 0, Background = Color.FromArgb(color) };
+        bo.Padding = new Thickness(10,0);
+
+        // A radius of 30 is larger than half of the 25-unit height, so the ends render fully
+        // rounded as a pill shape.
+        bo.StrokeShape = new RoundRectangle()
+        {
+            CornerRadius = new CornerRadius(30)
+        };
+
+        // Caps the width so a long text cannot stretch the banner; with MaxLines = 1 the text
+        // stays on one line instead of growing the 25-unit height.
+        bo.MaximumWidthRequest = 200;
+
+        bo.HeightRequest = 25;
+
+        bo.Content = lbl;
+
+        return bo;
+    }
+
+    /// <summary>
+    /// Text variant of the alert badge; the icon overload below shares its 40-unit height and
+    /// rounded shape.
+    /// </summary>
+    public static Border CreateAlert(string text, string color)
+    {
+        Label lbl = CreateBaseLabel(true);
+        lbl.FontSize = 11;
+        lbl.Text = text;
+        lbl.VerticalTextAlignment = TextAlignment.Center;
+        lbl.HorizontalTextAlignment = TextAlignment.Center;
+        // The label carries the same background as the border so the colour shows through
+        // uniformly behind the text.
+        lbl.BackgroundColor = Color.FromArgb(color);
+        
+        Color col = Color.FromArgb(color);
+        // Same luminosity rule as CreateBanner: above 0.5 gives black text, otherwise white.
+        if (col.GetLuminosity() > 0.5f)
+        {
+            col = Colors.Black;
+        }else{
+            col = Colors.White;
+        }
+        lbl.TextColor = col;
+
+        Border bo = new Border() {StrokeThickness = 0, Background = Color.FromArgb(color) };
+        bo.StrokeShape = new RoundRectangle()
+        {
+            CornerRadius = new CornerRadius(40,40,40,40)
+        };
+
+        bo.HeightRequest = 40;
+
+        bo.Content = lbl;
+
+        return bo;
+    }
+
+    /// <summary>
+    /// Icon variant of the alert badge; iconColor tints the glyph and backGround fills the badge,
+    /// both as strings Color.FromArgb can parse.
+    /// </summary>
+    public static Border CreateAlert(BraceVisualConcept.BraceIcons icon, string iconColor, string backGround)
+    {
+        Image img = new Image();
+        // The cast below depends on CreateIcon returning a FontImageSource, and setting Color
+        // afterwards overrides the white default for this instance only.
+        img.Source = CreateIcon(icon, 40);
+        ((FontImageSource)img.Source).Color = Color.FromArgb(iconColor);
+
+        Border bo = new Border() {StrokeThickness = 0, Background = Color.FromArgb(backGround) };
+        // Offset (10, 10) moves the shadow down and to the right of the badge.
+        bo.Shadow = new Shadow()
+        {
+            Brush = Color.FromArgb("#000"),
+            Offset = new Point(10, 10),
+            Radius = 40,
+            Opacity = 0.8f
+        };
+        bo.StrokeShape = new RoundRectangle()
+        {
+            CornerRadius = new CornerRadius(40, 40, 40, 40)
+        };
+
+        bo.HeightRequest = 40;
+
+        // Padding of 10 on each side leaves 20 of the 40-unit height for the icon, so the 40-size
+        // glyph is scaled down to fit.
+        bo.Padding = new Thickness(10);
+
+        bo.Content = img;
+
+        return bo;
+    }
+
+    /// <summary>
+    /// The returned Border is what goes into the layout; the inner Image is also handed out through
+    /// image so callers can change its Source later without searching the border's content.
+    /// </summary>
+    public static Border CreateRoundImage(double size, ImageSource source, int strokeThickness, out Image image)
+    {
+        Border border = new Border();
+        border.HeightRequest = size;
+        border.WidthRequest = size;
+        border.StrokeThickness = strokeThickness;
+        border.Stroke = Color.FromArgb("#ffffff");
+        border.Margin = new Thickness(0);
+        // A corner radius of half the size turns the square into a circle, e.g. size 80 gives
+        // radius 40 on every corner.
+        border.StrokeShape = new RoundRectangle()
+        {
+            CornerRadius = new CornerRadius(size/2, size/2, size/2, size/2)
+        };
+
+        Image img = new Image();
+        img.HeightRequest = size;
+        img.WidthRequest = size;
+        img.VerticalOptions = LayoutOptions.Center;
+        img.HorizontalOptions = LayoutOptions.Center;
+        img.Source = source;
+        // AspectFit keeps the whole picture visible inside the square; the round clip can still
+        // hide its corners.
+        img.Aspect = Aspect.AspectFit;
+        image = img;
+
+        border.Content = image;
+
+        return border;
+    }
+
+    /// <summary>
+    /// size is used for both dimensions, so the avatar is always square before the corner radius
+    /// rounds it.
+    /// </summary>
+    public static CommunityToolkit.Maui.Views.AvatarView CreateAvatarView(int size, ImageSource source, int strokeThickness)
+    {
+        return new CommunityToolkit.Maui.Views.AvatarView()
+        {
+            HeightRequest = size,
+            WidthRequest = size,
+            BackgroundColor = Colors.Transparent,
+            BorderWidth = strokeThickness,
+            BorderColor = Color.FromArgb("#ffffff"),
+            CornerRadius = (size),
+            ImageSource = source,
+            
+        };
+    }
+
+    /// <summary>
+    /// Turns raw image bytes, e.g. bytes read from a file or a stream, into an ImageSource through
+    /// the toolkit converter; no culture is passed because none is needed for the conversion.
+    /// </summary>
+    public static ImageSource GetImageSourceFromByteArray(byte[] img)
+    {
+        return new CommunityToolkit.Maui.Converters.ByteArrayToImageSourceConverter().ConvertFrom(img, null);
+    }
+
+    /// <summary>
+    /// The label is handed back through lbl so the caller can set its text and read it later; the
+    /// border is what goes into the layout.
+    /// </summary>
+    public static Border CreatePopupButton(out Label lbl)
+    {
+        lbl = CreateBaseLabel(true);
+        lbl.VerticalTextAlignment = TextAlignment.Center;
+        lbl.HorizontalTextAlignment = TextAlignment.Center;
+        
+
+        // Uses the same dark fill as CreateCardView so popup buttons match the cards they sit on.
+        Border bo = new Border() {StrokeThickness = 0, Background = Color.FromArgb("#404040") };
+        bo.Padding = new Thickness(8,10);
+
+        bo.StrokeShape = new RoundRectangle()
+        {
+            CornerRadius = new CornerRadius(30)
+        };
+
+        // Fill makes the button stretch across the full width its parent gives it.
+        bo.HorizontalOptions = LayoutOptions.Fill;
+
+        bo.Content = lbl;
+
+        return bo;
+    }
+}

@@ -1,0 +1,7 @@
+namespace BraceVisualConcept
+{
+    public interface ICheckBox : IFormElement, IViewElement
+    {
+        ICheckBox SetTitle(string title);
+    }
+}

@@ -1,0 +1,12 @@
+namespace BraceVisualConcept
+{
+    /// <summary>
+    /// Short transient message popup.
+    /// </summary>
+    public interface IToast : IPopup
+    {
+        IToast SetText(string text);
+        IToast Show();
+        IToast Hide();
+    }
+}
