@@ -37,4 +37,9 @@ public partial class GameRequestor : DedicatedRequestor
         });
         req.CloseRequest();
     }
+
+    private static List<T> GetSpecificEvents<T>(List<GameEventItem> events) where T : GameEventItem
+    {
+        return events.OfType<T>().ToList();
+    }
 }

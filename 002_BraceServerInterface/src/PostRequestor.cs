@@ -425,7 +425,7 @@ namespace BraceServerInterface
 
             // The credentialed and credential-free batches go to different endpoints, so withAuth
             // must match what the server expects for these responders.
-            string refUrl = withAuth ? "https://dalvovio.example/brace/public/Mobile" : "https://dalvovio.example/brace/public/Mobile/free";
+            string refUrl = withAuth ? BraceUtils.AppConfig.MOBILE_URL : BraceUtils.AppConfig.MOBILE_FREE_URL;
 
             HttpResponseMessage? response = null;
             if (this.fileList == null || this.fileList.Count == 0)

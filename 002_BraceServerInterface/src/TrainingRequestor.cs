@@ -96,7 +96,7 @@ namespace BraceServerInterface
             List<TrainingPresenceItem> presencesToSend = new();
 
             foreach (TrainingPresenceItem presence in presences)
-                if (presence.Status != PresenceStatus.ABSENT)
+                if (presence.Status != PresenceStatus.Absent)
                     presencesToSend.Add(presence);
 
             PostRequestor.Instance.CreateRequest(typeof(TrainingRequestor));
@@ -178,7 +178,7 @@ namespace BraceServerInterface
                         PlayerId = item.Id,
                         NameSurname = item.NameSurname,
                         Surname = item.Surname,
-                        Status = PresenceStatus.ABSENT
+                        Status = PresenceStatus.Absent
                     });
 
             // Uses the ordering TrainingPresenceItem defines.
@@ -188,7 +188,7 @@ namespace BraceServerInterface
         public void SetAllAsPresent()
         {
             foreach (TrainingPresenceItem presence in Presences)
-                presence.Status = PresenceStatus.PRESENT;
+                presence.Status = PresenceStatus.Present;
         }
     }
 }

@@ -366,7 +366,7 @@ namespace BraceServerInterface {
                         rsi.NameSurname = player.NameSurname;
                     }
                     // Only these two rankings are shown as percentages.
-                    if (rank == Rankings.SubstitutionRate || rank == Rankings.Subbed) {
+                    if (rank == Rankings.MinutesOnSummonsPerc || rank == Rankings.MinutesOnPotentialSummonsPerc) {
                         rsi.PercentageFormat = true;
                     }
                     else {

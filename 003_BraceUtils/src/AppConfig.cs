@@ -6,14 +6,21 @@ namespace BraceUtils
 
 
 		// Place your URLs here
-		public const string MOBILE_URL = "https://team-coach.example/brace/public/Mobile";
-		public const string MOBILE_FREE_URL = "https://team-coach.example/brace/public/Mobile/free";
+		public static string MOBILE_URL => OnServer("https://team-coach.example/brace/public/Mobile");
+		public static string MOBILE_FREE_URL => OnServer("https://team-coach.example/brace/public/Mobile/free");
 		public const string WEBSITE_URL = "https://team-coach.example/brace/";
 		public const string NEWS_URL = "https://team-coach.example/brace/public/News";
 		public const string DOCU_URL = "https://team-coach.example/brace/public/Home/documentation";
 		public const string DONATIONS_URL = "https://team-coach.example/brace/public/Donations";
 		public const string ABOUT_US_URL = "https://team-coach.example/brace/public/Home/about_us";
 		public const string TERM_OF_SERVICE_URL = "https://team-coach.example/brace/public/Home/privacy";
+
+		// The environment variable BRACE_SERVER (scheme, host and port) replaces the origin of a server address.
+		private static string OnServer(string url)
+		{
+			string server = Environment.GetEnvironmentVariable("BRACE_SERVER");
+			return string.IsNullOrEmpty(server) ? url : server.TrimEnd('/') + new Uri(url).PathAndQuery;
+		}
 
 
 		// LOCAL STORAGE

@@ -25,6 +25,8 @@ namespace BraceUtils
             OnBenchPlayers = new List<FormationPlayerItem>();
         }
 
+        public ConcreteFormation Copy() => FormationBuilder.CopyFormation(this);
+
         /// <summary>
         /// Finds a player on the field, or also on the bench when onlyOnField is false.
         /// </summary>

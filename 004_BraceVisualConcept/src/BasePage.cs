@@ -43,6 +43,8 @@ namespace BraceVisualConcept
             Android,
             iOS,
             Windows,
+            Maui,
+            Desktop,
         }
 
         /// <summary>

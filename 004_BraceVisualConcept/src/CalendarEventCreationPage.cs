@@ -73,7 +73,7 @@ namespace BraceVisualConcept
             locationsSel = AddViewElement<ISelector<Locations>>().
                         SetTitle( "CalendarEventCreationPage.location" ).
                         SetPlaceholder( "Common.select" ).
-                        SetList( new List<Locations>{Locations.none, Locations.home, Locations.away }, locationStrings );
+                        SetList( new List<Locations>{Locations.Na, Locations.Home, Locations.Away }, locationStrings );
             // the times
             timesSel = AddViewElement<ISelector<int>>().
                         SetTitle( "CalendarEventCreationPage.times" ).

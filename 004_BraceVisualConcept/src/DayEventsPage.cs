@@ -114,11 +114,11 @@ namespace BraceVisualConcept
                 GameItem game = (GameItem)item;
 
                 // depending on the game location
-                if(game.Location == Locations.home)
+                if(game.Location == Locations.Home)
                 {
                     layout.Icon = BraceIcons.fa_home;
                 }
-                else if(game.Location == Locations.none)
+                else if(game.Location == Locations.Na)
                 {
                     // Here a game with no location counts as neutral ground; any value other than
                     // home or none shows the away icon.

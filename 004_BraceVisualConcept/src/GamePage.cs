@@ -56,7 +56,7 @@ namespace BraceVisualConcept
 				EnableButtons();
 			});
 
-			goalOnPopup = this.AddPopup<IListPopup<GoalOn>>().SetList(new List<GoalOn>{GoalOn.FIELD, GoalOn.CORNERKICK, GoalOn.PENALTY, GoalOn.FREEKICK}, new List<string>{Localization.GetEnumeratorValue(GoalOn.FIELD), Localization.GetEnumeratorValue(GoalOn.CORNERKICK), Localization.GetEnumeratorValue(GoalOn.PENALTY), Localization.GetEnumeratorValue(GoalOn.FREEKICK)});
+			goalOnPopup = this.AddPopup<IListPopup<GoalOn>>().SetList(new List<GoalOn>{GoalOn.Action, GoalOn.Corner, GoalOn.Penalty, GoalOn.FreeKick}, new List<string>{Localization.GetEnumeratorValue(GoalOn.Action), Localization.GetEnumeratorValue(GoalOn.Corner), Localization.GetEnumeratorValue(GoalOn.Penalty), Localization.GetEnumeratorValue(GoalOn.FreeKick)});
 
 			assistmanPopup = this.AddPopup<IListPopup<bool>>().SetList(new List<bool>{true, false}, new List<string>{Localization.GetText("GamePage.select_assistman"), Localization.GetText("GamePage.no_assistman")}).OnItemSelected(OnAssistmanChoice);
 
@@ -245,7 +245,7 @@ namespace BraceVisualConcept
 				{
 					// Own goal by the picked player: CreateGoal's second argument is false here
 					// and true for a goal scored.
-					AppInstance.Instance.GameOngoing?.CreateGoal(GoalOn.OG, false, AppInstance.Instance.OnFieldPlayerPicked.Id);
+					AppInstance.Instance.GameOngoing?.CreateGoal(GoalOn.Autogoal, false, AppInstance.Instance.OnFieldPlayerPicked.Id);
 					AppInstance.Instance.OnFieldPlayerPicked = null;
 					field?.RemoveSelections();
 					UpdateScore();
@@ -373,7 +373,7 @@ namespace BraceVisualConcept
 			if(index == 1)
 			{
 				// Own goal by the opposing team, credited to us with player 0.
-				AppInstance.Instance.GameOngoing?.CreateGoal(GoalOn.OG, true, 0);
+				AppInstance.Instance.GameOngoing?.CreateGoal(GoalOn.Autogoal, true, 0);
 				UpdateScore();
 				Toast?.SetText("GamePage.score_updated").Show();
 			}

@@ -165,7 +165,7 @@ public class GameResumePage : ListPage<Item>
         // row opens the selection page.
         if (item is PlayerGradeItem itemPlayer)
         {
-            AppInstance.Instance.SelectedPlayer = itemPlayer;
+            AppInstance.Instance.SelectedPlayer = AppInstance.Instance.GetPlayerById(itemPlayer.PlayerId);
 			itemPlayer.IncreaseGrade();
 			List?.Update();
         }

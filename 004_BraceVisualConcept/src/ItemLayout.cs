@@ -105,25 +105,25 @@ namespace BraceVisualConcept
             this.Title = item.NameSurname;
             this.Banners = new List<String>() { item.GetPositionString() };
             // A position outside these four keeps one banner with no colour and the default icon.
-            if (item.Position == Positions.GK)
+            if (item.Position == Positions.Goalkeeper)
             {
                 this.BannerColors = new List<String>() { "#3377ff" };
                 this.Icon = BraceIcons.fa_spider;
                 this.IconColor = "#3377ff";
             }
-            else if (item.Position == Positions.DEF)
+            else if (item.Position == Positions.Defender)
             {
                 this.BannerColors = new List<String>() { "#cccc00" };
                 this.Icon = BraceIcons.fa_bus;
                 this.IconColor = "#cccc00";
             }
-            else if (item.Position == Positions.MC)
+            else if (item.Position == Positions.Midfielder)
             {
                 this.BannerColors = new List<String>() { "#99cc00" };
                 this.Icon = BraceIcons.fa_brain;
                 this.IconColor = "#99cc00";
             }
-            else if (item.Position == Positions.ATT)
+            else if (item.Position == Positions.Forward)
             {
                 this.BannerColors = new List<String>() { "#a82424" };
                 this.Icon = BraceIcons.fa_crosshairs;
@@ -167,13 +167,13 @@ namespace BraceVisualConcept
                 // stay paired.
                 this.Banners = new List<String>() { Localization.GetEnumeratorValue(gs.GoalOn) };
                 this.BannerColors = new List<String>();
-                if (gs.GoalOn == GoalOn.CDA)
+                if (gs.GoalOn == GoalOn.Corner)
                     this.BannerColors.Add("#61b861");
-                else if (gs.GoalOn == GoalOn.ATT)
+                else if (gs.GoalOn == GoalOn.Action)
                     this.BannerColors.Add("#b79640");
-                else if (gs.GoalOn == GoalOn.DIF)
+                else if (gs.GoalOn == GoalOn.Autogoal)
                     this.BannerColors.Add("#a82424");
-                else if (gs.GoalOn == GoalOn.RIG)
+                else if (gs.GoalOn == GoalOn.Penalty)
                     this.BannerColors.Add("#ba4040");
                 else
                     this.BannerColors.Add("#FFFFFF");
@@ -200,13 +200,13 @@ namespace BraceVisualConcept
                 
                     this.Banners = new List<String>(){ Localization.GetEnumeratorValue(gc.GoalOn) };
                     this.BannerColors = new List<String>();
-                if (gc.GoalOn == GoalOn.CDA)
+                if (gc.GoalOn == GoalOn.Corner)
                     this.BannerColors.Add("#61b861");
-                else if (gc.GoalOn == GoalOn.ATT)
+                else if (gc.GoalOn == GoalOn.Action)
                     this.BannerColors.Add("#b79640");
-                else if (gc.GoalOn == GoalOn.DIF)
+                else if (gc.GoalOn == GoalOn.Autogoal)
                     this.BannerColors.Add("#a82424");
-                else if (gc.GoalOn == GoalOn.RIG)
+                else if (gc.GoalOn == GoalOn.Penalty)
                     this.BannerColors.Add("#ba4040");
                 else
                     this.BannerColors.Add("#FFFFFF");

@@ -23,7 +23,7 @@ public class NoteCreationPage : FormPage
 	protected override void DefinePage()
 	{
 		base.DefinePage();
-		StartSection($"{nameof(NoteCreationPage)}.note_details", BraceIcons.fa_file_o);
+		StartSection($"{nameof(NoteCreationPage)}.note_details", BraceIcons.fa_file_text_o);
 		iTitle = AddViewElement<ITextInput>().
 			SetTitle($"{nameof(NoteCreationPage)}.note_title").
 			SetPlaceholder($"{nameof(NoteCreationPage)}.note_title_hint").

@@ -81,7 +81,7 @@ public class PlayerCreationPage : FormPage
 				if (sexSelector != null)
 				{
 					// The confirmation text depends on the chosen sex.
-					if ((Sex)sexSelector.GetData() == Sex.m)
+					if ((Sex)sexSelector.GetData() == Sex.Male)
 					{
 						Toast?.SetText("PlayerCreation.toast_m").Show();
 					}

@@ -54,15 +54,15 @@ namespace BraceVisualConcept
             {
                 this.header.AddRoundImage(AppInstance.Instance.SelectedPlayer.Image, BraceIcons.fa_spider);
             }
-            else if (AppInstance.Instance.SelectedPlayer?.Position == Positions.Centrebacks)
+            else if (AppInstance.Instance.SelectedPlayer?.Position == Positions.Defender)
             {
                 this.header.AddRoundImage(AppInstance.Instance.SelectedPlayer.Image, BraceIcons.fa_bus);
             }
-            else if (AppInstance.Instance.SelectedPlayer?.Position == Positions.Brain)
+            else if (AppInstance.Instance.SelectedPlayer?.Position == Positions.Midfielder)
             {
                 this.header.AddRoundImage(AppInstance.Instance.SelectedPlayer.Image, BraceIcons.fa_brain);
             }
-            else if (AppInstance.Instance.SelectedPlayer?.Position == Positions.Attack)
+            else if (AppInstance.Instance.SelectedPlayer?.Position == Positions.Forward)
             {
                 this.header.AddRoundImage(AppInstance.Instance.SelectedPlayer.Image, BraceIcons.fa_crosshairs);
             }
@@ -190,15 +190,15 @@ namespace BraceVisualConcept
                 // header.
                 this.header?.SetRoundIcon(BraceIcons.fa_spider);
             }
-            else if (AppInstance.Instance.SelectedPlayer.Position == Positions.Centrebacks)
+            else if (AppInstance.Instance.SelectedPlayer.Position == Positions.Defender)
             {
                 this.header?.SetRoundIcon(BraceIcons.fa_bus);
             }
-            else if (AppInstance.Instance.SelectedPlayer.Position == Positions.Brain)
+            else if (AppInstance.Instance.SelectedPlayer.Position == Positions.Midfielder)
             {
                 this.header?.SetRoundIcon(BraceIcons.fa_brain);
             }
-            else if (AppInstance.Instance.SelectedPlayer.Position == Positions.Attack)
+            else if (AppInstance.Instance.SelectedPlayer.Position == Positions.Forward)
             {
                 this.header?.SetRoundIcon(BraceIcons.fa_crosshairs);
             }
@@ -249,11 +249,11 @@ namespace BraceVisualConcept
             {
                 this.Get("position")?.SetIcon(BraceIcons.fa_spider).SetIconColor("#3377ff");
             }
-            else if (AppInstance.Instance.SelectedPlayer.Position == Positions.Centrebacks)
+            else if (AppInstance.Instance.SelectedPlayer.Position == Positions.Defender)
             {
                 this.Get("position")?.SetIcon(BraceIcons.fa_bus).SetIconColor("#cccc00");
             }
-            else if (AppInstance.Instance.SelectedPlayer.Position == Positions.Brain)
+            else if (AppInstance.Instance.SelectedPlayer.Position == Positions.Midfielder)
             {
                 this.Get("position")?.SetIcon(BraceIcons.fa_brain).SetIconColor("#99cc00");
             }

@@ -7,7 +7,7 @@ namespace BraceVisualConcept
     public class RankingsPage : ListPage<RankingStatItem>
     {
         protected override string PageName { get { return "RankingsPage.title"; } }
-        protected override string BottomButtonTitle { get { return "#"+Localization.GetEnumeratorValue(Rankings.Scorers); } }
+        protected override string BottomButtonTitle { get { return "#"+Localization.GetEnumeratorValue(Rankings.GoalsScored); } }
         IListPopup<Rankings>? rPopup;
         public RankingsPage(ViewElementCreator creator, INavigator navigator, Platforms platform) : base(creator, navigator, platform)
         {
@@ -35,13 +35,13 @@ namespace BraceVisualConcept
         {
             await base.FetchData();
             PlayerStatsRequestor req = new PlayerStatsRequestor();
-            req.DownloadRankings(Rankings.Scorers);
+            req.DownloadRankings(Rankings.GoalsScored);
             await PostRequestor.Instance.FetchResponse();
             if (req.ServerError != null) Toast.SetText(req.ServerError).Show();
             else
             {
                 List?.SetList(req.Ranks);
-                BottomButton?.SetTitle("#" + Localization.GetEnumeratorValue(Rankings.Scorers));
+                BottomButton?.SetTitle("#" + Localization.GetEnumeratorValue(Rankings.GoalsScored));
             }
         }
         protected override ItemLayout<RankingStatItem> DefineLayout(RankingStatItem item)

@@ -20,7 +20,7 @@ namespace BraceVisualConcept
         protected override void DefinePage()
         {
             base.DefinePage();
-            filter1 = AddViewElement<IToolbarFilter<Locations>>().AddTitle("SeasonStats.location_filter").SetList(new() { Locations.Nothing, Locations.Home, Locations.Away }, Localization.GetEnumerator<Locations>());
+            filter1 = AddViewElement<IToolbarFilter<Locations>>().AddTitle("SeasonStats.location_filter").SetList(new() { Locations.Na, Locations.Home, Locations.Away }, Localization.GetEnumerator<Locations>());
             filter2 = AddViewElement<IToolbarFilter<TournamentItem>>().AddTitle("SeasonStats.tournament_filter").SetList(AppInstance.Instance.GetTournaments(true), AppInstance.Instance.GetTournamentNames());
 
 
@@ -106,7 +106,7 @@ namespace BraceVisualConcept
         {
             await base.FetchData();
 
-            await SetBlocks(TournamentItem.GetAllCompetitions(), Locations.Nothing);
+            await SetBlocks(TournamentItem.GetAllCompetitions(), Locations.Na);
         }
         private async Task SetBlocks(TournamentItem ti, Locations loc)
         {

@@ -40,11 +40,11 @@ namespace BraceVisualConcept
             layout.IconVisible = true;
 
             // depending on the game location
-            if(item.Location == Locations.home)
+            if(item.Location == Locations.Home)
             {
                 layout.Icon = BraceIcons.fa_home;
             }
-            else if(item.Location == Locations.away)
+            else if(item.Location == Locations.Away)
             {
                 layout.Icon = BraceIcons.fa_plane;
             }

@@ -83,15 +83,15 @@ namespace BraceVisualConcept
             layout.Icon = BraceIcons.fa_user_check;
 
             // define the colors
-            if(item.Status == PresenceStatus.present)
+            if(item.Status == PresenceStatus.Present)
             {
                 layout.BannerColors.Add( "#61b861" );
             }
-            else if(item.Status == PresenceStatus.discomfort)
+            else if(item.Status == PresenceStatus.OnDelay)
             {
                 layout.BannerColors.Add( "#b79640" );
             }
-            else if(item.Status == PresenceStatus.absent)
+            else if(item.Status == PresenceStatus.Absent)
             {
                 layout.BannerColors.Add( "#ba4040" );
             }
