@@ -58,7 +58,7 @@ public class BottomSheet : Grid
         };
         blurContainer.GestureRecognizers.Add(gestureRecognizer);
 
-        Add(blurContainer, 0, 0);
+        this.Add(blurContainer, 0, 0);
 
 		layout = new Border()
         {
@@ -74,7 +74,7 @@ public class BottomSheet : Grid
             TranslationY = this.height
         };
 
-        Add(layout, 0, 1);
+        this.Add(layout, 0, 1);
         SemanticProperties.SetDescription(layout, "Popup");
         AutomationProperties.SetName(this, "Popup");
 
@@ -85,7 +85,7 @@ public class BottomSheet : Grid
             TranslationY = this.height
         };
 
-        Add(scrollView, 0, 1);
+        this.Add(scrollView, 0, 1);
         SemanticProperties.SetDescription(scrollView, "Scroll view");
         AutomationProperties.SetName(this, "Scroll view");
 
@@ -111,7 +111,7 @@ public class BottomSheet : Grid
         IsVisible = true;
         Task t1 = layout.TranslateTo(0, 0, 500, Easing.SinInOut);
         Task t2 = scrollView.TranslateTo(0, 0, 500, Easing.SinInOut);
-        Task t3 = FadeTo(1, 500, Easing.SinInOut);
+        Task t3 = this.FadeTo(1, 500, Easing.SinInOut);
 
         await Task.WhenAll(t1, t2, t3);
     }
@@ -120,7 +120,7 @@ public class BottomSheet : Grid
     {
         Task t1 = layout.TranslateTo(0, height, 500, Easing.SinInOut);
         Task t2 = scrollView.TranslateTo(0, height, 500, Easing.SinInOut);
-        Task t3 = FadeTo(0, 500, Easing.SinInOut);
+        Task t3 = this.FadeTo(0, 500, Easing.SinInOut);
 
         // Hidden only after all three 500 ms animations finish, so the fade stays visible.
         await Task.WhenAll(t1, t2, t3);

@@ -1,5 +1,6 @@
 using BraceUtils;
 using BraceVisualConcept;
+using IButton = BraceVisualConcept.IButton;
 using System;
 
 namespace BraceGUI

@@ -1,5 +1,6 @@
 using BraceUtils;
 using BraceVisualConcept;
+using ICheckBox = BraceVisualConcept.ICheckBox;
 
 namespace BraceGUI
 {

@@ -1,6 +1,5 @@
 using BraceUtils;
 using BraceVisualConcept;
-using CommunityToolkit.Maui.Core.Extensions;
 
 namespace BraceGUI
 {
@@ -118,7 +117,7 @@ namespace BraceGUI
                 return this.datePicker.Date;
             else
             {
-                TimeSpan timeSpan = this.timePicker.Time;
+                TimeSpan timeSpan = this.timePicker.Time ?? TimeSpan.Zero;
                 DateTime baseDateTime = DateTime.Today;
                 baseDateTime = baseDateTime.AddHours(timeSpan.Hours);
 

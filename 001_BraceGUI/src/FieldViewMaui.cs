@@ -91,7 +91,7 @@ namespace BraceGUI
 
                     // SetIcon runs before SetInfo because SetInfo casts the image source to
                     // FontImageSource, which is null on a fresh view.
-                    pv.SetIcon(BraceIcons.Circle0);
+                    pv.SetIcon(BraceIcons.fa_circle);
                     pv.SetInfo(f.OnFieldPlayers[i]);
 
                     fieldLayout.SetLayoutFlags(pv, AbsoluteLayoutFlags.All);
@@ -115,7 +115,7 @@ namespace BraceGUI
                     for (int i = 0; i < num; ++i)
                     {
                         PlayerView pv = playerViews[i];
-                        pv.SetIcon(BraceIcons.Circle0);
+                        pv.SetIcon(BraceIcons.fa_circle);
                         pv.SetInfo(f.OnFieldPlayers[i]);
                     }
 
@@ -158,7 +158,7 @@ namespace BraceGUI
                                                onlyOnField: true))
             {
                 int i = concreteFormation.OnFieldPlayers.IndexOf(player);
-                playerViews[i].SetIcon(BraceIcons.Circle0);
+                playerViews[i].SetIcon(BraceIcons.fa_circle);
             }
 
             return this;
@@ -167,7 +167,7 @@ namespace BraceGUI
         public IFieldView RemoveSelections()
         {
             foreach (PlayerView pv in playerViews)
-                pv.SetIcon(BraceIcons.Circle0);
+                pv.SetIcon(BraceIcons.fa_circle);
 
             return this;
         }
@@ -220,9 +220,9 @@ namespace BraceGUI
 
             Add(grid);
 
-            SetLayoutFlags(grid, AbsoluteLayoutFlags.All);
+            SetLayoutFlags((IView)grid, AbsoluteLayoutFlags.All);
             // With proportional flags, a 1,1,1,1 rect fills the whole view.
-            SetLayoutBounds(grid, new Microsoft.Maui.Graphics.Rect(1, 1, 1, 1));
+            SetLayoutBounds((IView)grid, new Microsoft.Maui.Graphics.Rect(1, 1, 1, 1));
 
             icon = new Image
             {
@@ -235,7 +235,7 @@ namespace BraceGUI
                 row: 0
                 );
 
-            nameLabel = GuiUtils.CreateBaseLabel(hMargins: true);
+            nameLabel = GuiUtils.CreateBaseLabel();
             nameLabel.HorizontalTextAlignment = TextAlignment.Center;
             nameLabel.FontSize = 12;
             nameLabel.LineBreakMode = LineBreakMode.NoWrap;
@@ -251,13 +251,13 @@ namespace BraceGUI
 
             cardIcon = new Image
             {
-                Source = GuiUtils.CreateIcon(BraceIcons.Rectangle, 30),
+                Source = GuiUtils.CreateIcon(BraceIcons.fa_square, 30),
                 IsVisible = false,
             };
             Add(cardIcon);
-            SetLayoutFlags(cardIcon, AbsoluteLayoutFlags.PositionProportional);
+            SetLayoutFlags((IView)cardIcon, AbsoluteLayoutFlags.PositionProportional);
             // Position is proportional but the size is a fixed 20 by 20 units.
-            SetLayoutBounds(cardIcon, new Microsoft.Maui.Graphics.Rect(0.9, 0.2, 20, 20));
+            SetLayoutBounds((IView)cardIcon, new Microsoft.Maui.Graphics.Rect(0.9, 0.2, 20, 20));
 
             TapGesture = new TapGestureRecognizer();
 

@@ -44,456 +44,456 @@ public static class GuiUtils
         };
         // Branches only override what differs from the defaults; a branch that sets just Glyph
         // keeps the "FA_Regular" family from the initialiser.
-        if (icon == BraceVisualConcept.BraceIcons.Transact)
+        if (icon == BraceVisualConcept.BraceIcons.fa_angellist)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF25B";
-        } else if (icon == BraceVisualConcept.BraceIcons.TriangleBack)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_angles_left)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF100";
-        } else if (icon == BraceVisualConcept.BraceIcons.TriangleForward)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_angles_right)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF101";
-        } else if (icon == BraceVisualConcept.BraceIcons.AmountArrowRight)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_angle_left)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF104";
-        } else if (icon == BraceVisualConcept.BraceIcons.TriangleRight)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_angle_right)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF105";
-        } else if (icon == BraceVisualConcept.BraceIcons.AnimalDog)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_arrows_down_to_people)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uE4B9";
-        } else if (icon == BraceVisualConcept.BraceIcons.Flood)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_arrow_right_arrow_left)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF0EC";
-        } else if (icon == BraceVisualConcept.BraceIcons.ToolsWrench)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_arrow_trend_down)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uE097";
-        } else if (icon == BraceVisualConcept.BraceIcons.AmountArrowDown)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_at)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF0AC";
-        } else if (icon == BraceVisualConcept.BraceIcons.AbsoluteIrregular)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_award)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF559";
-        } else if (icon == BraceVisualConcept.BraceIcons.NoResult)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_ban)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF05E";
-        } else if (icon == BraceVisualConcept.BraceIcons.Export)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_bars)
         {
             imgSrc.Glyph = "\uF0C9";
-        } else if (icon == BraceVisualConcept.BraceIcons.ClearSelection)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_bar_chart)
         {
             imgSrc.Glyph = "\uE0E3";
-        } else if (icon == BraceVisualConcept.BraceIcons.CloseDialog)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_book)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF02D";
-        } else if (icon == BraceVisualConcept.BraceIcons.ScrambleGraphics)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_brain)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF5DC";
-        } else if (icon == BraceVisualConcept.BraceIcons.VectorGraphics)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_bullseye)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF140";
-        } else if (icon == BraceVisualConcept.BraceIcons.SausageDog)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_bus)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF207";
-        } else if (icon == BraceVisualConcept.BraceIcons.ToolsMagic)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_cake_candles)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF1FD";
-        } else if (icon == BraceVisualConcept.BraceIcons.Money)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_calculator)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF1EC";
-        } else if (icon == BraceVisualConcept.BraceIcons.Domain)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_calendar)
         {
             imgSrc.Glyph = "\uF133";
-        } else if (icon == BraceVisualConcept.BraceIcons.Games)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_calendar_check_o)
         {
             imgSrc.Glyph = "\uF274";
-        } else if (icon == BraceVisualConcept.BraceIcons.ArrowPointingLeft)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_caret_left)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF0D9";
-        } else if (icon == BraceVisualConcept.BraceIcons.ArrowPointingRight)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_caret_right)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF0DA";
-        } else if (icon == BraceVisualConcept.BraceIcons.BoxingGlove)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_cart_arrow_down)
         {
             imgSrc.Glyph = "\uF218";
-        } else if (icon == BraceVisualConcept.BraceIcons.WaterDropFilled)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_cart_plus)
         {
             imgSrc.Glyph = "\uF217";
-        } else if (icon == BraceVisualConcept.BraceIcons.SavingMoney)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_champagne_glasses)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF79F";
-        } else if (icon == BraceVisualConcept.BraceIcons.ConfirmChanges)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_check)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF00C";
-        } else if (icon == BraceVisualConcept.BraceIcons.WebPageInProgress)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_check_square_o)
         {
             imgSrc.Glyph = "\uF14A";
-        } else if (icon == BraceVisualConcept.BraceIcons.WebPageInProgressFilled)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_check_square)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF14A";
-        } else if (icon == BraceVisualConcept.BraceIcons.OutlineUnchecked)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_circle)
         {
             imgSrc.Glyph = "\uF111";
-        } else if (icon == BraceVisualConcept.BraceIcons.OutlineChecked)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_circle_dot)
         {
             imgSrc.Glyph = "\uF192";
-        } else if (icon == BraceVisualConcept.BraceIcons.Module)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_clipboard_user)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF7F3";
-        } else if (icon == BraceVisualConcept.BraceIcons.ButtonClick)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_clock_o)
         {
             imgSrc.Glyph = "\uF017";
-        } else if (icon == BraceVisualConcept.BraceIcons.SelectorChecked)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_cloud_bolt)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF76C";
-        } else if (icon == BraceVisualConcept.BraceIcons.SelectorUnchecked)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_clover)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uE139";
-        } else if (icon == BraceVisualConcept.BraceIcons.ArrowIndicatingCollapsed)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_code_fork)
         {
             imgSrc.Glyph = "\uE13B";
-        } else if (icon == BraceVisualConcept.BraceIcons.InformationMessage)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_crosshairs)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF05B";
-        } else if (icon == BraceVisualConcept.BraceIcons.Wallet)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_dice)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF522";
-        } else if (icon == BraceVisualConcept.BraceIcons.BuisnessInvestment)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_dumbbell)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF44B";
-        } else if (icon == BraceVisualConcept.BraceIcons.Desktop)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_edit)
         {
             imgSrc.Glyph = "\uF044";
-        } else if (icon == BraceVisualConcept.BraceIcons.TreeEmpty)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_eye_slash)
         {
             imgSrc.Glyph = "\uF070";
-        } else if (icon == BraceVisualConcept.BraceIcons.Theatre)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_meh_o)
         {
             imgSrc.Glyph = "\uF11A";
-        } else if (icon == BraceVisualConcept.BraceIcons.TreeChecked)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_face_sad_cry)
         {
             imgSrc.Glyph = "\uF5B3";
-        } else if (icon == BraceVisualConcept.BraceIcons.RightEndArrow)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_fast_backward)
         {
             imgSrc.Glyph = "\uF049";
-        } else if (icon == BraceVisualConcept.BraceIcons.RightArrow)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_fast_forward)
         {
             imgSrc.Glyph = "\uF050";
-        } else if (icon == BraceVisualConcept.BraceIcons.File)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_file_text_o)
         {
             imgSrc.Glyph = "\uF15C";
-        } else if (icon == BraceVisualConcept.BraceIcons.LeftEndArrow)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_gamepad)
         {
             imgSrc.Glyph = "\uF11B";
-        } else if (icon == BraceVisualConcept.BraceIcons.Cogs)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_gavel)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF0E3";
-        } else if (icon == BraceVisualConcept.BraceIcons.Warning)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_graduation_cap)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF19D";
-        } else if (icon == BraceVisualConcept.BraceIcons.EmptyStar)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_group)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF500";
-        } else if (icon == BraceVisualConcept.BraceIcons.TreeCheckedIndeterminate)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_gun)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uE19B";
-        } else if (icon == BraceVisualConcept.BraceIcons.VerticalEnum)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_person_circle_xmark)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uE543";
-        } else if (icon == BraceVisualConcept.BraceIcons.TreeCollapsed)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_arrow_trend_up)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uE098";
-        } else if (icon == BraceVisualConcept.BraceIcons.TheaterMask)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_handshake)
         {
             imgSrc.Glyph = "\uF2B5";
-        } else if (icon == BraceVisualConcept.BraceIcons.MissingPerson)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_hand_paper_o)
         {
             imgSrc.Glyph = "\uF256";
-        } else if (icon == BraceVisualConcept.BraceIcons.ChevronDownRegular)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_hand_peace_o)
         {
             imgSrc.Glyph = "\uF25B";
-        } else if (icon == BraceVisualConcept.BraceIcons.ChevronDown)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_hand_peace)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF25B";
-        } else if (icon == BraceVisualConcept.BraceIcons.Amount)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_heart)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF004";
-        } else if (icon == BraceVisualConcept.BraceIcons.TreeUncheckedWithChildren)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_heart_circle_check)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uE4FD";
-        } else if (icon == BraceVisualConcept.BraceIcons.Caution)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_history)
         {
             imgSrc.Glyph = "\uF1DA";
-        } else if (icon == BraceVisualConcept.BraceIcons.InfoCircle)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_home)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF015";
-        } else if (icon == BraceVisualConcept.BraceIcons.Login)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_hourglass)
         {
             imgSrc.Glyph = "\uF254";
-        } else if (icon == BraceVisualConcept.BraceIcons.Logout)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_hourglass_1)
         {
             imgSrc.Glyph = "\uF251";
-        } else if (icon == BraceVisualConcept.BraceIcons.Register)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_hourglass_2)
         {
             imgSrc.Glyph = "\uF252";
-        } else if (icon == BraceVisualConcept.BraceIcons.Profile)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_hourglass_3)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF253";
-        } else if (icon == BraceVisualConcept.BraceIcons.TabIcon)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_house_tsunami)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uE515";
-        } else if (icon == BraceVisualConcept.BraceIcons.Blank)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_image)
         {
             imgSrc.Glyph = "\uF03E";
-        } else if (icon == BraceVisualConcept.BraceIcons.QuestionCircle)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_info_circle)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF05A";
-        } else if (icon == BraceVisualConcept.BraceIcons.SingleDot)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_key)
         {
             imgSrc.Glyph = "\uF084";
-        } else if (icon == BraceVisualConcept.BraceIcons.FolderOpen)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_line_chart)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF201";
-        } else if (icon == BraceVisualConcept.BraceIcons.Home)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_list_alt)
         {
             imgSrc.Glyph = "\uF022";
-        } else if (icon == BraceVisualConcept.BraceIcons.Copy)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_list_ul)
         {
             imgSrc.Glyph = "\uF0CA";
-        } else if (icon == BraceVisualConcept.BraceIcons.UploadImage)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_mars)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF222";
-        } else if (icon == BraceVisualConcept.BraceIcons.Settings)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_face_meh)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF11A";
-        } else if (icon == BraceVisualConcept.BraceIcons.TableOfContent)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_meteor)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF753";
-        } else if (icon == BraceVisualConcept.BraceIcons.WarningDatabase)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_newspaper_o)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF1EA";
-        } else if (icon == BraceVisualConcept.BraceIcons.Workspace)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_pen_to_square)
         {
             imgSrc.Glyph = "\uF044";
-        } else if (icon == BraceVisualConcept.BraceIcons.StatisticustGroup)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_people_line)
         {
             imgSrc.Glyph = "\uE534";
-        } else if (icon == BraceVisualConcept.BraceIcons.StatisticustGroupGear)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_person_cane)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uE53C";
-        } else if (icon == BraceVisualConcept.BraceIcons.Information)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_plane)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF072";
-        } else if (icon == BraceVisualConcept.BraceIcons.Play)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_refresh)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF021";
-        } else if (icon == BraceVisualConcept.BraceIcons.Book)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_road)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF018";
-        } else if (icon == BraceVisualConcept.BraceIcons.TreeCheckedMyself)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_rotate)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF2F1";
-        } else if (icon == BraceVisualConcept.BraceIcons.Seat)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_route)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF4D7";
-        } else if (icon == BraceVisualConcept.BraceIcons.Bank)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_ruler_combined)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF546";
-        } else if (icon == BraceVisualConcept.BraceIcons.GroupProject)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_ruler_vertical)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF548";
-        } else if (icon == BraceVisualConcept.BraceIcons.ResidenceAddress)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_scale_balanced)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF24E";
-        } else if (icon == BraceVisualConcept.BraceIcons.Subscription)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_shield)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF3ED";
-        } else if (icon == BraceVisualConcept.BraceIcons.ErrorMessage)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_shuffle)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF074";
-        } else if (icon == BraceVisualConcept.BraceIcons.Journal)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_shuttle_space)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF197";
-        } else if (icon == BraceVisualConcept.BraceIcons.CircleSymbol)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_sign_out)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF2F5";
-        } else if (icon == BraceVisualConcept.BraceIcons.QuestionMarkCircle)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_sitemap)
         {
             imgSrc.Glyph = "\uF0E8";
-        } else if (icon == BraceVisualConcept.BraceIcons.NumberInCircle)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_slideshare)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uE533";
-        } else if (icon == BraceVisualConcept.BraceIcons.Exit)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_soccer_ball_o)
         {
             imgSrc.Glyph = "\uF1E3";
-        } else if (icon == BraceVisualConcept.BraceIcons.DatabaseForeignKeyRef)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_sort_numeric_asc)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF163";
-        } else if (icon == BraceVisualConcept.BraceIcons.SymbolGraphics)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_spider)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF717";
-        } else if (icon == BraceVisualConcept.BraceIcons.Save)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_square_o)
         {
             imgSrc.Glyph = "\uF0C8";
-        } else if (icon == BraceVisualConcept.BraceIcons.SaveRectFilled)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_square)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF0C8";
-        } else if (icon == BraceVisualConcept.BraceIcons.Undo)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_step_backward)
         {
             imgSrc.Glyph = "\uF048";
-        } else if (icon == BraceVisualConcept.BraceIcons.Redo)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_step_forward)
         {
             imgSrc.Glyph = "\uF051";
-        } else if (icon == BraceVisualConcept.BraceIcons.RedAlert)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_thumbs_down)
         {
             imgSrc.Glyph = "\uF165";
-        } else if (icon == BraceVisualConcept.BraceIcons.QueryEditor)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_thumbs_o_up)
         {
             imgSrc.Glyph = "\uF164";
-        } else if (icon == BraceVisualConcept.BraceIcons.SortByNumber)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_thumb_tack)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF08D";
-        } else if (icon == BraceVisualConcept.BraceIcons.NumbersList)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_thumbtack)
         {
             imgSrc.Glyph = "\uF08D";
-        } else if (icon == BraceVisualConcept.BraceIcons.SortAlphabetically)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_trash)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF1F8";
-        } else if (icon == BraceVisualConcept.BraceIcons.FullToc)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_trash_o)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF1F8";
-        } else if (icon == BraceVisualConcept.BraceIcons.Alert)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_triangle_exclamation)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF071";
-        } else if (icon == BraceVisualConcept.BraceIcons.FolderClosed)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_trophy)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF091";
-        } else if (icon == BraceVisualConcept.BraceIcons.User)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_user)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF007";
-        } else if (icon == BraceVisualConcept.BraceIcons.Multimedia)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_users_line)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uE592";
-        } else if (icon == BraceVisualConcept.BraceIcons.NewProduct)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_user_check)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF4FC";
-        } else if (icon == BraceVisualConcept.BraceIcons.BestLamp)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_user_clock)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF4FD";
-        } else if (icon == BraceVisualConcept.BraceIcons.GraduationCap)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_user_lock)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF502";
-        } else if (icon == BraceVisualConcept.BraceIcons.TableColumns)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_user_md)
         {
             imgSrc.Glyph = "\uF0F0";
-        } else if (icon == BraceVisualConcept.BraceIcons.Highlighting)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_user_plus)
         {
             imgSrc.Glyph = "\uF234";
-        } else if (icon == BraceVisualConcept.BraceIcons.SymbolHighlighting)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_user_xmark)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF235";
-        } else if (icon == BraceVisualConcept.BraceIcons.Highlighter)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_venus)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF221";
-        } else if (icon == BraceVisualConcept.BraceIcons.Receipt)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_weight_hanging)
         {
             imgSrc.Glyph = "\uF5CD";
-        } else if (icon == BraceVisualConcept.BraceIcons.Specification)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_youtube_play)
         {
             imgSrc.FontFamily = "FA_Brands";
             imgSrc.Glyph = "\uF167";
-        } else if (icon == BraceVisualConcept.BraceIcons.FollowUps)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_earth_europe)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF7A2";
-        } else if (icon == BraceVisualConcept.BraceIcons.ServerIsUp)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_arrow_right_from_bracket)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF08B";
-        } else if (icon == BraceVisualConcept.BraceIcons.ServerIsDown)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_arrows_left_right_to_line)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uE4BA";
-        } else if (icon == BraceVisualConcept.BraceIcons.ServerGetMessage)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_arrow_right_to_bracket)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF090";
-        } else if (icon == BraceVisualConcept.BraceIcons.ServerSendMessage)
+        } else if (icon == BraceVisualConcept.BraceIcons.fa_e)
         {
             imgSrc.FontFamily = "FA_Solid";
             imgSrc.Glyph = "\uF045";

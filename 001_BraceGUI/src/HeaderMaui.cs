@@ -2,7 +2,6 @@ using System;
 using BraceGUI;
 using BraceUtils;
 using BraceVisualConcept;
-using CommunityToolkit.Maui.Core.Extensions;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;

@@ -1,6 +1,5 @@
 using BraceUtils;
 using BraceVisualConcept;
-using CommunityToolkit.Maui.Core.Extensions;
 
 namespace BraceGUI
 {
@@ -33,10 +32,10 @@ namespace BraceGUI
 
             Content = roundImage;
 
-            roundImage.SetIcon(GuiUtils.CreateIcon(BraceIcons.Camera, 60));
+            roundImage.SetIcon(GuiUtils.CreateIcon(BraceIcons.fa_image, 60));
 
             deleteAlert = new MyRoundImage(50, 0, "#4d4d4d");
-            deleteAlert.SetIcon(GuiUtils.CreateIcon(BraceIcons.Trash, 25));
+            deleteAlert.SetIcon(GuiUtils.CreateIcon(BraceIcons.fa_trash, 25));
             deleteAlert.ShowIcon();
             deleteAlert.HideBorder();
 

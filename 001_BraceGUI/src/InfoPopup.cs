@@ -1,5 +1,4 @@
 using BraceVisualConcept;
-using BraceVisualConcept.Models;
 using System.Security.Principal;
 
 namespace BraceGUI;
@@ -27,7 +26,7 @@ public class InfoPopup : IInfoPopup
 
         var img = new Image()
         {
-            Source = GuiUtils.CreateIcon(BraceIcons.Description, 40),
+            Source = GuiUtils.CreateIcon(BraceIcons.fa_file_text_o, 40),
             HorizontalOptions = LayoutOptions.Center
         };
         layout.Add(img);

@@ -272,15 +272,15 @@ namespace BraceGUI
 				}
 
 				Add(card);
-				SetLayoutBounds(card, new Rect(0, 0.5, 1, 100));
-				SetLayoutFlags(card, AbsoluteLayoutFlags.All);
+				SetLayoutBounds((IView)card, new Rect(0, 0.5, 1, 100));
+				SetLayoutFlags((IView)card, AbsoluteLayoutFlags.All);
 
 				alert = GuiUtils.CreateAlert(layout.CircleText, layout.CircleColor);
 				Add(alert);
 				// The position is proportional, but the size is a fixed 40 by 40. X = 1 pins the
 				// badge to the top-right corner.
-				SetLayoutBounds(alert, new Rect(1, 0, 40, 40));
-				SetLayoutFlags(alert, AbsoluteLayoutFlags.PositionProportional);
+				SetLayoutBounds((IView)alert, new Rect(1, 0, 40, 40));
+				SetLayoutFlags((IView)alert, AbsoluteLayoutFlags.PositionProportional);
 
 				alert.IsVisible = false;
 
@@ -304,8 +304,8 @@ namespace BraceGUI
 					Add(roundSwipeImage);
 					// This uses the same corner as the badge. It is added later, so it is drawn
 					// over the badge when both are shown.
-					SetLayoutBounds(roundSwipeImage, new Rect(1, 0, 40, 40));
-					SetLayoutFlags(roundSwipeImage, AbsoluteLayoutFlags.PositionProportional);
+					SetLayoutBounds((IView)roundSwipeImage, new Rect(1, 0, 40, 40));
+					SetLayoutFlags((IView)roundSwipeImage, AbsoluteLayoutFlags.PositionProportional);
 				}
 
 				// A tap anywhere on the row raises Tapped. The side button raises its own

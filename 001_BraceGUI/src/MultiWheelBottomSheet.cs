@@ -1,5 +1,4 @@
 using Microsoft.Maui.Layouts;
-using CommunityToolkit.Maui.Layouts;
 namespace BraceGUI
 {
     /// <summary>

@@ -78,7 +78,7 @@ public class SectionBlockMaui : ViewElementMaui, ISectionBlock
     }
     public ISectionBlock SetIcon(BraceIcons icon)
     {
-        this.icon.Source = GuiUtils.CreateIcon(icon);
+        this.icon.Source = GuiUtils.CreateIcon(icon, 20);
         return this;
     }
     /// <summary>

@@ -1,4 +1,6 @@
+#if ANDROID
 using Android.Text.Method;
+#endif
 using BraceUtils;
 using BraceVisualConcept;
 using CommunityToolkit.Maui.Views;

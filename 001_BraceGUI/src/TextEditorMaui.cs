@@ -152,9 +152,11 @@ public class TextEditorMaui : FormElementMaui, ITextEditor
         // startup.
         EditorHandler.Mapper.AppendToMapping("BraceEditor", (handler, view) =>
         {
+#if ANDROID
             handler.PlatformView.Background = null; // Elimina el fondo default
             handler.PlatformView.SetTextColor(new Android.Graphics.Color(Android.Graphics.Color.ParseColor("#ffffff"))); // Establece el color del texto a blanco
             handler.PlatformView.TextCursorDrawable = null; // Elimina la línea azul del cursor
+#endif
         });
     }
 }

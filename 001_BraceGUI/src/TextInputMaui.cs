@@ -1,13 +1,15 @@
+#if ANDROID
 using Android.Content;
 using Android.Graphics.Drawables;
 using Android.Views;
+#endif
 using BraceUtils;
 using BraceVisualConcept;
-using CommunityToolkit.Maui.Platform;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Handlers;
 using Microsoft.Maui.Platform;
 using Color = Microsoft.Maui.Graphics.Color;
+using ITextInput = BraceVisualConcept.ITextInput;
 
 namespace BraceGUI;
 
@@ -179,10 +181,12 @@ public class TextInputMaui : FormElementMaui, ITextInput
         // so it should run once at startup before entries are created.
         EntryHandler.Mapper.AppendToMapping("BraceEntry", (handler, view) =>
         {
+#if ANDROID
             handler.PlatformView.Background = null; // Elimina el fondo default
             handler.PlatformView.SetTextColor(new Android.Graphics.Color(Android.Graphics.Color.ParseColor("#ffffff"))); // Establece el color del texto a blanco
             // Removing the cursor drawable also hides the platform's default coloured cursor line.
             handler.PlatformView.TextCursorDrawable = null; // Elimina la línea azul del cursor
+#endif
         });
     }
 }

@@ -1,7 +1,6 @@
 using BraceUtils;
 using BraceVisualConcept;
 using CommunityToolkit.Maui.Converters;
-using CommunityToolkit.Maui.Layouts;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Platform;
 

@@ -2,7 +2,7 @@ using BraceUtils;
 using BraceVisualConcept;
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Platform;
-using CommunityToolkit.Maui.Layouts;
+using IToolbar = BraceVisualConcept.IToolbar;
 
 namespace BraceGUI
 {
@@ -91,7 +91,7 @@ namespace BraceGUI
 
             backIcon = new Image
             {
-                Source = GuiUtils.CreateIcon(BraceIcons.ArrowBack, 50),
+                Source = GuiUtils.CreateIcon(BraceIcons.fa_angle_left, 50),
                 IsVisible = false
             };
             
@@ -104,7 +104,7 @@ namespace BraceGUI
             
             infoIcon = new Image
             {
-                Source = GuiUtils.CreateIcon(BraceIcons.Info, 50),
+                Source = GuiUtils.CreateIcon(BraceIcons.fa_info_circle, 50),
                 IsVisible = false
             };
             
