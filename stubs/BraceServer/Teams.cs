@@ -106,6 +106,7 @@ public static partial class Responders
     static object? PlayerStatistics(Req r)
     {
         User u = r.User;
+        if (r.Scope == "GR") return Rankings(r);
         if (r.Scope != "GP") throw new Refusal(Codes.InvalidInput);
         Team team = u.GetTeam(r.Int("T_ID"));
         Player player = u.GetPlayer(r.Int("PlayerId"));
