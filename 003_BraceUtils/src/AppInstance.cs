@@ -331,15 +331,16 @@ namespace BraceUtils
 
         /// <summary>
         /// Writes the user, the players, each team with what is held of it and its paused game.
+        /// Only a login that was accepted is kept for the next start.
         /// </summary>
         public void SaveInstance()
         {
             KeepSelectedTeam();
             Local local = new Local()
             {
-                UserMail = UserMail,
+                UserMail = LoginOk ? UserMail : string.Empty,
                 UserName = UserName,
-                Password = UserPassword,
+                Password = LoginOk ? UserPassword : string.Empty,
                 TeamMaxNumber = TeamsMaxNumber,
                 PlayersMaxNumber = MaxPlayerNumber,
                 Players = Players,

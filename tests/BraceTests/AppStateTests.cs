@@ -59,6 +59,7 @@ public class AppStateTests
     {
         app.UserMail = "coach@example.org";
         app.UserPassword = "password1";
+        app.LoginOk = true;
         app.UserName = "Coach";
         app.TeamsMaxNumber = 2;
         app.MaxPlayerNumber = 30;
@@ -99,6 +100,7 @@ public class AppStateTests
     public void ClearedInstanceLeavesNothingToRestore()
     {
         app.UserMail = "coach@example.org";
+        app.LoginOk = true;
         app.SaveInstance();
         AppInstance.ClearInstance();
         AppInstance.Instance.RestoreInstance();
