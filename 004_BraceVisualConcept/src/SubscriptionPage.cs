@@ -54,7 +54,7 @@ namespace BraceVisualConcept
                 .PostKey = "TU";
             this.AddViewElement<IButton>()
                 .SetTitle("Auth.view_term_of_use")
-                .OnClick(() => { browser.ShowLink("https://brace.example/brace/public/Home/privacy"); });
+                .OnClick(() => { browser.ShowLink(AppConfig.TERM_OF_SERVICE_URL); });
             this.EndSection();
 
 

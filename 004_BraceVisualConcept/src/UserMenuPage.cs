@@ -115,7 +115,7 @@ namespace BraceVisualConcept
                     // Set before opening the browser so PageLoaded and FetchData know the page is
                     // reappearing after a web page.
                     this.returnFromBrowser = true;
-                    webDialog.ShowLink("https://brace.example/brace/" + linkGet);
+                    webDialog.ShowLink(AppConfig.WEBSITE_URL + linkGet);
                 });
             g.AddButton().SetTitle("UserMenu.documentation")
                 .HideAlert()
@@ -123,7 +123,7 @@ namespace BraceVisualConcept
                 .OnClick(() =>
                 {
                     this.returnFromBrowser = true;
-                    webDialog.ShowLink("https://brace.example/brace/public/Home/documentation" + linkGet);
+                    webDialog.ShowLink(AppConfig.DOCU_URL + linkGet);
                 });
             // Donations and news appear only on the Desktop platform.
             if (this.Platform == Platforms.Desktop)
@@ -134,7 +134,7 @@ namespace BraceVisualConcept
                 .OnClick(() =>
                 {
                     this.returnFromBrowser = true;
-                    webDialog.ShowLink("https://brace.example/brace/public/Donations");
+                    webDialog.ShowLink(AppConfig.DONATIONS_URL);
                 });
                 g.AddButton().SetTitle("UserMenu.news")
                 .HideAlert()
@@ -142,7 +142,7 @@ namespace BraceVisualConcept
                 .OnClick(() =>
                 {
                     this.returnFromBrowser = true;
-                    webDialog.ShowLink("https://brace.example/brace/public/News");
+                    webDialog.ShowLink(AppConfig.NEWS_URL);
                 });
             }
             g.AddButton().SetTitle("UserMenu.about_us")
@@ -151,7 +151,7 @@ namespace BraceVisualConcept
                 .OnClick(() =>
                 {
                     this.returnFromBrowser = true;
-                    webDialog.ShowLink("https://brace.example/brace/public/Home/about_us" + linkGet);
+                    webDialog.ShowLink(AppConfig.ABOUT_US_URL + linkGet);
                 });
 
             g.AddButton().SetTitle("UserMenu.logout")

@@ -15,6 +15,11 @@ public static class StandInServer
     public static string Address => server.Value.Urls.First();
 
     /// <summary>
+    /// The stand-in's data (users, their teams, the mails it sent).
+    /// </summary>
+    public static BraceServer.Store Store => (BraceServer.Store)server.Value.Services.GetService(typeof(BraceServer.Store));
+
+    /// <summary>
     /// Points the app at the stand-in and starts from an empty state.
     /// </summary>
     public static void Use()
