@@ -93,6 +93,10 @@ namespace BraceServerInterface
             }
             PostRequestor.Instance.AddFormDictionary(form);
 
+            // The photo goes as a file part only when the form holds one.
+            if (!form.IsNullOrEmpty("IMAGE"))
+                PostRequestor.Instance.AddFile("IMAGE");
+
             PostRequestor.Instance.OnSuccess((PostRequestor.Response response) =>
             {
                 var newId = response.GetValue<int>("Id");

@@ -117,9 +117,10 @@ namespace BraceUtils
         public PlayerItem GetPlayerInSquadById(int id) => Squad.Find(p => p.Id == id);
 
         /// <summary>
-        /// The created players that are not in the selected team's squad.
+        /// The created players that are not in the selected team's squad, as unselected
+        /// PlayerSelectableItem copies for the selection list.
         /// </summary>
-        public List<PlayerItem> GetPlayerOutOfSquad() => Players.FindAll(p => GetPlayerInSquadById(p.Id) == null);
+        public List<PlayerItem> GetPlayerOutOfSquad() => Players.FindAll(p => GetPlayerInSquadById(p.Id) == null).ConvertAll<PlayerItem>(p => new PlayerSelectableItem(p));
         #endregion
 
         #region Calendar

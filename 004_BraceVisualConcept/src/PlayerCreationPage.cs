@@ -24,6 +24,9 @@ public class PlayerCreationPage : FormPage
 	{
 		base.DefinePage();
 		StartSection($"{nameof(PlayerCreationPage)}.section", BraceIcons.fa_user);
+		AddViewElement<IImagePicker>().
+			SetTitle("PlayerCreation.image_title").
+			PostKey = "IMAGE";
 		AddViewElement<ITextInput>().
 			SetTitle($"{nameof(PlayerCreationPage)}.name").
 			SetPlaceholder($"{nameof(PlayerCreationPage)}.name_hint").

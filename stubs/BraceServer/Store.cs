@@ -4,8 +4,8 @@ namespace BraceServer;
 
 public sealed partial class Store
 {
-    public const int DefaultTeamsLimit = 3;
-    public const int DefaultPlayersLimit = 30;
+    public const int DefaultTeamsLimit = 2;
+    public const int DefaultPlayersLimit = 50;
     public const int TournamentsLimit = 5;
 
     public readonly object Lock = new();
