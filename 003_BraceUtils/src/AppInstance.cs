@@ -246,7 +246,8 @@ namespace BraceUtils
 
         /// <summary>
         /// Builds the three formations of the editor from the stored ones (Ids 1 to 3); a missing
-        /// one gets the default line-up. Disqualified players are left out of the bench.
+        /// one gets the default line-up. Disqualified players are left out of the bench; the
+        /// players shown carry their status as bookings: a warning yellow, a disqualification red.
         /// </summary>
         public void GenerateConcreteFormations(List<DisqItem> disqualifications = null)
         {
@@ -256,6 +257,12 @@ namespace BraceUtils
             {
                 FormationItem item = Formations.Find(f => f.Id == id) ?? new FormationItem() { Id = id };
                 ConcreteFormations.Add(FormationBuilder.BuildConcreteFormation(item, pool));
+                foreach (FormationPlayerItem p in ConcreteFormations[id - 1].OnFieldPlayers.Concat(ConcreteFormations[id - 1].OnBenchPlayers))
+                {
+                    DisqStatus? status = disqualifications?.Find(d => d.Id == p.Id)?.Value;
+                    p.IsYellowBooked = status == DisqStatus.Warning;
+                    p.IsRedBooked = status == DisqStatus.Disqualification;
+                }
             }
         }
         #endregion

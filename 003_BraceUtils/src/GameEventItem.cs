@@ -76,9 +76,10 @@ namespace BraceUtils
 
         protected string GetNameSurname(int id)
         {
-            // An id of 0 means no player was recorded, and it shows as the missing-info text.
+            // An id of 0 means no player was recorded: an empty name, which the layouts replace
+            // with the event's own text or leave out.
             if (id == 0)
-                return Localization.GetText("Common.missing_info");
+                return string.Empty;
 
             // Names are resolved live from the app instance, so a player deleted later also shows
             // as missing.

@@ -538,6 +538,8 @@ namespace BraceVisualConcept
 				if(AppInstance.Instance.GameOngoing?.ActualFormation != null)
 				{
 					field?.SetFormation(AppInstance.Instance.GameOngoing.ActualFormation);
+					// An undone pattern change in the history brings the old pattern back.
+					formationFilter?.SetValue(AppInstance.Instance.GameOngoing.ActualFormation.Pattern);
 				}
 			}
 		}

@@ -136,7 +136,7 @@ public static class PlayerFieldPlacement
     
     /// <summary>
     /// A line count with no matching branch, such as "6", returns an empty list and draws no
-    /// markers. Count "3" with 7 players also matches neither inner branch and adds nothing.
+    /// markers.
     /// </summary>
     private static List<FieldPosition> BuildDefense(string pattern, int playerNumber)
     {
@@ -197,9 +197,9 @@ public static class PlayerFieldPlacement
         
         if (pattern.Equals("3"))
         {
-            // With 11 players the centre back sits lower (MiddleBottom) and the wide backs sit
+            // With 7 to 11 players the centre back sits lower (MiddleBottom) and the wide backs sit
             // higher, spread to the 18% and 83% columns.
-            if (playerNumber == 11)
+            if (playerNumber != 5)
             {
                 result.Add(new FieldPosition {
                     Block = FieldBlock.Defense,
