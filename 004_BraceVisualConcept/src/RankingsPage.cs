@@ -52,7 +52,7 @@ namespace BraceVisualConcept
             level.Icon = BraceIcons.fa_user;
             level.IconVisible = true;
             level.ImageVisible = false;
-            level.Banners = new() { item.PercentageFormat ? (item.Value * 100.0).ToString("0.0", CultureInfo.CurrentUICulture) + "%" : item.Value.ToString("0") };
+            level.Banners = new() { item.PercentageFormat ? (item.Value * 100.0).ToString("0.0", CultureInfo.CurrentUICulture) + "%" : item.GetStringValue() };
             level.BannerColors = new() { "#00665a" };
             return level;
         }
