@@ -164,6 +164,8 @@ namespace BraceServerInterface
             // read back in the success callback so the local note matches what was sent.
             form.Add("DATE", DateTime.Today);
             PostRequestor.Instance.AddFormDictionary(form);
+            if (!form.IsNullOrEmpty("IMAGE"))
+                PostRequestor.Instance.AddFile("IMAGE");
 
             PostRequestor.Instance.OnSuccess((PostRequestor.Response response) =>
             {
@@ -206,6 +208,8 @@ namespace BraceServerInterface
             PostRequestor.Instance.AddId(SelectedNote.Id);
 
             PostRequestor.Instance.AddFormDictionary(form);
+            if (!form.IsNullOrEmpty("IMAGE"))
+                PostRequestor.Instance.AddFile("IMAGE");
 
             PostRequestor.Instance.OnSuccess((PostRequestor.Response response) =>
             {

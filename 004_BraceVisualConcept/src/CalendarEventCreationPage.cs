@@ -20,17 +20,17 @@ namespace BraceVisualConcept
 
         protected override string PageName
         {
-            get { return "TournamentCreationPage.title"; }
+            get { return "CalendarEventCreationPage.title"; }
         }
 
         protected override string BottomButtonTitle
         {
-            get { return "TournamentCreationPage.button_text"; }
+            get { return "CalendarEventCreationPage.button_text"; }
         }
 
         protected override string InfoMessage
         {
-            get { return "TournamentCreationPage.info_dialog"; }
+            get { return "CalendarEventCreationPage.info_dialog"; }
         }
 
         public CalendarEventCreationPage( ViewElementCreator creator, INavigator navigator, Platforms platform ):

@@ -47,15 +47,16 @@ public class GameResumePage : ListPage<Item>
 		filter = AddViewElement<IToolbarFilter<int>>().AddTitle($"{nameof(GameResumePage)}.options").OnItemSelected(async (item) =>
 		{
 			filter?.SetValue(item);
-			// Notes open on their own page. Afterwards the filter returns to history (1), so 4
-			// never stays selected as a list view.
+			// Notes open on their own page. Afterwards the filter of a played game returns to
+			// history (1); an unplayed game lists only notes, so 4 stays.
 			if (item == 4)
 			{
 				AppInstance.Instance.ReferenceItem = Game;
 				EnterOnPending(2);
 				await Navigator.GoToPage(typeof(NoteListPage));
 				ExitFromPending();
-				filter?.SetValue(1);
+				if (Game?.WasPlayed ?? false)
+					filter?.SetValue(1);
 			}
 			else
 			{

@@ -15,6 +15,7 @@ public class NoteCreationPage : FormPage
 	protected override string BottomButtonTitle => $"{nameof(NoteCreationPage)}.button";
 	private ITextInput iTitle;
 	private ITextEditor iContent;
+	private IImagePicker iImage;
 
 	public NoteCreationPage(ViewElementCreator creator, INavigator navigator, Platforms platform)
 		: base(creator, navigator, platform)
@@ -36,6 +37,9 @@ public class NoteCreationPage : FormPage
 			SetPlaceholder($"{nameof(NoteCreationPage)}.note_content_hint").
 			SetLimit(200);
 		iContent.PostKey = "CON";
+		iImage = AddViewElement<IImagePicker>().
+			SetTitle($"{nameof(NoteCreationPage)}.note_image");
+		iImage.PostKey = "IMAGE";
 	}
 
 	protected override async Task FetchData()
@@ -59,6 +63,7 @@ public class NoteCreationPage : FormPage
 			{
 				iTitle?.SetText(AppInstance.Instance.SelectedNote.Title);
 				iContent?.SetText(AppInstance.Instance.SelectedNote.Content);
+				iImage?.SetImage(AppInstance.Instance.SelectedNote.Image);
 			}
 		}
 	}
