@@ -14,13 +14,6 @@ public class AccountJobTests
 
     public AccountJobTests() => StandInServer.Use();
 
-    private static void LogIn(Phone phone, string mail, string password)
-    {
-        phone.Type("Email", mail);
-        phone.Type("Password", password);
-        phone.Tap("Log in");
-    }
-
     [Fact]
     public void PasswordResetRefusesAMalformedMailThenMailsANewPassword()
     {
@@ -39,9 +32,9 @@ public class AccountJobTests
         Assert.Equal("LoginPage", phone.Page);
 
         string password = StandInServer.Store.Mails.Last(m => m.To == mail).Body.Split(' ').Last();
-        LogIn(phone, mail, "password1");
+        phone.LogIn(mail);
         Assert.Contains("toast: Access denied", phone.Screen);
-        LogIn(phone, mail, password);
+        phone.LogIn(mail, password);
         Assert.Equal("UserMenuPage", phone.Page);
     }
 
@@ -50,7 +43,7 @@ public class AccountJobTests
     {
         string mail = StandInServer.SignUp();
         using var phone = new Phone(data);
-        LogIn(phone, mail, "password1");
+        phone.LogIn(mail);
         phone.Tap("fa_pen_to_square");
         phone.Type("Name", "Mister");
         phone.Tap("Save changes");
@@ -71,9 +64,9 @@ public class AccountJobTests
         Assert.Contains("  Mister\n", phone.Screen);
         phone.Tap("Log out");
         phone.Tap("Log out");
-        LogIn(phone, mail, "password1");
+        phone.LogIn(mail);
         Assert.Contains("toast: Access denied", phone.Screen);
-        LogIn(phone, mail, "password2");
+        phone.LogIn(mail, "password2");
         Assert.Equal("UserMenuPage", phone.Page);
         Assert.Contains("  Mister\n", phone.Screen);
     }
@@ -86,7 +79,7 @@ public class AccountJobTests
         phone.Tap("Sign up");
         Assert.Contains("browser: " + AppConfig.TERM_OF_SERVICE_URL + "\n", phone.Tap("Read the terms of use"));
         phone.Tap("fa_angle_left");
-        LogIn(phone, mail, "password1");
+        phone.LogIn(mail);
 
         lock (StandInServer.Store.Lock)
         {
@@ -110,7 +103,7 @@ public class AccountJobTests
         string mail = StandInServer.SignUp();
         using (var phone = new Phone(data))
         {
-            LogIn(phone, mail, "password1");
+            phone.LogIn(mail);
             phone.Tap("Log out");
             phone.Tap("Log out");
             Assert.Equal("LoginPage", phone.Page);
@@ -124,7 +117,7 @@ public class AccountJobTests
     {
         string mail = StandInServer.SignUp();
         using (var phone = new Phone(data))
-            LogIn(phone, mail, "password1");
+            phone.LogIn(mail);
 
         using (var phone = new Phone(data))
         {
@@ -133,7 +126,7 @@ public class AccountJobTests
             phone.Tap("Delete my account");
             phone.Tap("Yes, delete everything");
             Assert.Equal("LoginPage", phone.Page);
-            LogIn(phone, mail, "password1");
+            phone.LogIn(mail);
             Assert.Contains("toast: Access denied", phone.Screen);
         }
         Assert.False(StandInServer.Store.Users.ContainsKey(mail));

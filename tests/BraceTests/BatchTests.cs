@@ -30,6 +30,14 @@ public static class StandInServer
         PostRequestor.Instance.Reset();
     }
 
+    public static MyDictionary Form(params (string Key, object Value)[] fields)
+    {
+        var form = new MyDictionary();
+        foreach (var (key, value) in fields)
+            form.Add(key, value);
+        return form;
+    }
+
     /// <summary>
     /// A new account on the stand-in, signed up as the app does it; returns its mail.
     /// </summary>

@@ -26,17 +26,9 @@ public class CalendarJobTests
         AppInstance.Instance.UserPassword = "password1";
         AppInstance.Instance.TeamsMaxNumber = 3;
         AppInstance.Instance.MaxPlayerNumber = 30;
-        Send(new TeamRequestor().CreateTeam(Form(("NAME", "Juniors"), ("DATE", new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1)))));
+        Send(new TeamRequestor().CreateTeam(StandInServer.Form(("NAME", "Juniors"), ("DATE", new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1)))));
         AppInstance.Instance.SelectedTeam = AppInstance.Instance.Teams[0];
         AppInstance.Instance.SelectedDay = DateTime.Today;
-    }
-
-    private static MyDictionary Form(params (string Key, object Value)[] fields)
-    {
-        var form = new MyDictionary();
-        foreach (var (key, value) in fields)
-            form.Add(key, value);
-        return form;
     }
 
     private static void Send(DedicatedRequestor req)
@@ -54,7 +46,7 @@ public class CalendarJobTests
     private void AddPlayers()
     {
         foreach (var (name, surname) in new[] { ("Marco", "Rossi"), ("Luca", "Bianchi") })
-            Send(new PlayersRequestor().CreatePlayer(Form(("NAME", name), ("SUR", surname), ("BIR", new DateTime(2012, 3, 5)),
+            Send(new PlayersRequestor().CreatePlayer(StandInServer.Form(("NAME", name), ("SUR", surname), ("BIR", new DateTime(2012, 3, 5)),
                 ("SEX", Sex.Male), ("POS", Positions.Forward)), true, AppInstance.Instance.SelectedTeam.Id));
     }
 
@@ -62,9 +54,7 @@ public class CalendarJobTests
     private Phone OpenTeam(string folder = null)
     {
         var phone = new Phone(folder ?? data);
-        phone.Type("Email", mail);
-        phone.Type("Password", "password1");
-        phone.Tap("Log in");
+        phone.LogIn(mail);
         phone.Tap("Teams");
         phone.Tap("Juniors");
         Assert.Equal("TeamMenuPage", phone.Page);
@@ -94,7 +84,7 @@ public class CalendarJobTests
     [Fact]
     public void CalendarCreatesEachKindOfEventAndDeletesOne()
     {
-        Send(new TournamentRequestor().CreateTournament(Form(("NAME", "League"), ("YC", 3), ("MIN", 45), ("TIMES", 2), ("ET", false))));
+        Send(new TournamentRequestor().CreateTournament(StandInServer.Form(("NAME", "League"), ("YC", 3), ("MIN", 45), ("TIMES", 2), ("ET", false))));
         using (var phone = OpenTeam())
         {
             OpenToday(phone);
@@ -149,7 +139,7 @@ public class CalendarJobTests
     public void TrainingPresencesAreSavedAndShownAgain()
     {
         AddPlayers();
-        Send(new CalendarRequestor(), r => r.CreateTrainingSession(Form(("DT", DateTime.Today))));
+        Send(new CalendarRequestor(), r => r.CreateTrainingSession(StandInServer.Form(("DT", DateTime.Today))));
         using var phone = OpenTeam();
         OpenToday(phone);
         phone.Tap("Training session");
@@ -176,8 +166,8 @@ public class CalendarJobTests
     public void NotesForAPlayerAnEventAndAGameWithAPhoto()
     {
         AddPlayers();
-        Send(new CalendarRequestor(), r => r.CreateGenericEvent(Form(("TITLE", "Meeting"), ("DT", DateTime.Today.AddHours(18)))));
-        Send(new CalendarRequestor(), r => r.CreateFriendlyGame(Form(("TITLE", "Rovers"), ("DT", DateTime.Today.AddHours(10)),
+        Send(new CalendarRequestor(), r => r.CreateGenericEvent(StandInServer.Form(("TITLE", "Meeting"), ("DT", DateTime.Today.AddHours(18)))));
+        Send(new CalendarRequestor(), r => r.CreateFriendlyGame(StandInServer.Form(("TITLE", "Rovers"), ("DT", DateTime.Today.AddHours(10)),
             ("LOC", Locations.Home), ("TIMES", 2), ("MIN", 45))));
         string photo = Path.Combine(data, "photo.png");
         byte[] bytes = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");

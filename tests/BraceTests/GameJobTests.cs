@@ -72,9 +72,7 @@ public class GameJobTests
         var phone = new Phone(data);
         if (logIn)
         {
-            phone.Type("Email", mail);
-            phone.Type("Password", "password1");
-            phone.Tap("Log in");
+            phone.LogIn(mail);
         }
         phone.Tap("Teams");
         phone.Tap("Juniors");

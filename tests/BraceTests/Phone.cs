@@ -45,5 +45,15 @@ public sealed class Phone : IDisposable
 
     public string Type(string field, string value, string kind = "(?:entry|editor|date|time|picker)", int skip = 0) => Do($"type {Find(kind, field, skip)} {value}");
 
+    /// <summary>
+    /// Logs in from the login page.
+    /// </summary>
+    public void LogIn(string mail, string password = "password1")
+    {
+        Type("Email", mail);
+        Type("Password", password);
+        Tap("Log in");
+    }
+
     public void Dispose() => host.Quit();
 }

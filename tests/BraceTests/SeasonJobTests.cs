@@ -22,9 +22,7 @@ public class SeasonJobTests
         string mail = StandInServer.SignUp();
         PlaySeason(mail);
         var phone = new Phone(data);
-        phone.Type("Email", mail);
-        phone.Type("Password", "password1");
-        phone.Tap("Log in");
+        phone.LogIn(mail);
         phone.Tap("Teams");
         phone.Tap("Juniors");
         Assert.Equal("TeamMenuPage", phone.Page);

@@ -33,14 +33,6 @@ public class ServerInterfaceTests : IDisposable
 
     public void Dispose() => Environment.SetEnvironmentVariable("BRACE_SERVER", server);
 
-    private static MyDictionary Form(params (string Key, object Value)[] fields)
-    {
-        var form = new MyDictionary();
-        foreach (var (key, value) in fields)
-            form.Add(key, value);
-        return form;
-    }
-
     /// <summary>
     /// Runs one action and the batch: the field refused (nothing sent), else the server error.
     /// </summary>
@@ -58,17 +50,17 @@ public class ServerInterfaceTests : IDisposable
     public async Task SignUpAndLoginFormsRefuseTheFirstBadField()
     {
         MyDictionary SignUp(string mail = "coach@example.org", string pwd = "12345678", string pwd2 = "12345678", bool terms = true) =>
-            Form(("EMAIL", mail), ("PWD", pwd), ("PWD2", pwd2), ("NAME", "Coach"), ("TU", terms));
+            StandInServer.Form(("EMAIL", mail), ("PWD", pwd), ("PWD2", pwd2), ("NAME", "Coach"), ("TU", terms));
         Assert.Equal("EMAIL", await Submit(new UserRequestor(), r => r.TrySubscription(SignUp(mail: "coach@"))));
         Assert.Equal("PWD", await Submit(new UserRequestor(), r => r.TrySubscription(SignUp(pwd: "1234567", pwd2: "1234567"))));
         Assert.Equal("PWD2", await Submit(new UserRequestor(), r => r.TrySubscription(SignUp(pwd2: "12345679"))));
         Assert.Equal("TU", await Submit(new UserRequestor(), r => r.TrySubscription(SignUp(terms: false))));
         Assert.Equal(Sent, await Submit(new UserRequestor(), r => r.TrySubscription(SignUp())));
 
-        Assert.Equal("PWD", await Submit(new UserRequestor(), r => r.DownloadUserinfo(Form(("EMAIL", "coach@example.org"), ("PWD", "")))));
-        Assert.Equal("EMAIL", await Submit(new UserRequestor(), r => r.DownloadUserinfo(Form(("EMAIL", "coach"), ("PWD", "secret")))));
+        Assert.Equal("PWD", await Submit(new UserRequestor(), r => r.DownloadUserinfo(StandInServer.Form(("EMAIL", "coach@example.org"), ("PWD", "")))));
+        Assert.Equal("EMAIL", await Submit(new UserRequestor(), r => r.DownloadUserinfo(StandInServer.Form(("EMAIL", "coach"), ("PWD", "secret")))));
         Assert.Equal("", app.UserMail);
-        Assert.Equal(Sent, await Submit(new UserRequestor(), r => r.DownloadUserinfo(Form(("EMAIL", " coach@example.org "), ("PWD", "secret")))));
+        Assert.Equal(Sent, await Submit(new UserRequestor(), r => r.DownloadUserinfo(StandInServer.Form(("EMAIL", " coach@example.org "), ("PWD", "secret")))));
         Assert.Equal("coach@example.org", app.UserMail);
     }
 
@@ -76,7 +68,7 @@ public class ServerInterfaceTests : IDisposable
     public async Task TeamAndPlayerFormsCheckTheirFieldsAndTheLimits()
     {
         MyDictionary Team(string name = "Team", bool withDate = true) =>
-            withDate ? Form(("NAME", name), ("DATE", new DateTime(2026, 8, 1)), ("LOGO", new byte[] { 1, 2 })) : Form(("NAME", name));
+            withDate ? StandInServer.Form(("NAME", name), ("DATE", new DateTime(2026, 8, 1)), ("LOGO", new byte[] { 1, 2 })) : StandInServer.Form(("NAME", name));
         app.TeamsMaxNumber = 2;
         Assert.Equal("NAME", await Submit(new TeamRequestor(), r => r.CreateTeam(Team(name: ""))));
         Assert.Equal("DATE", await Submit(new TeamRequestor(), r => r.CreateTeam(Team(withDate: false))));
@@ -87,7 +79,7 @@ public class ServerInterfaceTests : IDisposable
 
         MyDictionary Player(int age = 20, bool withSex = true)
         {
-            var form = Form(("NAME", "N"), ("SUR", "S"), ("BIR", DateTime.Today.AddYears(-age).AddDays(-1)), ("POS", Positions.Defender));
+            var form = StandInServer.Form(("NAME", "N"), ("SUR", "S"), ("BIR", DateTime.Today.AddYears(-age).AddDays(-1)), ("POS", Positions.Defender));
             if (withSex)
                 form.Add("SEX", Sex.Female);
             return form;
@@ -105,16 +97,16 @@ public class ServerInterfaceTests : IDisposable
     {
         var time = new DateTime(1, 1, 1, 18, 30, 0);
         app.SelectedDay = new DateTime(2026, 5, 10);
-        Assert.Equal("TITLE", await Submit(new CalendarRequestor(), r => r.CreateGenericEvent(Form(("DT", time)))));
-        Assert.Equal("LOC", await Submit(new CalendarRequestor(), r => r.CreateFriendlyGame(Form(("TITLE", "Rivals"), ("DT", time), ("TIMES", 2), ("MIN", 30)))));
-        Assert.Equal("TOU_ID", await Submit(new CalendarRequestor(), r => r.CreateCompetitiveGame(Form(("TITLE", "Rivals"), ("DT", time), ("LOC", Locations.Away)))));
-        var game = Form(("TITLE", "Rivals"), ("DT", time), ("LOC", Locations.Home), ("TOU_ID", new TournamentItem { Id = 7 }));
+        Assert.Equal("TITLE", await Submit(new CalendarRequestor(), r => r.CreateGenericEvent(StandInServer.Form(("DT", time)))));
+        Assert.Equal("LOC", await Submit(new CalendarRequestor(), r => r.CreateFriendlyGame(StandInServer.Form(("TITLE", "Rivals"), ("DT", time), ("TIMES", 2), ("MIN", 30)))));
+        Assert.Equal("TOU_ID", await Submit(new CalendarRequestor(), r => r.CreateCompetitiveGame(StandInServer.Form(("TITLE", "Rivals"), ("DT", time), ("LOC", Locations.Away)))));
+        var game = StandInServer.Form(("TITLE", "Rivals"), ("DT", time), ("LOC", Locations.Home), ("TOU_ID", new TournamentItem { Id = 7 }));
         Assert.Equal(Sent, await Submit(new CalendarRequestor(), r => r.CreateCompetitiveGame(game)));
         Assert.Equal(new DateTime(2026, 5, 10, 18, 30, 0), game.Get<DateTime>("DT"));
         Assert.Equal(7, game.Get<int>("TOU_ID"));
 
         MyDictionary Tournament(bool withET = true) =>
-            withET ? Form(("NAME", "Cup"), ("YC", 2), ("MIN", 30), ("TIMES", 2), ("ET", false)) : Form(("NAME", "Cup"), ("YC", 2), ("MIN", 30), ("TIMES", 2));
+            withET ? StandInServer.Form(("NAME", "Cup"), ("YC", 2), ("MIN", 30), ("TIMES", 2), ("ET", false)) : StandInServer.Form(("NAME", "Cup"), ("YC", 2), ("MIN", 30), ("TIMES", 2));
         Assert.Equal("ET", await Submit(new TournamentRequestor(), r => r.CreateTournament(Tournament(withET: false))));
         Assert.Equal(Sent, await Submit(new TournamentRequestor(), r => r.CreateTournament(Tournament())));
         for (int id = 1; id <= 5; id++)

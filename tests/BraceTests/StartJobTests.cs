@@ -15,13 +15,6 @@ public class StartJobTests
 
     public StartJobTests() => StandInServer.Use();
 
-    private static void LogIn(Phone phone, string mail, string password)
-    {
-        phone.Type("Email", mail);
-        phone.Type("Password", password);
-        phone.Tap("Log in");
-    }
-
     [Fact]
     public void LoginPageShowsItsTextsInTheUsersLanguage()
     {
@@ -49,7 +42,7 @@ public class StartJobTests
         using (var phone = new Phone(data))
         {
             Assert.Equal("LoginPage", phone.Page);
-            LogIn(phone, mail, "password1");
+            phone.LogIn(mail);
             Assert.Equal("UserMenuPage", phone.Page);
         }
 
@@ -81,7 +74,7 @@ public class StartJobTests
         string other = Directory.CreateTempSubdirectory("phone").FullName;
         using (var phone = new Phone(other))
         {
-            LogIn(phone, mail, "password1");
+            phone.LogIn(mail);
             Assert.Contains("toast: ", phone.Screen);
         }
         using (var phone = new Phone(other))
@@ -109,7 +102,7 @@ public class StartJobTests
         phone.Tap("Popup background");
         Assert.Equal("LoginPage", phone.Page);
 
-        LogIn(phone, mail, "password1");
+        phone.LogIn(mail);
         Assert.Equal("UserMenuPage", phone.Page);
     }
 
@@ -118,11 +111,11 @@ public class StartJobTests
     {
         string mail = StandInServer.SignUp();
         using var phone = new Phone(data);
-        LogIn(phone, mail, "password2");
+        phone.LogIn(mail, "password2");
         Assert.Contains("toast: Access denied", phone.Screen);
         Assert.Equal("LoginPage", phone.Page);
 
-        LogIn(phone, mail, "password1");
+        phone.LogIn(mail);
         Assert.Equal("UserMenuPage", phone.Page);
         Assert.Contains("  Coach\n", phone.Screen);
         Assert.Matches(@"tap Teams\n  0\n\[\d+\] tap Players\n  0\n", phone.Screen);

@@ -47,9 +47,7 @@ public class TeamPlayerJobTests
     private static Phone LoggedIn(string data, string mail)
     {
         var phone = new Phone(data);
-        phone.Type("Email", mail);
-        phone.Type("Password", "password1");
-        phone.Tap("Log in");
+        phone.LogIn(mail);
         Assert.Equal("UserMenuPage", phone.Page);
         return phone;
     }
