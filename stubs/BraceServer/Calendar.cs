@@ -71,7 +71,7 @@ public static partial class Responders
         {
             case "G":
             {
-                Dictionary<int, string> presences = r.Bool("WITH_PRES") && e.Presences != null ? e.Presences : new();
+                Dictionary<int, string?> presences = r.Bool("WITH_PRES") && e.Presences != null ? e.Presences : new();
                 return new
                 {
                     EX = e.Exercises.Select(x => new { x.Id, x.Name, Done = Server.Flag(x.Done) }).ToList(),
@@ -84,9 +84,9 @@ public static partial class Responders
                     e.Exercises.Add(new Exercise { Id = r.Store.NextId(), Name = (string?)x["Name"] ?? "", Done = (string?)x["Done"] is "1" });
                 return null;
             case "SP":
-                // Players left out of the list are absent.
-                e.Presences = r.List("PRES").Where(x => (string?)x["Status"] is "P" or "L")
-                    .GroupBy(x => (int?)x["PlayerId"] ?? 0).ToDictionary(g => g.Key, g => (string)g.Last()["Status"]!);
+                // Players left out of the list are absent; one sent with no status is not counted.
+                e.Presences = r.List("PRES").Where(x => (string?)x["Status"] is "P" or "L" or null)
+                    .GroupBy(x => (int?)x["PlayerId"] ?? 0).ToDictionary(g => g.Key, g => (string?)g.Last()["Status"]);
                 return null;
         }
         throw new Refusal(Codes.InvalidInput);

@@ -96,7 +96,7 @@ public sealed partial class CalendarEvent
     public bool WasPlayed;
     // Training sessions: exercises, and presences once saved (null until then)
     public readonly List<Exercise> Exercises = new();
-    public Dictionary<int, string>? Presences;
+    public Dictionary<int, string?>? Presences;
 }
 
 public sealed class Exercise

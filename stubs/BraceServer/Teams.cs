@@ -112,13 +112,13 @@ public static partial class Responders
         Player player = u.GetPlayer(r.Int("PlayerId"));
         int tournamentId = int.TryParse(r.Opt("TouID"), out int t) ? t : -1;
         PlayerStats stats = new();
-        // Trainings whose presences were saved: present, late, or else absent.
+        // Trainings whose presences were saved: present, late, not counted (no status), or else absent.
         foreach (CalendarEvent e in u.Events.Where(e => e.TeamId == team.Id && e.Type == CalendarEvent.Training && e.Presences != null))
         {
-            string status = e.Presences!.GetValueOrDefault(player.Id, "A");
+            string? status = e.Presences!.GetValueOrDefault(player.Id, "A");
             if (status == "P") stats.TrainingPresences++;
             else if (status == "L") stats.TrainingLatePresences++;
-            else stats.TrainingAbsences++;
+            else if (status != null) stats.TrainingAbsences++;
         }
         AddGameStats(u, team, player, tournamentId, stats);
         return stats;

@@ -139,27 +139,43 @@ public class CalendarJobTests
     public void TrainingPresencesAreSavedAndShownAgain()
     {
         AddPlayers();
+        Send(new PlayersRequestor().CreatePlayer(StandInServer.Form(("NAME", "Paolo"), ("SUR", "Verdi"), ("BIR", new DateTime(2012, 3, 5)),
+            ("SEX", Sex.Male), ("POS", Positions.Forward)), true, AppInstance.Instance.SelectedTeam.Id));
         Send(new CalendarRequestor(), r => r.CreateTrainingSession(StandInServer.Form(("DT", DateTime.Today))));
-        using var phone = OpenTeam();
-        OpenToday(phone);
-        phone.Tap("Training session");
-        Assert.Equal("TrainingPage", phone.Page);
-        Assert.Contains("tap L. Bianchi Absent\n", phone.Screen);
-        Assert.Contains("tap M. Rossi Absent\n", phone.Screen);
-        Assert.DoesNotContain("toast:", phone.Screen);
+        using (var phone = OpenTeam())
+        {
+            OpenToday(phone);
+            phone.Tap("Training session");
+            Assert.Equal("TrainingPage", phone.Page);
+            Assert.Contains("tap L. Bianchi Absent\n", phone.Screen);
+            Assert.Contains("tap M. Rossi Absent\n", phone.Screen);
+            Assert.DoesNotContain("toast:", phone.Screen);
 
-        // Absent, not counted, present, late.
-        for (int i = 0; i < 2; i++)
-            phone.Tap("L. Bianchi");
-        for (int i = 0; i < 3; i++)
-            phone.Tap("M. Rossi");
-        phone.Tap("Save attendance");
-        Assert.Contains("toast: Attendance saved", phone.Screen);
+            // Absent, not counted, present, late.
+            for (int i = 0; i < 2; i++)
+                phone.Tap("L. Bianchi");
+            for (int i = 0; i < 3; i++)
+                phone.Tap("M. Rossi");
+            phone.Tap("P. Verdi");
+            phone.Tap("Save attendance");
+            Assert.Contains("toast: Attendance saved", phone.Screen);
+        }
 
-        phone.Do("back");
-        phone.Tap("Training session");
-        Assert.Contains("tap L. Bianchi Present\n", phone.Screen);
-        Assert.Contains("tap M. Rossi Late\n", phone.Screen);
+        // A fresh download: a not counted player is neither present nor absent.
+        using (var phone = OpenTeam(Directory.CreateTempSubdirectory("phone").FullName))
+        {
+            OpenToday(phone);
+            phone.Tap("Training session");
+            Assert.Contains("tap L. Bianchi Present\n", phone.Screen);
+            Assert.Contains("tap M. Rossi Late\n", phone.Screen);
+            Assert.Contains("tap P. Verdi Not counted\n", phone.Screen);
+            phone.Do("back");
+            phone.Do("back");
+            phone.Do("back");
+            phone.Tap("Squad");
+            phone.Tap("P. Verdi");
+            Assert.Matches(@"Absences\n  0\n", phone.Screen);
+        }
     }
 
     [Fact]
