@@ -828,6 +828,7 @@ namespace BraceUtils
                 gei.Minute = minute;
                 gei.Time = time;
                 gei.MinutesPerTime = Game.MinutesPerTime;
+                gei.Times = Game.Times;
                 // Position is one-based and equals the stack depth after the push, e.g. the third
                 // event gets 3.
                 gei.Position = gameEvents.Count() + 1;

@@ -160,6 +160,7 @@ namespace BraceUtils
                 if (res.Game.IsFriendly)
                 {
                     item.MinutesPerTime = res.Game.MinutesPerTime;
+                    item.Times = res.Game.Times;
                 }
                 else
                 {
@@ -171,6 +172,7 @@ namespace BraceUtils
                         return null;
                     }
                     item.MinutesPerTime = tourn.MinutesPerTime;
+                    item.Times = tourn.Times;
                 }
 
                 if (item is CardItem)

@@ -49,7 +49,7 @@ public class GameJobTests
         tournament.Add("YC", 2);
         tournament.Add("MIN", 45);
         tournament.Add("TIMES", 2);
-        tournament.Add("ET", false);
+        tournament.Add("ET", true);
         new TournamentRequestor().CreateTournament(tournament);
         Fetch();
         foreach (var (title, day) in new[] { ("Game one", 0), ("Game two", 7) })
@@ -179,6 +179,11 @@ public class GameJobTests
             phone.Tap("Substitution");
             phone.Tap("P12");
             Assert.Equal("P01 P02 P03 P04 P05 P06 P08 P07 P12 P10 P11", Field(phone));
+            phone.Tap("fa_caret_right"); // extra time, minute 3
+            phone.Tap("fa_angle_right");
+            phone.Tap("fa_angle_right");
+            phone.Tap("P01");
+            phone.Tap("Penalty saved");
             phone.Tap("Formation 3-3-1-3");
             phone.Tap("4-4-2");
 
@@ -190,11 +195,12 @@ public class GameJobTests
             phone.Do("back");
             phone.Tap("Other options");
             phone.Tap("Game history");
-            Assert.Equal(10, Rows(phone, @"\d+'$"));
+            Assert.Equal(11, Rows(phone, @"\d+'$"));
             Assert.Contains("tap N. P11 Open play Assist: N. P10 1'", phone.Screen);
+            Assert.Matches(@"tap .*N. P01.* 93'\n", phone.Screen);
             Assert.Contains("tap Goal conceded Corner 1'", phone.Screen);
             phone.Tap("Delete last event");
-            Assert.Equal(9, Rows(phone, @"\d+'$"));
+            Assert.Equal(10, Rows(phone, @"\d+'$"));
             phone.Do("back");
             Assert.Contains("tap Formation 3-3-1-3", phone.Screen);
             phone.Tap("Formation 3-3-1-3");
@@ -217,10 +223,11 @@ public class GameJobTests
             Assert.Equal("GamePage", phone.Page);
             Assert.Matches(@"  1\n  -\n  2\n", phone.Screen);
             Assert.Contains("tap Formation 4-4-2", phone.Screen);
-            Assert.Contains("  2nd Half", phone.Screen);
+            Assert.Contains("  Extra time", phone.Screen);
             phone.Tap("Other options");
             phone.Tap("Game history");
-            Assert.Equal(10, Rows(phone, @"\d+'$"));
+            Assert.Equal(11, Rows(phone, @"\d+'$"));
+            Assert.Matches(@"tap .*N. P01.* 93'\n", phone.Screen);
             phone.Do("back");
             phone.Tap("Other options");
             phone.Tap("End and save the game");
@@ -252,7 +259,7 @@ public class GameJobTests
         review.SetGame(played);
         review.DownloadData();
         Fetch();
-        Assert.Equal(8, AppInstance.Instance.GameEvents.Count);
+        Assert.Equal(9, AppInstance.Instance.GameEvents.Count);
         Assert.Equal(12, AppInstance.Instance.Grades.Count);
 
         using (var phone = OpenTeam())
