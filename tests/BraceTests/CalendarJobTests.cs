@@ -45,7 +45,7 @@ public class CalendarJobTests
 
     private void AddPlayers()
     {
-        foreach (var (name, surname) in new[] { ("Marco", "Rossi"), ("Luca", "Bianchi") })
+        foreach (var (name, surname) in new[] { ("Marco", "Rossi"), ("Luca", "Bianchi"), ("Paolo", "Verdi") })
             Send(new PlayersRequestor().CreatePlayer(StandInServer.Form(("NAME", name), ("SUR", surname), ("BIR", new DateTime(2012, 3, 5)),
                 ("SEX", Sex.Male), ("POS", Positions.Forward)), true, AppInstance.Instance.SelectedTeam.Id));
     }
@@ -139,8 +139,6 @@ public class CalendarJobTests
     public void TrainingPresencesAreSavedAndShownAgain()
     {
         AddPlayers();
-        Send(new PlayersRequestor().CreatePlayer(StandInServer.Form(("NAME", "Paolo"), ("SUR", "Verdi"), ("BIR", new DateTime(2012, 3, 5)),
-            ("SEX", Sex.Male), ("POS", Positions.Forward)), true, AppInstance.Instance.SelectedTeam.Id));
         Send(new CalendarRequestor(), r => r.CreateTrainingSession(StandInServer.Form(("DT", DateTime.Today))));
         using (var phone = OpenTeam())
         {
