@@ -62,7 +62,7 @@ namespace BraceUtils
                     LocalTeam stored = null;
                     if (value != null)
                         storedTeams.TryGetValue(value.Id, out stored);
-                    Squad = stored == null ? new List<PlayerItem>() : stored.Squad.Select(s => GetPlayerById(s.PlayerId)).Where(p => p != null).ToList();
+                    Squad = stored == null ? new List<PlayerItem>() : SquadOf(stored);
                     Calendar = stored == null ? new List<CalendarEventItem>() : stored.GenericEvents.Concat(stored.Games).Concat(stored.TrainingSessions).ToList();
                     Tournaments = stored?.Tournaments ?? new List<TournamentItem>();
                     Formations = stored?.Formations ?? new List<FormationItem>();
@@ -96,6 +96,11 @@ namespace BraceUtils
         }
 
         public PlayerItem GetPlayerById(int id) => Players.Find(p => p.Id == id);
+
+        /// <summary>
+        /// The players of a kept team's squad that are still among the created ones.
+        /// </summary>
+        private List<PlayerItem> SquadOf(LocalTeam team) => team.Squad.Select(s => GetPlayerById(s.PlayerId)).Where(p => p != null).ToList();
 
         /// <summary>
         /// A deleted player leaves the squad too.
@@ -146,12 +151,14 @@ namespace BraceUtils
             return res;
         }
 
+        private List<CalendarEventItem> EventsOn(DateTime date) => GetCalendar(true).FindAll(e => e.DateTime.Date == date.Date);
+
         /// <summary>
         /// The events of SelectedDay, birthdays included, in time order.
         /// </summary>
         public List<CalendarEventItem> GetDayCalendarEvents()
         {
-            List<CalendarEventItem> res = GetCalendar(true).FindAll(e => e.DateTime.Date == SelectedDay.Date);
+            List<CalendarEventItem> res = EventsOn(SelectedDay);
             res.Sort();
             return res;
         }
@@ -164,7 +171,7 @@ namespace BraceUtils
         public int ReadEventsOnTheDay(DateTime date)
         {
             int res = 0;
-            foreach (CalendarEventItem e in GetCalendar(true).FindAll(e => e.DateTime.Date == date.Date))
+            foreach (CalendarEventItem e in EventsOn(date))
             {
                 int code;
                 if (e is GameItem g)
@@ -387,8 +394,7 @@ namespace BraceUtils
                 storedTeams[localTeam.Id] = localTeam;
                 if (localTeam.GamePaused == null)
                     continue;
-                List<PlayerItem> squad = localTeam.Squad.Select(s => GetPlayerById(s.PlayerId)).Where(p => p != null).ToList();
-                GameInstance game = GameInstanceConverter.ToGameInstance(localTeam.GamePaused, squad, localTeam.Games.FindAll(g => !g.WasPlayed), localTeam.Tournaments);
+                GameInstance game = GameInstanceConverter.ToGameInstance(localTeam.GamePaused, SquadOf(localTeam), localTeam.Games.FindAll(g => !g.WasPlayed), localTeam.Tournaments);
                 if (game != null)
                     ongoingGames[localTeam.Id] = game;
             }
