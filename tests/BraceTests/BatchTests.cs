@@ -30,6 +30,11 @@ public static class StandInServer
         PostRequestor.Instance.Reset();
     }
 
+    /// <summary>
+    /// Sends the queued batch and waits for its replies.
+    /// </summary>
+    public static void Fetch() => PostRequestor.Instance.FetchResponse().Wait();
+
     public static MyDictionary Form(params (string Key, object Value)[] fields)
     {
         var form = new MyDictionary();
@@ -44,13 +49,7 @@ public static class StandInServer
     public static string SignUp(string password = "password1")
     {
         string mail = $"coach{Guid.NewGuid():N}@example.org";
-        var form = new MyDictionary();
-        form.Add("EMAIL", mail);
-        form.Add("PWD", password);
-        form.Add("PWD2", password);
-        form.Add("NAME", "Coach");
-        form.Add("TU", true);
-        new UserRequestor().TrySubscription(form);
+        new UserRequestor().TrySubscription(Form(("EMAIL", mail), ("PWD", password), ("PWD2", password), ("NAME", "Coach"), ("TU", true)));
         PostRequestor.Instance.FetchResponse(false).Wait();
         return mail;
     }
@@ -64,13 +63,7 @@ public class BatchTests
 {
     public BatchTests() => StandInServer.Use();
 
-    private static MyDictionary Login(string mail, string password)
-    {
-        var form = new MyDictionary();
-        form.Add("EMAIL", mail);
-        form.Add("PWD", password);
-        return form;
-    }
+    private static MyDictionary Login(string mail, string password) => StandInServer.Form(("EMAIL", mail), ("PWD", password));
 
     [Fact]
     public async Task EachReplyGoesToTheRequestWithItsResponder()

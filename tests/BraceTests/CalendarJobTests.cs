@@ -33,7 +33,7 @@ public class CalendarJobTests
 
     private static void Send(DedicatedRequestor req)
     {
-        PostRequestor.Instance.FetchResponse().Wait();
+        StandInServer.Fetch();
         Assert.Null(req.ServerError);
     }
 

@@ -28,44 +28,25 @@ public class GameJobTests
         mail = StandInServer.SignUp();
         var app = AppInstance.Instance;
         (app.UserMail, app.UserPassword, app.TeamsMaxNumber, app.MaxPlayerNumber) = (mail, "password1", 3, 30);
-        var team = new MyDictionary();
-        team.Add("NAME", "Juniors");
-        team.Add("DATE", new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1));
-        new TeamRequestor().CreateTeam(team);
-        Fetch();
+        new TeamRequestor().CreateTeam(StandInServer.Form(("NAME", "Juniors"), ("DATE", new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1))));
+        StandInServer.Fetch();
         app.SelectedTeam = app.Teams[0];
         for (int i = 1; i <= 14; i++)
         {
-            var player = new MyDictionary();
-            player.Add("NAME", "N");
-            player.Add("SUR", $"P{i:00}");
-            player.Add("BIR", new DateTime(2010, 1, 1));
-            player.Add("SEX", Sex.Male);
-            player.Add("POS", i == 1 ? Positions.Goalkeeper : i <= 6 ? Positions.Defender : i <= 10 ? Positions.Midfielder : Positions.Forward);
-            new PlayersRequestor().CreatePlayer(player, true, app.SelectedTeam.Id);
+            var position = i == 1 ? Positions.Goalkeeper : i <= 6 ? Positions.Defender : i <= 10 ? Positions.Midfielder : Positions.Forward;
+            new PlayersRequestor().CreatePlayer(StandInServer.Form(("NAME", "N"), ("SUR", $"P{i:00}"), ("BIR", new DateTime(2010, 1, 1)),
+                ("SEX", Sex.Male), ("POS", position)), true, app.SelectedTeam.Id);
         }
-        var tournament = new MyDictionary();
-        tournament.Add("NAME", "League");
-        tournament.Add("YC", 2);
-        tournament.Add("MIN", 45);
-        tournament.Add("TIMES", 2);
-        tournament.Add("ET", true);
-        new TournamentRequestor().CreateTournament(tournament);
-        Fetch();
+        new TournamentRequestor().CreateTournament(StandInServer.Form(("NAME", "League"), ("YC", 2), ("MIN", 45), ("TIMES", 2), ("ET", true)));
+        StandInServer.Fetch();
         foreach (var (title, day) in new[] { ("Game one", 0), ("Game two", 7) })
         {
             app.SelectedDay = DateTime.Today.AddDays(day);
-            var game = new MyDictionary();
-            game.Add("TITLE", title);
-            game.Add("DT", DateTime.Today.AddHours(15));
-            game.Add("LOC", Locations.Home);
-            game.Add("TOU_ID", app.Tournaments[0]);
-            new CalendarRequestor().CreateCompetitiveGame(game);
-            Fetch();
+            new CalendarRequestor().CreateCompetitiveGame(StandInServer.Form(("TITLE", title), ("DT", DateTime.Today.AddHours(15)),
+                ("LOC", Locations.Home), ("TOU_ID", app.Tournaments[0])));
+            StandInServer.Fetch();
         }
     }
-
-    private static void Fetch() => PostRequestor.Instance.FetchResponse().Wait();
 
     private Phone OpenTeam(bool logIn = false)
     {
@@ -258,7 +239,7 @@ public class GameJobTests
         var review = new GameReviewRequestor();
         review.SetGame(played);
         review.DownloadData();
-        Fetch();
+        StandInServer.Fetch();
         Assert.Equal(9, AppInstance.Instance.GameEvents.Count);
         Assert.Equal(12, AppInstance.Instance.Grades.Count);
 
@@ -286,7 +267,7 @@ public class GameJobTests
         ongoing.CreateGoal(GoalOn.Corner, false);
         ongoing.BookPlayer(Id("P03"), false);
         new GameRequestor().SendGameEventsAndSummons(game, ongoing.OwnTeamScore, ongoing.OpposingTeamScore, ongoing.GameEvents, ongoing.GetPlayerSummons());
-        Fetch();
+        StandInServer.Fetch();
         app.RemoveOnGoingGame();
 
         void OpenReview(Phone phone)

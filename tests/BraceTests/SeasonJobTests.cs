@@ -160,43 +160,33 @@ public class SeasonJobTests
         AppInstance.Instance.UserMail = mail;
         AppInstance.Instance.UserPassword = "password1";
         new UserRequestor().DownloadUserinfo();
-        Fetch();
-        var team = new MyDictionary();
-        team.Add("NAME", "Juniors");
-        team.Add("DATE", new DateTime(2026, 8, 1));
-        new TeamRequestor().CreateTeam(team);
-        Fetch();
+        StandInServer.Fetch();
+        new TeamRequestor().CreateTeam(StandInServer.Form(("NAME", "Juniors"), ("DATE", new DateTime(2026, 8, 1))));
+        StandInServer.Fetch();
         AppInstance.Instance.SelectedTeam = AppInstance.Instance.Teams[0];
         int teamId = AppInstance.Instance.SelectedTeam.Id;
         for (int i = 1; i <= 13; i++)
         {
-            var player = new MyDictionary();
-            player.Add("NAME", "P" + i);
-            player.Add("SUR", "S" + i.ToString("00"));
-            player.Add("BIR", new DateTime(2010, 1, i));
-            player.Add("SEX", Sex.Male);
-            player.Add("POS", i == 1 ? Positions.Goalkeeper : Positions.Midfielder);
-            new PlayersRequestor().CreatePlayer(player, true, teamId);
-            Fetch();
+            new PlayersRequestor().CreatePlayer(StandInServer.Form(("NAME", "P" + i), ("SUR", "S" + i.ToString("00")), ("BIR", new DateTime(2010, 1, i)),
+                ("SEX", Sex.Male), ("POS", i == 1 ? Positions.Goalkeeper : Positions.Midfielder)), true, teamId);
+            StandInServer.Fetch();
         }
         AddTournament("League", 45, false);
         AddTournament("Cup", 30, true);
-        Fetch();
+        StandInServer.Fetch();
         var calendar = new CalendarRequestor();
         AppInstance.Instance.SelectedDay = new DateTime(2026, 11, 8);
         calendar.CreateCompetitiveGame(Game("Lions", Locations.Home, "League"));
-        Fetch();
+        StandInServer.Fetch();
         AppInstance.Instance.SelectedDay = new DateTime(2026, 11, 15);
         calendar.CreateCompetitiveGame(Game("Tigers", Locations.Away, "Cup"));
-        Fetch();
+        StandInServer.Fetch();
         AppInstance.Instance.SelectedDay = new DateTime(2026, 11, 10);
-        var training = new MyDictionary();
-        training.Add("DT", new DateTime(2026, 11, 10, 18, 0, 0));
-        calendar.CreateTrainingSession(training);
-        Fetch();
+        calendar.CreateTrainingSession(StandInServer.Form(("DT", new DateTime(2026, 11, 10, 18, 0, 0))));
+        StandInServer.Fetch();
         new PlayersRequestor().DownloadSquad();
         new CalendarRequestor().DownloadCalendarEvents();
-        Fetch();
+        StandInServer.Fetch();
         int P(int i) => AppInstance.Instance.GetSquad()[i - 1].Id;
 
         // Juniors - Lions at home: 3-1; P12 comes on for P11, P8 is sent off.
@@ -229,34 +219,18 @@ public class SeasonJobTests
         }).ToList();
         var trainingRequestor = new TrainingRequestor();
         trainingRequestor.SavePresences(presences, session);
-        Fetch();
+        StandInServer.Fetch();
         Assert.Null(trainingRequestor.ServerError);
         PostRequestor.Instance.Reset();
         AppInstance.ClearInstance();
     }
 
-    private static void Fetch() => PostRequestor.Instance.FetchResponse().Wait();
+    private static void AddTournament(string name, int minutes, bool extraTime) =>
+        new TournamentRequestor().CreateTournament(StandInServer.Form(("NAME", name), ("YC", 3), ("MIN", minutes), ("TIMES", 2), ("ET", extraTime)));
 
-    private static void AddTournament(string name, int minutes, bool extraTime)
-    {
-        var form = new MyDictionary();
-        form.Add("NAME", name);
-        form.Add("YC", 3);
-        form.Add("MIN", minutes);
-        form.Add("TIMES", 2);
-        form.Add("ET", extraTime);
-        new TournamentRequestor().CreateTournament(form);
-    }
-
-    private static MyDictionary Game(string title, Locations location, string tournament)
-    {
-        var form = new MyDictionary();
-        form.Add("TITLE", title);
-        form.Add("DT", new DateTime(2000, 1, 1, 15, 0, 0));
-        form.Add("LOC", location);
-        form.Add("TOU_ID", AppInstance.Instance.GetTournaments(false).Single(t => t.Name == tournament));
-        return form;
-    }
+    private static MyDictionary Game(string title, Locations location, string tournament) =>
+        StandInServer.Form(("TITLE", title), ("DT", new DateTime(2000, 1, 1, 15, 0, 0)), ("LOC", location),
+            ("TOU_ID", AppInstance.Instance.GetTournaments(false).Single(t => t.Name == tournament)));
 
     /// <summary>As the phone starts a game: the first formation, then the summoned bench players (by squad number).</summary>
     private static GameInstance StartGame(string title, params int[] bench)
@@ -283,13 +257,13 @@ public class SeasonJobTests
     {
         var game = new GameRequestor();
         game.SendGameEventsAndSummons(g.Game, g.OwnTeamScore, g.OpposingTeamScore, g.GameEvents, g.GetPlayerSummons());
-        Fetch();
+        StandInServer.Fetch();
         Assert.Null(game.ServerError);
         var review = new GameReviewRequestor();
         review.SetGame(g.Game);
         review.SendGrades(grades.Select(x => new PlayerGradeItem { PlayerId = x.Key, Grade = x.Value }).ToList());
         review.SaveManOfTheMatch(AppInstance.Instance.GetPlayerById(manOfTheMatch));
-        Fetch();
+        StandInServer.Fetch();
         Assert.Null(review.ServerError);
         AppInstance.Instance.RemoveOnGoingGame();
     }

@@ -50,11 +50,8 @@ public class StartJobTests
         AppInstance.Instance.UserMail = mail;
         AppInstance.Instance.UserPassword = "password1";
         AppInstance.Instance.TeamsMaxNumber = 3;
-        var team = new MyDictionary();
-        team.Add("NAME", "Juniors");
-        team.Add("DATE", new DateTime(2026, 8, 1));
-        new TeamRequestor().CreateTeam(team);
-        PostRequestor.Instance.FetchResponse().Wait();
+        new TeamRequestor().CreateTeam(StandInServer.Form(("NAME", "Juniors"), ("DATE", new DateTime(2026, 8, 1))));
+        StandInServer.Fetch();
 
         using (var phone = new Phone(data))
         {

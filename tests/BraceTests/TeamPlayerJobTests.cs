@@ -26,21 +26,11 @@ public class TeamPlayerJobTests
         AppInstance.Instance.UserPassword = "password1";
         AppInstance.Instance.TeamsMaxNumber = 2;
         AppInstance.Instance.MaxPlayerNumber = 50;
-        var team = new MyDictionary();
-        team.Add("NAME", "Juniors");
-        team.Add("DATE", new DateTime(2026, 8, 1));
-        new TeamRequestor().CreateTeam(team);
+        new TeamRequestor().CreateTeam(StandInServer.Form(("NAME", "Juniors"), ("DATE", new DateTime(2026, 8, 1))));
         foreach (string surname in surnames)
-        {
-            var player = new MyDictionary();
-            player.Add("NAME", "Paolo");
-            player.Add("SUR", surname);
-            player.Add("BIR", new DateTime(2010, 3, 1));
-            player.Add("SEX", Sex.Male);
-            player.Add("POS", Positions.Defender);
-            new PlayersRequestor().CreatePlayer(player, false);
-        }
-        PostRequestor.Instance.FetchResponse().Wait();
+            new PlayersRequestor().CreatePlayer(StandInServer.Form(("NAME", "Paolo"), ("SUR", surname), ("BIR", new DateTime(2010, 3, 1)),
+                ("SEX", Sex.Male), ("POS", Positions.Defender)), false);
+        StandInServer.Fetch();
         return mail;
     }
 
