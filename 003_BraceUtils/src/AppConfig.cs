@@ -272,9 +272,9 @@ namespace BraceUtils
 			public const int PLAYER_SURNAME_MAX_LENGTH = 30;
 
 			// Defaults
-			public const int DEFAULT_HEIGHT = 80;
+			public const int DEFAULT_HEIGHT = 180;
 
-			public const int DEFAULT_WEIGHT = 180;
+			public const int DEFAULT_WEIGHT = 80;
 
 			public const int MIN_HEIGHT = 100;
 

@@ -85,7 +85,7 @@ namespace BraceUtils
         /// </summary>
         public override object ReadJson(JsonReader reader, Type objectType, object? existingValue, JsonSerializer serializer)
         {
-            string? value = Convert.ToString(reader.Value);
+            string? value = reader.Value?.ToString();
             if (value == null) return Locations.Na;
             if (value.Equals((-1).ToString())) return Locations.Na;
             if (value.Equals((1).ToString())) return Locations.Home;
@@ -173,11 +173,12 @@ namespace BraceUtils
             if (status == PresenceStatus.Present) writer.WriteValue("P");
             else if (status == PresenceStatus.OnDelay) writer.WriteValue("L");
             else if (status == PresenceStatus.Absent) writer.WriteValue("A");
+            else writer.WriteNull();
         }
 
         /// <summary>
-        /// Both a null token and an unknown code read as NoConsiderable, which no converter method
-        /// here writes.
+        /// Both a null token and an unknown code read as NoConsiderable, which WriteJson writes as
+        /// null.
         /// </summary>
         public override object ReadJson(JsonReader reader, Type objectType, object? existingValue, JsonSerializer serializer)
         {

@@ -49,12 +49,11 @@ namespace BraceUtils
         }
 
         /// <summary>
-        /// The copy passes through the PlayerItem constructor, which copies the booking flags back
-        /// from this instance.
+        /// The copy passes through the PlayerItem constructor, then its booking flags are cleared.
         /// </summary>
         public FormationPlayerItem CopyExceptBooking()
             {  
-            return new FormationPlayerItem((PlayerItem)this);
+            return new FormationPlayerItem((PlayerItem)this) { IsYellowBooked = false, IsRedBooked = false };
             }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace BraceUtils
                 else if (Time == GameTimes.FourthTime)
                     return (4 * MinutesPerTime).ToString() + "+" + (Minute - MinutesPerTime).ToString() + "'";
                 else
-                    return (Minute + Times * 2).ToString() + "'";
+                    return (Minute + MinutesPerTime * Times).ToString() + "'";
                 }
         }
 

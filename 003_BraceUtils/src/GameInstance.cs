@@ -279,11 +279,9 @@ namespace BraceUtils
                 // quarters, then extra time.
                 GameTimes newTime = GoToNextTime(time, Game.Times);
 
-                // This check uses the period before advancing: stepping on from extra time in a
-                // competition without extra time steps back one period instead.
-                if (Competition != null && !Competition.WithET && time == GameTimes.ExtraTime)
+                // A competition without extra time stays in its last regular period.
+                if (Competition != null && !Competition.WithET && newTime == GameTimes.ExtraTime)
                 {
-                    PreviuosTime();
                     return;
                 }
 
@@ -855,6 +853,7 @@ namespace BraceUtils
             {
                 case GoalScoredItem g:
                     OwnTeamScore--;
+                    AssistmanMissing = false;
                     break;
                 case GoalConcededItem g:
                     OpposingTeamScore--;

@@ -136,6 +136,10 @@ namespace BraceUtils
                 return null;
             }
             res.Game = game;
+            if (!game.IsFriendly && tournaments.Find(x => (x.Id == game.TournamentID)) == null)
+            {
+                return null;
+            }
 
             List<GameEventItem> tempItems = new List<GameEventItem>();
 
@@ -164,8 +168,7 @@ namespace BraceUtils
                 }
                 else
                 {
-                    // The tournament is looked up once per event; with no events a missing
-                    // tournament goes unnoticed and loading still succeeds.
+                    // The tournament is looked up once per event.
                     TournamentItem tourn = tournaments.Find(x => (x.Id == res.Game.TournamentID));
                     if (tourn == null)
                     {

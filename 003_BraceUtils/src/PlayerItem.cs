@@ -61,9 +61,9 @@ namespace BraceUtils
             // leap-year rule.
             int[] days = new int[] { 31, -1, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31 };
             int correction = 0;
-            // Only a day-of-month later than the birthday's day leaves correction non-zero; any
+            // Only a day-of-month earlier than the birthday's day leaves correction non-zero; any
             // non-zero value is folded to 1 below.
-            if (DateTime.Today.Day > birthday.Day)
+            if (DateTime.Today.Day < birthday.Day)
                 correction = days[birthday.Month - 1];
 
             if (correction == -1)
@@ -78,7 +78,7 @@ namespace BraceUtils
                 correction = 1;
 
             // If the birthday month plus the day step is past today's month, one year is taken
-            // off. Example: birthday 1990-05-10, today 2024-05-20 gives 5+1 > 5, so the age is 33.
+            // off. Example: birthday 1990-05-10, today 2024-05-05 gives 5+1 > 5, so the age is 33.
             if (birthday.Month + correction > DateTime.Today.Month)
                 correction = 1;
             else
@@ -95,7 +95,7 @@ namespace BraceUtils
             // of today.
             int[] days = new int[] { 31, -1, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31 };
             int correction = 0;
-            if (date.Day > this.Birthday.Day)
+            if (date.Day < this.Birthday.Day)
                 correction = days[this.Birthday.Month - 1];
 
             if (correction == -1)

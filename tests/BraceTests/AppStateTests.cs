@@ -282,5 +282,28 @@ public class AppStateTests
         ongoing.DeleteLastEvent();
         Assert.Equal(new[] { 1, 2, 3, 4, 5 }, ongoing.ActualFormation.OnFieldPlayers.Select(p => p.Id));
         Assert.False(ongoing.ActualFormation.Goalkeeper.IsRedBooked);
+
+        // An undone goal takes its pending assist with it.
+        Assert.True(ongoing.CreateGoal(GoalOn.Action, true, 3));
+        ongoing.DeleteLastEvent();
+        Assert.False(ongoing.AddAssistman(2));
+    }
+
+    [Fact]
+    public void EventMinutesCountOnFromThePeriodsBefore()
+    {
+        string Minute(GameTimes time, int minute) =>
+            new CardItem { Time = time, Minute = minute, MinutesPerTime = 30, Times = 2 }.GetMinuteString();
+        Assert.Equal("40'", Minute(GameTimes.SecondTime, 10));
+        Assert.Equal("60+2'", Minute(GameTimes.SecondTime, 32));
+        Assert.Equal("62'", Minute(GameTimes.ExtraTime, 2));
+        Assert.Equal("95'", Minute(GameTimes.ExtraTime, 35));
+    }
+
+    [Fact]
+    public void ACopyOfABookedPlayerHasNoBooking()
+    {
+        var copy = new FormationPlayerItem(Player(2)) { IsYellowBooked = true, IsRedBooked = true }.CopyExceptBooking();
+        Assert.Equal((2, false, false), (copy.Id, copy.IsYellowBooked, copy.IsRedBooked));
     }
 }

@@ -1,7 +1,9 @@
+using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using BraceServerInterface;
 using BraceUtils;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace BraceTests;
@@ -129,6 +131,21 @@ public class ServerInterfaceTests : IDisposable
         Assert.Null(calendar.ServerError);
         Assert.Single(app.Calendar);
         Assert.False(app.Online);
+    }
+
+    [Fact]
+    public void FormsAreWrittenTheSameUnderACommaCulture()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal("172.5", (string)JObject.Parse(StandInServer.Form(("H", 172.5)).ToJson())["H"]);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -47,11 +47,11 @@ public class TeamPlayerJobTests
     /// </summary>
     private static void Swipe(Phone phone, string row) => phone.Do($"tap {phone.Find("tap", row) + 1}");
 
-    private static void CreatePlayer(Phone phone, string name, string surname, string sex, string position)
+    private static void CreatePlayer(Phone phone, string name, string surname, string sex, string position, string birthday = "2010-03-01")
     {
         phone.Type("Name", name);
         phone.Type("Surname", surname);
-        phone.Type("Date of birth", "2010-03-01");
+        phone.Type("Date of birth", birthday);
         phone.Tap("Select");
         phone.Tap(sex);
         phone.Tap("Select");
@@ -189,7 +189,9 @@ public class TeamPlayerJobTests
 
             phone.Tap("Add players");
             phone.Tap("Create a new player");
-            CreatePlayer(phone, "Anna", "Neri", "Female", "Goalkeeper");
+            // Born this month 16 years ago, on a day before today's (or after it on the 1st).
+            var today = DateTime.Today;
+            CreatePlayer(phone, "Anna", "Neri", "Female", "Goalkeeper", $"{today.Year - 16}-{today.Month:00}-{(today.Day == 1 ? 2 : 1):00}");
             phone.Tap("fa_angle_left");
             Swipe(phone, "Verdi");
             phone.Tap("Remove from squad");
@@ -199,6 +201,7 @@ public class TeamPlayerJobTests
             phone.Tap("Neri");
             Assert.Equal("PlayerPage", phone.Page);
             Assert.Contains("  Anna\n  Neri\n", phone.Screen);
+            Assert.Matches($@"Age\n  {(today.Day == 1 ? 15 : 16)}\n", phone.Screen);
             Assert.Matches(@"Goals scored\n  0\n", phone.Screen);
             Assert.Matches(@"Goals conceded\n  0\n", phone.Screen);
             Assert.Matches(@"Absences\n  0\n", phone.Screen);

@@ -229,9 +229,8 @@ namespace BraceServerInterface
                     // double implication
                     else if (value is double)
                     {
-                        // Formats with the current culture, so 2.5 gives "2.5" under en-US but
-                        // "2,5" under de-DE.
-                        toSerlialize.Add(i, ((double)value).ToString());
+                        // Formats with the invariant culture, so 2.5 gives "2.5" under any culture.
+                        toSerlialize.Add(i, ((double)value).ToString(CultureInfo.InvariantCulture));
                     }
                     // For some reason debug of javascript doesnt like json written bools,javascript does however. strings different
                     else if (value is bool)
