@@ -20,7 +20,7 @@ namespace BraceVisualConcept
         public List<IViewElement> ViewElements { get; set; } = new();
         public List<IPopup> Popups { get; set; } = new();
         public bool IsScrollabe { get; set; } = true;
-        public bool WithBackButton { get; set; } = false;
+        public bool WithBackButton { get; set; } = true;
 
         /// <summary>
         /// Set in the constructor before DefinePage runs, so overrides of DefinePage may add
@@ -93,9 +93,9 @@ namespace BraceVisualConcept
             {
                 toolbar = AddViewElement<IToolbar>().SetTitle(PageName);
 
-                // The back button is added when WithBackButton is false; it defaults to false, so
-                // titled pages get one unless a subclass sets it to true.
-                if (!WithBackButton)
+                // The back button is added when WithBackButton is true; it defaults to true, so
+                // titled pages get one unless a subclass sets it to false.
+                if (WithBackButton)
                 {
                     toolbar.AddBackButton().OnBackButtonClicked(() =>
                     {

@@ -170,7 +170,8 @@ namespace BraceVisualConcept
             typeSel?.SetValue(1);
 
             // show only the fields of a generic event
-            nameEd?.ShowContent();
+            nameEd?.SetTitle( "CalendarEventCreationPage.name" ).
+                   SetPlaceholder( "CalendarEventCreationPage.name_hint" ).ShowContent();
             locationsSel?.HideContent();
             timesSel?.HideContent();
             minutesSel?.HideContent();

@@ -59,11 +59,11 @@ namespace BraceVisualConcept
             calendar?.SelectMonth(dt.Month, dt.Year);
             List<DateTime> listValues = new List<DateTime>();
             List<string> listText = new List<string>();
-            // Builds 12 monthly entries from the first of the season's start month, or from today
-            // when no team is selected (then the day is not moved to the 1st).
+            // Builds 12 monthly entries from the first of the season's start month, or of this
+            // month when no team is selected.
             for (int i = 0; i < 12; i++)
             {
-                listValues.Add((AppInstance.Instance.SelectedTeam == null ? DateTime.Today : new DateTime(AppInstance.Instance.SelectedTeam.StartDate.Year, AppInstance.Instance.SelectedTeam.StartDate.Month, 1)).AddMonths(i));
+                listValues.Add((AppInstance.Instance.SelectedTeam == null ? new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1) : new DateTime(AppInstance.Instance.SelectedTeam.StartDate.Year, AppInstance.Instance.SelectedTeam.StartDate.Month, 1)).AddMonths(i));
                 listText.Add(listValues[i].ToString("MMMM", CultureInfo.CurrentUICulture));
             }
             // The filter value is the 1st of the month so it matches entries built from a day-1

@@ -62,7 +62,7 @@ namespace BraceVisualConcept
             {
                 if (view is IFormElement element)
                 {
-                    if (!element.Ignore && formErrors.TryGetValue(element.PostKey, out string? error)) 
+                    if (element.PostKey != null && !element.Ignore && formErrors.TryGetValue(element.PostKey, out string? error)) 
                     {
                         element.ShowError();
 

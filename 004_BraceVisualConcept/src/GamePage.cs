@@ -48,8 +48,8 @@ namespace BraceVisualConcept
 				}
 			});
 			gameEventPopup = this.AddPopup<IListPopup<int>>().OnItemSelected(OnGameEventSelected);
-			// Closing the event popup always drops the pending pick and re-enables the buttons,
-			// whichever path closed it.
+			// Dismissing the event popup without a choice drops the pending pick and re-enables
+			// the buttons.
 			gameEventPopup.OnClosed(() => {
 				field?.RemoveSelections();
 				AppInstance.Instance.OnFieldPlayerPicked = null;

@@ -229,9 +229,12 @@ namespace BraceVisualConcept
             this.EnterOnPending(1);
             PlayerStatsRequestor psr = new PlayerStatsRequestor();
             psr.DownloadPlayerStatistics(ti);
-            // No server error check here, so a failed download writes whatever PlayerStatistics
-            // holds.
+            // On a server error the toast is shown, and whatever PlayerStatistics holds is written.
             await PostRequestor.Instance.FetchResponse();
+            if (psr.ServerError != null)
+            {
+                this.Toast?.SetText(psr.ServerError).Show();
+            }
             this.WriteStats(psr.PlayerStatistics);
             this.ExitFromPending();
         }

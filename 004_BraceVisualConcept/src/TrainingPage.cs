@@ -190,11 +190,11 @@ namespace BraceVisualConcept
                 // create the list to show
                 List?.SetList( req.Presences );
 
-                // check if the training date is in the past
-                bool past = training.DateTime.CompareTo( DateTime.Today ) < 0;
+                // check if the training date is too much in the future, as the save refuses it
+                bool future = training.DateTime.CompareTo( DateTime.Today.AddDays(1) ) > 0;
 
                 // check the date
-                if( past )
+                if( future )
                 {
                     // show a message to warn the user
                     Toast?.SetText( "#" + Localization.GetText( "TrainingPage.wrong_date", true, false,

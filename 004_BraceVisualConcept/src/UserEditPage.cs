@@ -98,8 +98,8 @@ namespace BraceVisualConcept
             this.ClearErrors();
 
             UserRequestor req;
-            // If no value has been selected yet, GetValue is not 1 and the password change is
-            // requested.
+            // If no value has been selected yet, GetValue gives the first item, 1, and the nickname
+            // change is requested.
             if(this.filter?.GetValue() == 1)
                 req = new UserRequestor().ChangeUserName(this.GetFormDictionary());
             else
