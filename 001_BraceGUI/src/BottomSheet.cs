@@ -76,7 +76,7 @@ public class BottomSheet : Grid
 
         this.Add(layout, 0, 1);
         SemanticProperties.SetDescription(layout, "Popup");
-        AutomationProperties.SetName(this, "Popup");
+        AutomationProperties.SetName(layout, "Popup");
 
         scrollView = new ScrollView()
         {
@@ -87,7 +87,7 @@ public class BottomSheet : Grid
 
         this.Add(scrollView, 0, 1);
         SemanticProperties.SetDescription(scrollView, "Scroll view");
-        AutomationProperties.SetName(this, "Scroll view");
+        AutomationProperties.SetName(scrollView, "Scroll view");
 
         InputTransparent = false;
         // Starts hidden; CloseWhenTappedOutside is reset to false here, so callers set it after

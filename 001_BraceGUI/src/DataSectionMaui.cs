@@ -39,7 +39,7 @@ namespace BraceGUI
             {
                 VerticalOptions = LayoutOptions.Fill,
                 Margin = new Thickness(5, 10),
-                Direction = FlexDirection.Column,
+                Direction = FlexDirection.Row,
                 HorizontalOptions = LayoutOptions.Fill
             };
 

@@ -520,7 +520,8 @@ public class GamePageHeaderMaui : ViewElementMaui, IGamePageHeader
         TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
         tapGestureRecognizer.Tapped += (sender, e) =>
         {
-            onClick();
+            if (handlersEnabled)
+                onClick();
         };
         absolute.GestureRecognizers.Add(tapGestureRecognizer);
         return this;

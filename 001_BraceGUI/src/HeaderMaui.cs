@@ -251,7 +251,7 @@ namespace BraceGUI
             al.SetLayoutFlags(image, AbsoluteLayoutFlags.PositionProportional);
 
             TapGestureRecognizer tgr = new TapGestureRecognizer();
-            tgr.Tapped += (sender, e) => { onClick(); };
+            tgr.Tapped += (sender, e) => { if (handlersEnabled) onClick(); };
             al.GestureRecognizers.Add(tgr);
 
             return this;

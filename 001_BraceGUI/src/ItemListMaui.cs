@@ -197,6 +197,7 @@ namespace BraceGUI
 			private MyRoundImage roundImage;
 			private Grid bannersStack;
 			private Grid innerGrid;
+			private MyRoundImage roundSwipeImage;
 
 			private ItemLayout<T> actualLayout;
 
@@ -291,21 +292,7 @@ namespace BraceGUI
 
 				if(layout.WithLeftSwipe)
 				{
-					MyRoundImage roundSwipeImage = new MyRoundImage(40, 0, layout.BottomBackgroudColor);
-					roundSwipeImage.SetIcon(GuiUtils.CreateIcon(layout.BottomIcon, 40));
-					roundSwipeImage.ShowIcon();
-					roundSwipeImage.HideBorder();
-					TapGestureRecognizer r = new TapGestureRecognizer();
-					r.Tapped += (sender, e) =>
-					{
-						LeftSwiped?.Invoke(this,e);
-					};
-					roundSwipeImage.GestureRecognizers.Add(r);
-					Add(roundSwipeImage);
-					// This uses the same corner as the badge. It is added later, so it is drawn
-					// over the badge when both are shown.
-					SetLayoutBounds((IView)roundSwipeImage, new Rect(1, 0, 40, 40));
-					SetLayoutFlags((IView)roundSwipeImage, AbsoluteLayoutFlags.PositionProportional);
+					CreateSwipeImage(layout);
 				}
 
 				// A tap anywhere on the row raises Tapped. The side button raises its own
@@ -316,6 +303,25 @@ namespace BraceGUI
 					Tapped?.Invoke(this, e);
 				};
 				GestureRecognizers.Add(t);
+			}
+
+			private void CreateSwipeImage(ItemLayout<T> layout)
+			{
+				roundSwipeImage = new MyRoundImage(40, 0, layout.BottomBackgroudColor);
+				roundSwipeImage.SetIcon(GuiUtils.CreateIcon(layout.BottomIcon, 40));
+				roundSwipeImage.ShowIcon();
+				roundSwipeImage.HideBorder();
+				TapGestureRecognizer r = new TapGestureRecognizer();
+				r.Tapped += (sender, e) =>
+				{
+					LeftSwiped?.Invoke(this,e);
+				};
+				roundSwipeImage.GestureRecognizers.Add(r);
+				Add(roundSwipeImage);
+				// This uses the same corner as the badge. It is added later, so it is drawn
+				// over the badge when both are shown.
+				SetLayoutBounds((IView)roundSwipeImage, new Rect(1, 0, 40, 40));
+				SetLayoutFlags((IView)roundSwipeImage, AbsoluteLayoutFlags.PositionProportional);
 			}
 
 			private void CreateTitle2(ItemLayout<T> layout)
@@ -527,8 +533,8 @@ namespace BraceGUI
 					roundImage.HideBorder();
 					// actualLayout still holds the previous layout here, because it is replaced
 					// only at the end of Update. This lets the image be reloaded only when it
-					// changed.
-					if (actualLayout.Image != layout.Image)
+					// changed or was not shown.
+					if (actualLayout.Image != layout.Image || !actualLayout.ImageVisible)
 					{
 						roundImage.SetImage(GuiUtils.GetImageSourceFromByteArray(layout.Image));
 					}
@@ -537,7 +543,8 @@ namespace BraceGUI
 				{
 					roundImage.ShowIcon();
 					roundImage.ClearImage();
-					if (layout.Icon != actualLayout.Icon)
+					// A cell that has shown no icon yet has none to recolour.
+					if (layout.Icon != actualLayout.Icon || roundImage.GetIconColor() == null)
 					{
 						var icon = GuiUtils.CreateIcon(layout.Icon, 80);
 						icon.Color = Color.FromArgb(layout.IconColor);
@@ -582,6 +589,16 @@ namespace BraceGUI
 						innerGrid.Remove(bannersStack);
 					}
 					CreateBannerStack(layout);
+				}
+
+				// The side button is rebuilt when it comes, goes or changes its look.
+				if (layout.WithLeftSwipe != actualLayout.WithLeftSwipe || layout.BottomIcon != actualLayout.BottomIcon || layout.BottomBackgroudColor != actualLayout.BottomBackgroudColor)
+				{
+					if (roundSwipeImage != null)
+						Remove(roundSwipeImage);
+					roundSwipeImage = null;
+					if (layout.WithLeftSwipe)
+						CreateSwipeImage(layout);
 				}
 
 				// This must stay last, because the branches above compare against the old layout.

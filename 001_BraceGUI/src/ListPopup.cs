@@ -60,10 +60,8 @@ public class ListPopup<T> : IListPopup<T>
             gesture.Tapped += (sender, e) =>
             {
                 Border border = sender as Border;
-                // Looks the button up by its label text, so with duplicate strings the first match
-                // wins, e.g. ["A","A"] always selects list[0].
-                Border foundBorder = buttons.Find(x => (x.Content as Label).Text.Equals((border.Content as Label).Text));
-                var index = buttons.IndexOf(foundBorder);
+                // Looks the tapped button itself up, so duplicate strings keep their own items.
+                var index = buttons.IndexOf(border);
                 // Reads the handler at tap time, so OnItemSelected may be called before or after
                 // SetList.
                 handler?.Invoke(list[index]);

@@ -76,7 +76,7 @@ namespace BraceGUI
                     VerticalOptions = LayoutOptions.Fill
                 };
                 scrollView.Content = contentStack;
-                SemanticProperties.SetDescription(contentStack, "Scroll view");
+                SemanticProperties.SetDescription(scrollView, "Scroll view");
                 AutomationProperties.SetName(this, "Scroll page");
             }
 
@@ -353,7 +353,10 @@ namespace BraceGUI
                 for (int i = navigationNumber - 2; i >= navigationNumber - steps; i--)
                     pages.Add(Navigation.NavigationStack[i] as MauiPage);
                 foreach (MauiPage p in pages)
+                {
                     Navigation.RemovePage(p);
+                    p.page.Destroy();
+                }
 
                 await Navigation.PopAsync();
             }
@@ -363,6 +366,7 @@ namespace BraceGUI
 
         public async Task GoBackToNewPage(Type t, uint steps = 1)
         {
+            destroyed = true;
             MauiPage newPage = new MauiPage(t);
 
             if (steps > 0)
@@ -375,7 +379,10 @@ namespace BraceGUI
                 Navigation.InsertPageBefore(newPage, Navigation.NavigationStack[(int)(navigationNumber - steps)] as MauiPage);
 
                 foreach (MauiPage p in pages)
+                {
                     Navigation.RemovePage(p);
+                    p.page.Destroy();
+                }
 
                 await Navigation.PopAsync();
             }

@@ -100,6 +100,7 @@ namespace BraceGUI
                 },
                 HeightRequest = 40,
                 WidthRequest = 40,
+                IsVisible = false,
             };
 
             alertLabel = GuiUtils.CreateBaseLabel(true, false, false);

@@ -37,7 +37,7 @@ public class SectionBlockMaui : ViewElementMaui, ISectionBlock
         {
             HeightRequest = 60,
             Margin = new Thickness(5, 10),
-            Direction = Microsoft.Maui.Layouts.FlexDirection.Column,
+            Direction = Microsoft.Maui.Layouts.FlexDirection.Row,
             HorizontalOptions = LayoutOptions.Fill,
         };
         icon = new Image { Margin = new Thickness(0, 0, 5, 0) };

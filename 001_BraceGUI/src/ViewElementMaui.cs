@@ -10,6 +10,7 @@ namespace BraceGUI
     public class ViewElementMaui : ContentView, IViewElement
     {
         protected bool handlersEnabled;
+        private double shownHeight = -1;
         
         public ViewElementMaui()
         {
@@ -18,17 +19,21 @@ namespace BraceGUI
         }
         
         /// <summary>
-        /// HeightRequest is set to zero but Show does not restore it, so a hidden element stays
-        /// collapsed unless its height is set again.
+        /// HeightRequest is set to zero while hidden, and Show gives back the height it had when
+        /// shown.
         /// </summary>
         public void Hide()
         {
+            if (IsVisible)
+                shownHeight = HeightRequest;
             IsVisible = false;
             HeightRequest = 0;
         }
         
         public virtual void Show()
         {
+            if (!IsVisible)
+                HeightRequest = shownHeight;
             IsVisible = true;
         }
         

@@ -85,6 +85,8 @@ public class CalendarJobTests
     public void CalendarCreatesEachKindOfEventAndDeletesOne()
     {
         Send(new TournamentRequestor().CreateTournament(StandInServer.Form(("NAME", "League"), ("YC", 3), ("MIN", 45), ("TIMES", 2), ("ET", false))));
+        // A second tournament of the same name, told apart by its minutes.
+        Send(new TournamentRequestor().CreateTournament(StandInServer.Form(("NAME", "League"), ("YC", 3), ("MIN", 30), ("TIMES", 2), ("ET", false))));
         using (var phone = OpenTeam())
         {
             OpenToday(phone);
@@ -111,8 +113,11 @@ public class CalendarJobTests
             phone.Type("Opposing team", "United");
             phone.Type("Time", "15:00");
             Choose(phone, "Location", "Away");
-            Choose(phone, "Tournament", "League");
+            phone.Tap("Tournament");
+            phone.Tap("League", skip: 1);
             phone.Tap("Create");
+            var united = AppInstance.Instance.Calendar.OfType<GameItem>().Single(g => g.Title == "United");
+            Assert.Equal(30, AppInstance.Instance.GetTournamentById(united.TournamentID).MinutesPerTime);
 
             phone.Tap("New event");
             Choose(phone, "Event type", "Training session");
