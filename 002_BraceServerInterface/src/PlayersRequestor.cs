@@ -170,7 +170,8 @@ namespace BraceServerInterface
                 AddFormError("H", "PlayerCreation.height_alert");
                 return this;
             }
-            double heightD = Convert.ToDouble(form.Get<string>("H"));
+            // Text that is not a number gives 0, which the range check below refuses.
+            double.TryParse(form.Get<string>("H"), out double heightD);
 
             if (heightD is < 100 or > 250)
             {
@@ -187,7 +188,7 @@ namespace BraceServerInterface
                 AddFormError("W", "PlayerCreation.weight_alert");
                 return this;
             }
-            double weightD = Convert.ToDouble(form.Get<string>("W"));
+            double.TryParse(form.Get<string>("W"), out double weightD);
 
             // Weight must be between 50 and 250; anything outside that range is rejected here,
             // while empty input is caught by the check above.
@@ -200,7 +201,7 @@ namespace BraceServerInterface
 
             if (form.IsNullOrEmpty("POS"))
             {
-                AddFormError("POS", "PlayerCreation.height_position_alert");
+                AddFormError("POS", "PlayerCreation.position_alert");
                 return this;
             }
 

@@ -102,7 +102,8 @@ namespace BraceServerInterface
                     }
                     if (typeof(T) == typeof(Newtonsoft.Json.Linq.JContainer))
                     {
-                        return (T?)Convert.ChangeType(token, typeof(T));
+                        // An object or an array is already a JContainer, so it is cast, not converted.
+                        return (T?)(object)token;
                     }
 
                     // Scalar values are converted from their string form. For example, {"count":

@@ -145,9 +145,10 @@ namespace BraceServerInterface
                 return this;
             }
 
+            TeamItem team = AppInstance.Instance.SelectedTeam;
             PostRequestor.Instance.CreateRequest(typeof(TeamRequestor));
             PostRequestor.Instance.SetEditScope();
-            PostRequestor.Instance.AddId(AppInstance.Instance.SelectedTeam.Id);
+            PostRequestor.Instance.AddId(team.Id);
             PostRequestor.Instance.AddFormDictionary(form);
 
             if (!form.IsNullOrEmpty("LOGO"))
@@ -162,8 +163,8 @@ namespace BraceServerInterface
 
                 // A missing name or logo clears the cached value, with an empty string or an empty
                 // array, rather than keeping the old one.
-                AppInstance.Instance.SelectedTeam.Name = teamName == null ? string.Empty : teamName;
-                AppInstance.Instance.SelectedTeam.Logo = teamLogo == null ? Array.Empty<byte>() : teamLogo;
+                team.Name = teamName == null ? string.Empty : teamName;
+                team.Logo = teamLogo == null ? Array.Empty<byte>() : teamLogo;
             });
 
             PostRequestor.Instance.OnError((response) =>

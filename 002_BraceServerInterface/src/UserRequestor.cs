@@ -111,6 +111,7 @@ namespace BraceServerInterface
                 AddFormError("EMAIL", "Auth.invalid_email");
                 return this;
             }
+            form.Set("EMAIL", mail);
 
             string? password = form.Get<string>("PWD");
 
@@ -332,6 +333,7 @@ namespace BraceServerInterface
                 AddFormError("EMAIL", "Auth.invalid_email");
                 return this;
             }
+            form.Set("EMAIL", mail);
 
             string locale = CultureInfo.CurrentUICulture.Parent.ToString();
             form.Add("LOC", locale);

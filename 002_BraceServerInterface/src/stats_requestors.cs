@@ -27,7 +27,7 @@ namespace BraceServerInterface {
         public List<string> GetLocations() {
             return new List<string> {
                             Localization.GetText("Common.both"),
-                            Localization.GetText("Commom.home"),
+                            Localization.GetText("Common.home"),
                             Localization.GetText("Common.away") };
         }
 

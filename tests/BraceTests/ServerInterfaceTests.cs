@@ -57,7 +57,9 @@ public class ServerInterfaceTests : IDisposable
         Assert.Equal("PWD", await Submit(new UserRequestor(), r => r.TrySubscription(SignUp(pwd: "1234567", pwd2: "1234567"))));
         Assert.Equal("PWD2", await Submit(new UserRequestor(), r => r.TrySubscription(SignUp(pwd2: "12345679"))));
         Assert.Equal("TU", await Submit(new UserRequestor(), r => r.TrySubscription(SignUp(terms: false))));
-        Assert.Equal(Sent, await Submit(new UserRequestor(), r => r.TrySubscription(SignUp())));
+        var padded = SignUp(mail: " coach@example.org ");
+        Assert.Equal(Sent, await Submit(new UserRequestor(), r => r.TrySubscription(padded)));
+        Assert.Equal("coach@example.org", padded.Get<string>("EMAIL")); // sent as checked
 
         Assert.Equal("PWD", await Submit(new UserRequestor(), r => r.DownloadUserinfo(StandInServer.Form(("EMAIL", "coach@example.org"), ("PWD", "")))));
         Assert.Equal("EMAIL", await Submit(new UserRequestor(), r => r.DownloadUserinfo(StandInServer.Form(("EMAIL", "coach"), ("PWD", "secret")))));
@@ -146,6 +148,13 @@ public class ServerInterfaceTests : IDisposable
         {
             CultureInfo.CurrentCulture = culture;
         }
+    }
+
+    [Fact]
+    public void ANestedReplyValueIsReadAsItsContainer()
+    {
+        var response = new PostRequestor.Response { Data = JObject.Parse("{\"GRADES\":[{\"Id\":3}]}") };
+        Assert.IsType<JArray>(response.GetValue<JContainer>("GRADES"));
     }
 
     [Fact]

@@ -143,6 +143,9 @@ public class TeamPlayerJobTests
             phone.Tap("Rossi");
             phone.Tap("fa_edit");
             phone.Type("Surname", "Rossini");
+            phone.Type("Height", "tall");
+            phone.Tap("Save changes");
+            Assert.Contains("toast: Enter a height between 100 and 250 cm", phone.Screen);
             phone.Type("Height", "172");
             phone.Tap("Save changes");
             Assert.Contains("toast: Player saved", phone.Screen);
