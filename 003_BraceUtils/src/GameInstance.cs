@@ -279,9 +279,12 @@ namespace BraceUtils
                 // quarters, then extra time.
                 GameTimes newTime = GoToNextTime(time, Game.Times);
 
-                // A competition without extra time stays in its last regular period.
+                // A competition without extra time stays in its last regular period; a game found
+                // in extra time there steps back one period instead.
                 if (Competition != null && !Competition.WithET && newTime == GameTimes.ExtraTime)
                 {
+                    if (time == GameTimes.ExtraTime)
+                        PreviuosTime();
                     return;
                 }
 
