@@ -136,7 +136,9 @@ namespace BraceUtils
                 return null;
             }
             res.Game = game;
-            if (!game.IsFriendly && tournaments.Find(x => (x.Id == game.TournamentID)) == null)
+            // The tournament is looked up once, before the events.
+            TournamentItem tourn = tournaments.Find(x => (x.Id == game.TournamentID));
+            if (!game.IsFriendly && tourn == null)
             {
                 return null;
             }
@@ -168,12 +170,6 @@ namespace BraceUtils
                 }
                 else
                 {
-                    // The tournament is looked up once per event.
-                    TournamentItem tourn = tournaments.Find(x => (x.Id == res.Game.TournamentID));
-                    if (tourn == null)
-                    {
-                        return null;
-                    }
                     item.MinutesPerTime = tourn.MinutesPerTime;
                     item.Times = tourn.Times;
                 }
