@@ -205,7 +205,7 @@ namespace BraceUtils
         public List<GameItem> GetPlayedCompetitiveGames(TournamentItem tournament, Locations location)
         {
             List<GameItem> res = Calendar.OfType<GameItem>().Where(g => g.WasPlayed && !g.IsFriendly
-                && (tournament == null || tournament.Id == -1 || g.TournamentID == tournament.Id)
+                && (tournament == null || tournament.Id == AppConfig.TOURC.ALL_COMPETITIONS_ID || g.TournamentID == tournament.Id)
                 && (location == Locations.Na || g.Location == location)).ToList();
             res.Sort();
             return res;
@@ -261,7 +261,7 @@ namespace BraceUtils
         {
             List<PlayerItem> pool = Squad.FindAll(p => disqualifications?.Find(d => d.Id == p.Id && d.Value == DisqStatus.Disqualification) == null);
             ConcreteFormations = new List<ConcreteFormation>();
-            for (int id = 1; id <= 3; id++)
+            for (int id = 1; id <= AppConfig.FRC.FORMATIONS_NUMBER; id++)
             {
                 FormationItem item = Formations.Find(f => f.Id == id) ?? new FormationItem() { Id = id };
                 ConcreteFormations.Add(FormationBuilder.BuildConcreteFormation(item, pool));

@@ -68,7 +68,7 @@ namespace BraceUtils
         {
             if (value == null)
             {
-                writer.WriteValue(-1);
+                writer.WriteValue(AppConfig.GameEnv.NA_LOC_INT_VALUE);
                 return;
             }
             
@@ -87,8 +87,8 @@ namespace BraceUtils
         {
             string? value = reader.Value?.ToString();
             if (value == null) return Locations.Na;
-            if (value.Equals((-1).ToString())) return Locations.Na;
-            if (value.Equals((1).ToString())) return Locations.Home;
+            if (value.Equals(AppConfig.GameEnv.NA_LOC_INT_VALUE.ToString())) return Locations.Na;
+            if (value.Equals(AppConfig.GameEnv.HOME_LOC_INT_VALUE.ToString())) return Locations.Home;
             return Locations.Away;
         }
 

@@ -138,7 +138,7 @@ namespace BraceUtils
 
         public static bool InvalidPlayersNumber()
         {
-            return AppInstance.Instance.GetSquad().Count < 5;
+            return AppInstance.Instance.GetSquad().Count < AppConfig.FRC.MIN_NUMBER_OF_PLAYERS;
         }
 
         public static bool IsThisNumberValid(string number)

@@ -106,7 +106,7 @@ namespace BraceUtils
         /// <returns>The dummy competition named all competitions</returns>
         public static TournamentItem GetAllCompetitions()
         {
-            return new TournamentItem() { Id = -1, Name = Localization.GetText("Common.all_competitions"), MinutesPerTime = 0, Times = 0, YellowCardsForDisq = 0, WithET = true };
+            return new TournamentItem() { Id = AppConfig.TOURC.ALL_COMPETITIONS_ID, Name = Localization.GetText("Common.all_competitions"), MinutesPerTime = 0, Times = 0, YellowCardsForDisq = 0, WithET = true };
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace BraceUtils
         /// <returns>The dummy competition named friendly</returns>
         public static TournamentItem GetFriendlyGroup()
         {
-            return new TournamentItem() { Id = 0, Name = Localization.GetText("Common.friendly"), MinutesPerTime = 0, Times = 0, YellowCardsForDisq = 0, WithET = true };
+            return new TournamentItem() { Id = AppConfig.TOURC.FRIENDLY_ID, Name = Localization.GetText("Common.friendly"), MinutesPerTime = 0, Times = 0, YellowCardsForDisq = 0, WithET = true };
         }
     }
 
@@ -165,7 +165,7 @@ namespace BraceUtils
         /// <summary>
         /// Tournament id 0 marks a friendly.
         /// </summary>
-        public bool IsFriendly { get { return TournamentID == 0; } } //!< If the game is a friendly, don't rely on MinutesPerTime and Times, rely on the values in the game itself
+        public bool IsFriendly { get { return TournamentID == AppConfig.TOURC.FRIENDLY_ID; } } //!< If the game is a friendly, don't rely on MinutesPerTime and Times, rely on the values in the game itself
         [JsonProperty]
         public int OwnTeamScore { get; set; } //!< Score of the team owning the game file
         [JsonProperty]
