@@ -986,7 +986,7 @@ namespace BraceUtils
             //!< add all substituions of the player
             foreach (GameEventItem gei in GameEvents.AsEnumerable().Reverse())
                 if (gei is SubstitutionItem si)
-                    if (si?.PlayerInId != player.Id && si?.PlayerOutId != player.Id)
+                    if (si.PlayerInId != player.Id && si.PlayerOutId != player.Id)
                         continue;
                     else
                     {
@@ -999,14 +999,13 @@ namespace BraceUtils
             {
                 CardItem ci = null;
                 foreach (GameEventItem gei in GameEvents.AsEnumerable().Reverse())
-                    if (gei is CardItem)
-                        if (gei as CardItem is CardItem c)
-                            if (c.IsDouble || c.IsRed)
-                                if (c.PlayerId == player.Id)
-                                {
-                                    ci = c;
-                                    break;
-                                }
+                    if (gei is CardItem c)
+                        if (c.IsDouble || c.IsRed)
+                            if (c.PlayerId == player.Id)
+                            {
+                                ci = c;
+                                break;
+                            }
 
                 // A sending-off in extra time is treated like playing to the end.
                 if (ci != null && ci.Time != GameTimes.ExtraTime)
@@ -1039,8 +1038,7 @@ namespace BraceUtils
                     {
                         if (Game != null)
                         {
-                            int diff = GetMinuteDifference(m[i - 1], t[i - 1], m[i], t[i], Game.MinutesPerTime, Game.Times);
-                            minutesPlayed += diff;
+                            minutesPlayed += GetMinuteDifference(m[i - 1], t[i - 1], m[i], t[i], Game.MinutesPerTime, Game.Times);
                         }
                     }
                 }
