@@ -450,17 +450,17 @@ namespace BraceUtils
         /// <returns></returns>
         public string GetTime()
         {
-            string stime = "";
-            string sit = "";
+            string ordinal = "";
+            string period = "";
 
             if (time == GameTimes.FirstTime)
-                stime = Localization.GetText("GamePage.first");
+                ordinal = Localization.GetText("GamePage.first");
             else if (time == GameTimes.SecondTime)
-                stime = Localization.GetText("GamePage.second");
+                ordinal = Localization.GetText("GamePage.second");
             else if (time == GameTimes.ThirdTime)
-                stime = Localization.GetText("GamePage.third");
+                ordinal = Localization.GetText("GamePage.third");
             else if (time == GameTimes.FourthTime)
-                stime = Localization.GetText("GamePage.fourth");
+                ordinal = Localization.GetText("GamePage.fourth");
             else
                 return Localization.GetText("GamePage.extra_time");
 
@@ -469,13 +469,13 @@ namespace BraceUtils
                 return string.Empty;
 
             if (Game.Times == 2)
-                sit = Localization.GetText("GamePage.half");
+                period = Localization.GetText("GamePage.half");
             else if (Game.Times == 3)
-                sit = Localization.GetText("GamePage.third_");
+                period = Localization.GetText("GamePage.third_");
             else
-                sit = Localization.GetText("GamePage.quarter");
+                period = Localization.GetText("GamePage.quarter");
 
-            return stime + " " + sit;
+            return ordinal + " " + period;
         }
 
         /// <summary>
