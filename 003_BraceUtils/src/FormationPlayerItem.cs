@@ -53,7 +53,7 @@ namespace BraceUtils
         /// </summary>
         public FormationPlayerItem CopyExceptBooking()
             {  
-            return new FormationPlayerItem((PlayerItem)this) { IsYellowBooked = false, IsRedBooked = false };
+            return new FormationPlayerItem(this) { IsYellowBooked = false, IsRedBooked = false };
             }
 
         /// <summary>
