@@ -14,8 +14,7 @@ namespace BraceUtils
             // and the stored Id and Pattern are lost.
             if (!IsFormationWellDesigned(item))
             {
-                formation = CreateDefaultFormation();
-                return formation;
+                return CreateDefaultFormation();
             }
 
             List<PlayerItem> temp;
@@ -54,7 +53,7 @@ namespace BraceUtils
 
         public static FormationItem BuildFormationItem(ConcreteFormation cf)
         {
-            FormationItem item = new FormationItem
+            return new FormationItem
             {
                 Id = cf.Id,
                 Pattern = cf.Pattern,
@@ -70,7 +69,6 @@ namespace BraceUtils
                 Player10 = GetPlayerId(cf, 9),
                 Player11 = GetPlayerId(cf, 10),
             };
-            return item;
         }
 
         public static ConcreteFormation UpdateFormationFromNumber(int number, ConcreteFormation cf)
