@@ -83,11 +83,11 @@ namespace BraceUtils
             if (cf.OnFieldPlayers.Count < number)
             {
                 // move bench player to field
-                int diff = cf.OnFieldPlayers.Count;
+                int onFieldCount = cf.OnFieldPlayers.Count;
                 // The loop bound is fixed before the loop, because OnFieldPlayers.Count grows
                 // while players are moved. Example: 7 on the field and number 9 moves the first
                 // two bench players.
-                for (int i = 1; i <= number - diff; i++)
+                for (int i = 1; i <= number - onFieldCount; i++)
                 {
                     FormationPlayerItem bnPlayer = cf.OnBenchPlayers[0];
                     cf.OnBenchPlayers.RemoveAt(0);
@@ -97,8 +97,8 @@ namespace BraceUtils
             else if (cf.OnFieldPlayers.Count > number)
             {
                 // move field player to bench
-                int diff = cf.OnFieldPlayers.Count;
-                for (int i = 1; i <= diff - number; i++)
+                int onFieldCount = cf.OnFieldPlayers.Count;
+                for (int i = 1; i <= onFieldCount - number; i++)
                 {
                     // Players leave from the end of the field list, so the keeper in slot 0 stays
                     // on the field while the side shrinks.
