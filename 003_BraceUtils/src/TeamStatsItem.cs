@@ -59,23 +59,22 @@ namespace BraceUtils
         }
 
         /// <summary>
-        /// The argument is a goal count, not a property name. For example, 3 out of 12 gives 25;
-        /// when the total is 0 the result is 0.
+        /// For example, 3 goals out of 12 gives 25; when the total is 0 the result is 0.
         /// </summary>
-        public double GetScoredPercentage(int property)
+        public double GetScoredPercentage(int goals)
         {
             if (TotalGoalsScored == 0)
                 return 0;
 
-            return 100 * Convert.ToDouble(property) / this.TotalGoalsScored;
+            return 100 * Convert.ToDouble(goals) / this.TotalGoalsScored;
         }
 
-        public double GetConcededPercentage(int property)
+        public double GetConcededPercentage(int goals)
         {
             if (TotalGoalsConceded == 0)
                 return 0;
 
-            return 100 * Convert.ToDouble(property) / this.TotalGoalsConceded;
+            return 100 * Convert.ToDouble(goals) / this.TotalGoalsConceded;
         }
 
         /// <summary>
