@@ -83,12 +83,12 @@ namespace BraceUtils
         /// </summary>
         public string GetGoalScoredTimeSlot(int slot)
         {
-            List<string> l = TimeSlotGoalsScored.Keys.ToList();
+            List<string> keys = TimeSlotGoalsScored.Keys.ToList();
 
             if (slot == 1)
-                return "[ 1' ; " + l[0] + "' ]";
+                return "[ 1' ; " + keys[0] + "' ]";
             else if (slot < 7)
-                return "[ " + l[slot - 2] + "' ; " + l[slot - 1] + "' ]";
+                return "[ " + keys[slot - 2] + "' ; " + keys[slot - 1] + "' ]";
 
             return Localization.GetText("SeasonStats.extra_time");
         }
@@ -99,8 +99,8 @@ namespace BraceUtils
         /// </summary>
         public int GetGoalsScoredInSlot(int slot)
         {
-            List<string> l = TimeSlotGoalsScored.Keys.ToList();
-            return TimeSlotGoalsScored[l[slot - 1]];
+            List<string> keys = TimeSlotGoalsScored.Keys.ToList();
+            return TimeSlotGoalsScored[keys[slot - 1]];
         }
 
         /// <summary>
@@ -109,11 +109,11 @@ namespace BraceUtils
         /// </summary>
         public string GetGoalConcededTimeSlot(int slot)
         {
-            List<string> l = TimeSlotGoalsConceded.Keys.ToList();
+            List<string> keys = TimeSlotGoalsConceded.Keys.ToList();
             if (slot == 1)
-                return "[ 1' ; " + l[0] + "' ]";
+                return "[ 1' ; " + keys[0] + "' ]";
             else if (slot < 7)
-                return "[ " + l[slot - 2] + "' ; " + l[slot - 1] + "' ]";
+                return "[ " + keys[slot - 2] + "' ; " + keys[slot - 1] + "' ]";
 
             return Localization.GetText("SeasonStats.extra_time");
         }
@@ -123,8 +123,8 @@ namespace BraceUtils
         /// </summary>
         public int GetGoalsConcededInSlot(int slot)
         {
-            List<string> l = TimeSlotGoalsConceded.Keys.ToList();
-            return TimeSlotGoalsConceded[l[slot - 1]];
+            List<string> keys = TimeSlotGoalsConceded.Keys.ToList();
+            return TimeSlotGoalsConceded[keys[slot - 1]];
         }
     }
 }
