@@ -204,7 +204,7 @@ namespace BraceServerInterface
             // Special objects like enums must be converted to string.
             // Better to have it in JsonConvert as converter but for diversity reasons (for example lang) 
             // That would involving using reflektion
-            Dictionary<string, object> toSerlialize = new Dictionary<string, object>();
+            Dictionary<string, object> toSerialize = new Dictionary<string, object>();
             if (keysToExclude == null)
             {
                 // Each key is checked against this list one by one, so a long list costs a scan
@@ -219,24 +219,24 @@ namespace BraceServerInterface
                     object value = dictionary[i];
                     if (value == null)
                     {
-                        toSerlialize.Add(i, null);
+                        toSerialize.Add(i, null);
                     }
                     // int here because people may use it to select things it has just need a way to make it a string
                     else if (value is int)
                     {
-                        toSerlialize.Add(i, ((int)value).ToString());
+                        toSerialize.Add(i, ((int)value).ToString());
                     }
                     // double implication
                     else if (value is double)
                     {
                         // Formats with the invariant culture, so 2.5 gives "2.5" under any culture.
-                        toSerlialize.Add(i, ((double)value).ToString(CultureInfo.InvariantCulture));
+                        toSerialize.Add(i, ((double)value).ToString(CultureInfo.InvariantCulture));
                     }
                     // For some reason debug of javascript doesnt like json written bools,javascript does however. strings different
                     else if (value is bool)
                     {
                         // The JSON holds "1" or "0", not true or false.
-                        toSerlialize.Add(i, ((bool)value) ? "1" : "0");
+                        toSerialize.Add(i, ((bool)value) ? "1" : "0");
                     }
                     // DateTime
                     else if (value is DateTime)
@@ -244,49 +244,49 @@ namespace BraceServerInterface
                         DateTimeFormatInfo frm = CultureInfo.GetCultureInfo("en-US").DateTimeFormat;
                         // The pattern writes year-month-day hours:minutes:seconds with a literal
                         // Z. The time is not converted to UTC first.
-                        toSerlialize.Add(i, ((DateTime)value).ToString(frm.UniversalSortableDateTimePattern));
+                        toSerialize.Add(i, ((DateTime)value).ToString(frm.UniversalSortableDateTimePattern));
                     }
                     // For some reason none of these enum convert, the initialsaer is ignored
                     else if (value is Positions)
                     {
                         // Without these branches the enums would reach the ToString fallback and
                         // be written by member name instead of the converter's value.
-                        toSerlialize.Add(i, PositionsConverter.GetChar((Positions)value));
+                        toSerialize.Add(i, PositionsConverter.GetChar((Positions)value));
                     }
                     else if (value is Sex)
                     {
-                        toSerlialize.Add(i, SexConverter.GetChar((Sex)value));
+                        toSerialize.Add(i, SexConverter.GetChar((Sex)value));
                     }
                     else if (value is GameTimes)
                     {
-                        toSerlialize.Add(i, GameTimesConverter.GetChar((GameTimes)value));
+                        toSerialize.Add(i, GameTimesConverter.GetChar((GameTimes)value));
                     }
                     else if (value is GoalOn)
                     {
-                        toSerlialize.Add(i, GoalOnConverter.GetChar((GoalOn)value));
+                        toSerialize.Add(i, GoalOnConverter.GetChar((GoalOn)value));
                     }
                     else if (value is PresenceStatus)
                     {
-                        toSerlialize.Add(i, PresenceStatusConverter.GetChar((PresenceStatus)value));
+                        toSerialize.Add(i, PresenceStatusConverter.GetChar((PresenceStatus)value));
                     }
                     else if (value is Locations)
                     {
-                        toSerlialize.Add(i, LocationsConverter.GetChar((Locations)value));
+                        toSerialize.Add(i, LocationsConverter.GetChar((Locations)value));
                     }
                     // Lists should be passable to javascript as an array
                     else if (value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
                     {
-                        toSerlialize.Add(i, value);
+                        toSerialize.Add(i, value);
                     }
                     // Everything else should just be numbers and strings
                     else
                     {
-                        toSerlialize.Add(i, value.ToString());
+                        toSerialize.Add(i, value.ToString());
                     }
                 }
             }
            
-            return JsonConvert.SerializeObject(toSerlialize, Newtonsoft.Json.Formatting.Indented);
+            return JsonConvert.SerializeObject(toSerialize, Newtonsoft.Json.Formatting.Indented);
 
                 
         }
