@@ -174,9 +174,8 @@ namespace BraceUtils
                     item.Times = tourn.Times;
                 }
 
-                if (item is CardItem)
+                if (item is CardItem cardItem)
                 {
-                    CardItem cardItem = (CardItem)item;
                     FormationPlayerItem calledCardPlayer = fPlayers.Find(x => (x.Id == cardItem.PlayerId));
                     if (calledCardPlayer == null)
                     {

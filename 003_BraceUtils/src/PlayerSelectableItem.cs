@@ -26,10 +26,8 @@ namespace BraceUtils
             this.IsRedBooked = false;
 
             // Only the booking flags that are set are taken from a FormationPlayerItem source.
-            if (p is FormationPlayerItem)
+            if (p is FormationPlayerItem f)
                 {
-                FormationPlayerItem f = (FormationPlayerItem)p;
-
                 if (f.IsYellowBooked)
                     this.IsYellowBooked = true;
 
