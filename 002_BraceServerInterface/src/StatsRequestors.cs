@@ -63,9 +63,9 @@ namespace BraceServerInterface {
                     if (team_stat_jobject?.TryGetValue("TimeSlotGoalsConceded", out var goals_conceded) == true && goals_conceded.ToString() == "[]") {
                         team_stat_jobject.Remove("TimeSlotGoalsConceded");
                     }
-                    TeamStatsItem timeslot_item = team_stat_jobject?.ToObject<TeamStatsItem>();
-                    if (timeslot_item != null) {
-                        TeamStats = timeslot_item;
+                    TeamStatsItem parsed_stats = team_stat_jobject?.ToObject<TeamStatsItem>();
+                    if (parsed_stats != null) {
+                        TeamStats = parsed_stats;
                     } else {
                         TeamStats = new TeamStatsItem();
                     }
@@ -298,12 +298,12 @@ namespace BraceServerInterface {
 
             PostRequestor.Instance.OnSuccess((PostRequestor.Response response) => {
                 try {
-                    PlayerStatsItem items = (response.Data as JObject)?.ToObject<PlayerStatsItem>();
-                    if (items == null) {
+                    PlayerStatsItem parsed_stats = (response.Data as JObject)?.ToObject<PlayerStatsItem>();
+                    if (parsed_stats == null) {
                         PlayerStatistics = new PlayerStatsItem();
                     }
                     else {
-                        PlayerStatistics = items;
+                        PlayerStatistics = parsed_stats;
                     }
                 }
                 catch (Exception) {
