@@ -113,10 +113,10 @@ namespace BraceServerInterface {
         /// reused on the call so that filtering happens here.
         /// </summary>
         public void FilterPlayedGames(TournamentItem tournament, Locations location) {
-            if (tournament.Id == -1) {
-                Games = AppInstance.Instance.GetPlayedCompetitiveGames(null, (Locations)(-1)).FindAll(g => location == (Locations)(-1) || (g.Location == location));
+            if (tournament.Id == AppConfig.TOURC.ALL_COMPETITIONS_ID) {
+                Games = AppInstance.Instance.GetPlayedCompetitiveGames(null, Locations.Na).FindAll(g => location == Locations.Na || (g.Location == location));
             } else {
-                Games = AppInstance.Instance.GetPlayedCompetitiveGames(null, (Locations)(-1)).FindAll(g => location == (Locations)(-1) ? (g.TournamentID == tournament.Id) : (g.Location == location && g.TournamentID == tournament.Id));
+                Games = AppInstance.Instance.GetPlayedCompetitiveGames(null, Locations.Na).FindAll(g => location == Locations.Na ? (g.TournamentID == tournament.Id) : (g.Location == location && g.TournamentID == tournament.Id));
             }
             return;
 
