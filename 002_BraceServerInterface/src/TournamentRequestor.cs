@@ -79,9 +79,9 @@ namespace BraceServerInterface
 
             // Fixed cap of 5 tournaments per team, also enforced by the server through
             // LIMIT_REACHED_NUMBER.
-            if (AppInstance.Instance.GetTournaments(false, false).Count() >= 5)
+            if (AppInstance.Instance.GetTournaments(false, false).Count() >= AppConfig.TOURC.MaxTournamentNumber)
             {
-                AddLimitError("Tournament.limit_reached", 5);
+                AddLimitError("Tournament.limit_reached", AppConfig.TOURC.MaxTournamentNumber);
                 return this;
             }
 
@@ -117,7 +117,7 @@ namespace BraceServerInterface
             {
                 if (res.ErrorCode == AppConfig.LIMIT_REACHED_NUMBER)
                 {
-                    AddLimitError("Tournament.limit_reached", 5);
+                    AddLimitError("Tournament.limit_reached", AppConfig.TOURC.MaxTournamentNumber);
                     return;
                 }
 

@@ -128,9 +128,9 @@ namespace BraceServerInterface
         /// </summary>
         public void AddExercise(string name)
         {
-            if(Exercises.Count >= 10)
+            if(Exercises.Count >= AppConfig.TRRC.TrainingExercisesMaxNumber)
             {
-                AddLimitError("Training.limit_reached", 10);
+                AddLimitError("Training.limit_reached", AppConfig.TRRC.TrainingExercisesMaxNumber);
                 return;
             }
 
