@@ -107,8 +107,8 @@ namespace BraceServerInterface
                     Id = newId,
                     Position = form.Get<Positions>("POS"),
                     Birthday = birthday,
-                    Height = 180.0,
-                    Weight = 80.0,
+                    Height = AppConfig.PRC.DEFAULT_HEIGHT,
+                    Weight = AppConfig.PRC.DEFAULT_WEIGHT,
                     Sex = form.Get<Sex>("SEX"),
                     Name = form.Get<string>("NAME") ?? string.Empty,
                     Surname = form.Get<string>("SUR") ?? string.Empty,
@@ -173,7 +173,7 @@ namespace BraceServerInterface
             // Text that is not a number gives 0, which the range check below refuses.
             double.TryParse(form.Get<string>("H"), out double heightD);
 
-            if (heightD is < 100 or > 250)
+            if (heightD is < AppConfig.PRC.MIN_HEIGHT or > AppConfig.PRC.MAX_HEIGHT)
             {
                 AddFormError("H", "PlayerCreation.height_alert");
                 return this;
@@ -192,7 +192,7 @@ namespace BraceServerInterface
 
             // Weight must be between 50 and 250; anything outside that range is rejected here,
             // while empty input is caught by the check above.
-            if (weightD is < 50 or > 250)
+            if (weightD is < AppConfig.PRC.MIN_WEIGHT or > AppConfig.PRC.MAX_WEIGHT)
             {
                 AddFormError("W", "PlayerCreation.weight_alert");
                 return this;
@@ -275,7 +275,7 @@ namespace BraceServerInterface
         private static bool IsReasonableAge(DateTime birthday)
         {
             var age = PlayerItem.CalculateAgeFromBirthday(birthday);
-            return age is >= 4 and <= 90;
+            return age is >= AppConfig.PRC.MIN_AGE and <= AppConfig.PRC.MAX_AGE;
         }
 
 
