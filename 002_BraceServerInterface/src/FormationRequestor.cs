@@ -33,7 +33,7 @@ public class FormationRequestor : DedicatedRequestor
     public void SendFormations(List<ConcreteFormation> list)
     {
         // Exactly three formations are required; any other count is dropped silently.
-        if (list.Count != 3) return;
+        if (list.Count != AppConfig.FRC.FORMATIONS_NUMBER) return;
         List<FormationItem> tempList = new List<FormationItem>();
         // Ids are positions, numbered 1 to 3 in list order.
         int tempId = 1;
