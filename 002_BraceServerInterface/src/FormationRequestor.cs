@@ -34,27 +34,27 @@ public class FormationRequestor : DedicatedRequestor
     {
         // Exactly three formations are required; any other count is dropped silently.
         if (list.Count != AppConfig.FRC.FORMATIONS_NUMBER) return;
-        List<FormationItem> tempList = new List<FormationItem>();
+        List<FormationItem> formationItems = new List<FormationItem>();
         // Ids are positions, numbered 1 to 3 in list order.
-        int tempId = 1;
+        int nextId = 1;
         foreach(ConcreteFormation formation in list)
         {
             FormationItem item = FormationBuilder.BuildFormationItem(formation);
-            item.Id = tempId;
-            tempList.Add(item);
-            tempId++;
+            item.Id = nextId;
+            formationItems.Add(item);
+            nextId++;
         }
         MyDictionary uploadTeamFormDictionary = new MyDictionary();
         var req = PostRequestor.Instance;
         req.CreateRequest(typeof(FormationRequestor));
         req.SetEditScope();
         uploadTeamFormDictionary.Add("T_ID", AppInstance.Instance.SelectedTeam?.Id ?? 0);
-        uploadTeamFormDictionary.Add("FOR", tempList);
+        uploadTeamFormDictionary.Add("FOR", formationItems);
         req.AddFormDictionary(uploadTeamFormDictionary);
         req.OnSuccess(response => {
             // The local copy is replaced only after the server accepts it, using the same list
             // that was sent.
-            AppInstance.Instance.SetFormations(tempList);
+            AppInstance.Instance.SetFormations(formationItems);
         });
         req.CloseRequest();
     }
