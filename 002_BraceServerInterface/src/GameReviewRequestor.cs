@@ -111,7 +111,7 @@ public class GameReviewRequestor : DedicatedRequestor
         sendManOfTheMatchFormDictionary.Add("MOM", player.Id);
         req.AddFormDictionary(sendManOfTheMatchFormDictionary);
         req.OnSuccess(response => {
-            AppInstance.Instance.ManOfTheMatch = item as PlayerItem;
+            AppInstance.Instance.ManOfTheMatch = player;
         });
         req.OnError(response => {
             AddCodeServerError(response.ErrorCode);
