@@ -249,7 +249,6 @@ namespace BraceServerInterface
 
             if (!password1.Equals(AppInstance.Instance.UserPassword))
             {
-                string locale = CultureInfo.CurrentUICulture.Parent.ToString();
                 form.Remove("PWD2");
                 // The value is copied to NEW_PWD before PWD is removed; swapping these steps would
                 // lose it.
