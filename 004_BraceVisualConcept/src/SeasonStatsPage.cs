@@ -8,8 +8,8 @@ namespace BraceVisualConcept
         protected override string PageName { get { return "SeasonStats.title"; } }
         protected override string BottomButtonTitle { get { return "SeasonStats.bottom_button"; } }
 
-        IToolbarFilter<Locations>? filter1;
-        IToolbarFilter<TournamentItem>? filter2;
+        IToolbarFilter<Locations>? locationFilter;
+        IToolbarFilter<TournamentItem>? tournamentFilter;
         bool keepSlotsHidden;
         bool keepETSlotHidden;
 
@@ -20,29 +20,29 @@ namespace BraceVisualConcept
         protected override void DefinePage()
         {
             base.DefinePage();
-            filter1 = AddViewElement<IToolbarFilter<Locations>>().AddTitle("SeasonStats.location_filter").SetList(new() { Locations.Na, Locations.Home, Locations.Away }, Localization.GetEnumerator<Locations>());
-            filter2 = AddViewElement<IToolbarFilter<TournamentItem>>().AddTitle("SeasonStats.tournament_filter").SetList(AppInstance.Instance.GetTournaments(true), AppInstance.Instance.GetTournamentNames());
+            locationFilter = AddViewElement<IToolbarFilter<Locations>>().AddTitle("SeasonStats.location_filter").SetList(new() { Locations.Na, Locations.Home, Locations.Away }, Localization.GetEnumerator<Locations>());
+            tournamentFilter = AddViewElement<IToolbarFilter<TournamentItem>>().AddTitle("SeasonStats.tournament_filter").SetList(AppInstance.Instance.GetTournaments(true), AppInstance.Instance.GetTournamentNames());
 
 
-            if (filter1 != null && filter2 != null)
+            if (locationFilter != null && tournamentFilter != null)
             {
-                filter1.OnItemSelected(async (loc) =>
+                locationFilter.OnItemSelected(async (loc) =>
                 {
-                    filter1.SetValue(loc);
+                    locationFilter.SetValue(loc);
                     EnterOnPending(1);
-                    await SetBlocks(filter2.GetValue(), loc);
+                    await SetBlocks(tournamentFilter.GetValue(), loc);
                     ExitFromPending();
                 });
-                filter2.OnItemSelected(async (tour) =>
+                tournamentFilter.OnItemSelected(async (tour) =>
                 {
-                    filter2.SetValue(tour);
+                    tournamentFilter.SetValue(tour);
                     EnterOnPending(1);
-                    await SetBlocks(tour,filter1.GetValue());
+                    await SetBlocks(tour,locationFilter.GetValue());
                     ExitFromPending();
                 });
 
-                toolbar?.AddFilter(filter1);
-                toolbar?.AddFilter(filter2);
+                toolbar?.AddFilter(locationFilter);
+                toolbar?.AddFilter(tournamentFilter);
             }
             
             StartSection("SeasonStats.games_summary",BraceIcons.fa_line_chart);
@@ -120,11 +120,11 @@ namespace BraceVisualConcept
             Get("L")?.SetValue(req.GetTotalDefeats(false).ToString()).SetSubtitle("#" + req.GetTotalDefeats(true).ToString("0.0") + "%");
 
             GameItem? bestWin = req.GetBestWin();
-            GameItem? worstDeft = req.GetWorstDefeat();
+            GameItem? worstDefeat = req.GetWorstDefeat();
             if(bestWin == null) Get("BW")?.SetValue(Localization.GetText("SeasonStats.na")).SetSubtitle("");
             else Get("BW")?.SetValue(bestWin.OwnTeamScore.ToString() + " - " + bestWin.OpposingTeamScore.ToString()).SetSubtitle("#" + bestWin.Title);
-            if (worstDeft == null) Get("WD")?.SetValue(Localization.GetText("SeasonStats.na")).SetSubtitle("");
-            else Get("WD")?.SetValue(worstDeft.OwnTeamScore.ToString() + " - " + worstDeft.OpposingTeamScore.ToString()).SetSubtitle("#" + worstDeft.Title);
+            if (worstDefeat == null) Get("WD")?.SetValue(Localization.GetText("SeasonStats.na")).SetSubtitle("");
+            else Get("WD")?.SetValue(worstDefeat.OwnTeamScore.ToString() + " - " + worstDefeat.OpposingTeamScore.ToString()).SetSubtitle("#" + worstDefeat.Title);
             Get("BWS")?.SetValue(req.GetMaxWinSerie().ToString());
             Get("WDS")?.SetValue(req.GetMaxLostSerie().ToString());
 
@@ -263,10 +263,10 @@ namespace BraceVisualConcept
         protected override async void OnBottomButtonClick()
         {
             base.OnBottomButtonClick();
-            if (filter1 != null && filter2 != null)
+            if (locationFilter != null && tournamentFilter != null)
             {
-                AppInstance.Instance.SelectedTournament = filter2.GetValue();
-                AppInstance.Instance.SelectedLocation = filter1.GetValue();
+                AppInstance.Instance.SelectedTournament = tournamentFilter.GetValue();
+                AppInstance.Instance.SelectedLocation = locationFilter.GetValue();
             }
             EnterOnPending(2);
             await Navigator.GoToPage(typeof(PlayedGamesPage));
