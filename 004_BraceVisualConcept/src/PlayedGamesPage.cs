@@ -16,28 +16,28 @@ namespace BraceVisualConcept
         }
         protected override ItemLayout<GameItem> DefineLayout(GameItem item)
         {
-            ItemLayout<GameItem> level = base.DefineLayout(item);
-            level.Title = item.Title;
-            if(item.Location == Locations.Home) level.Icon = BraceIcons.fa_home;
-            else level.Icon = BraceIcons.fa_plane;
-            level.IconColor = "#D4AF37";
-            level.IconVisible = true;
-            level.ImageVisible = false;
-            level.Banners = new() { item.OwnTeamScore.ToString() + "-" + item.OpposingTeamScore.ToString()};
-            level.BannerColors = new();
-            if (item.OwnTeamScore > item.OpposingTeamScore) level.BannerColors.Add("#61b861");
-            else if (item.OwnTeamScore == item.OpposingTeamScore) level.BannerColors.Add("#b79640");
-            else level.BannerColors.Add("#ba4040");
+            ItemLayout<GameItem> layout = base.DefineLayout(item);
+            layout.Title = item.Title;
+            if(item.Location == Locations.Home) layout.Icon = BraceIcons.fa_home;
+            else layout.Icon = BraceIcons.fa_plane;
+            layout.IconColor = "#D4AF37";
+            layout.IconVisible = true;
+            layout.ImageVisible = false;
+            layout.Banners = new() { item.OwnTeamScore.ToString() + "-" + item.OpposingTeamScore.ToString()};
+            layout.BannerColors = new();
+            if (item.OwnTeamScore > item.OpposingTeamScore) layout.BannerColors.Add("#61b861");
+            else if (item.OwnTeamScore == item.OpposingTeamScore) layout.BannerColors.Add("#b79640");
+            else layout.BannerColors.Add("#ba4040");
             TournamentItem? tournament = AppInstance.Instance.GetTournamentById(item.TournamentID);
             if(tournament != null)
             {
-                level.Banners.Add(tournament.Name);
-                level.BannerColors.Add("#00665a");
+                layout.Banners.Add(tournament.Name);
+                layout.BannerColors.Add("#00665a");
             }
-            level.CircleVisible = true;
-            level.CircleText = item.DateTime.Day.ToString() + "/" + item.DateTime.Month.ToString();
-            level.CircleColor = "#00665a";
-            return level;
+            layout.CircleVisible = true;
+            layout.CircleText = item.DateTime.Day.ToString() + "/" + item.DateTime.Month.ToString();
+            layout.CircleColor = "#00665a";
+            return layout;
         }
         protected override async Task FetchData()
         {

@@ -8,13 +8,13 @@ namespace BraceVisualConcept
     {
         protected override string PageName { get { return "RankingsPage.title"; } }
         protected override string BottomButtonTitle { get { return "#"+Localization.GetEnumeratorValue(Rankings.GoalsScored); } }
-        IListPopup<Rankings>? rPopup;
+        IListPopup<Rankings>? rankingsPopup;
         public RankingsPage(ViewElementCreator creator, INavigator navigator, Platforms platform) : base(creator, navigator, platform)
         {
         }
         protected override void DefinePage()
         {
-            rPopup = AddPopup<IListPopup<Rankings>>().SetList(new List<Rankings>(Enum.GetValues(typeof(Rankings)).Cast<Rankings>()), Localization.GetEnumerator<Rankings>())
+            rankingsPopup = AddPopup<IListPopup<Rankings>>().SetList(new List<Rankings>(Enum.GetValues(typeof(Rankings)).Cast<Rankings>()), Localization.GetEnumerator<Rankings>())
                 .OnItemSelected(async (item) =>
                 {
                     PlayerStatsRequestor req = new PlayerStatsRequestor();
@@ -46,20 +46,20 @@ namespace BraceVisualConcept
         }
         protected override ItemLayout<RankingStatItem> DefineLayout(RankingStatItem item)
         {
-            ItemLayout<RankingStatItem> level = base.DefineLayout(item);
-            level.Title = item.NameSurname;
-            level.IconColor = "#ffffff";
-            level.Icon = BraceIcons.fa_user;
-            level.IconVisible = true;
-            level.ImageVisible = false;
-            level.Banners = new() { item.PercentageFormat ? (item.Value * 100.0).ToString("0.0", CultureInfo.CurrentUICulture) + "%" : item.GetStringValue() };
-            level.BannerColors = new() { "#00665a" };
-            return level;
+            ItemLayout<RankingStatItem> layout = base.DefineLayout(item);
+            layout.Title = item.NameSurname;
+            layout.IconColor = "#ffffff";
+            layout.Icon = BraceIcons.fa_user;
+            layout.IconVisible = true;
+            layout.ImageVisible = false;
+            layout.Banners = new() { item.PercentageFormat ? (item.Value * 100.0).ToString("0.0", CultureInfo.CurrentUICulture) + "%" : item.GetStringValue() };
+            layout.BannerColors = new() { "#00665a" };
+            return layout;
         }
         protected override void OnBottomButtonClick()
         {
             base.OnBottomButtonClick();
-            rPopup?.Show();
+            rankingsPopup?.Show();
         }
     }
 }
