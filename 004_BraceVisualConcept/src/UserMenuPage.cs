@@ -85,8 +85,8 @@ namespace BraceVisualConcept
             if (this.Platform == Platforms.iOS || this.Platform == Platforms.Windows)
                 linkGet = "?device=iOS";
 
-            IMenuGrid g = this.AddViewElement<IMenuGrid>().OverlapHeader();
-            this.bTeams = g.AddButton()
+            IMenuGrid menu = this.AddViewElement<IMenuGrid>().OverlapHeader();
+            this.bTeams = menu.AddButton()
                 .SetTitle("UserMenu.teams")
                 .SetIcon(BraceIcons.fa_shield)
                 .OnClick(async () =>
@@ -96,7 +96,7 @@ namespace BraceVisualConcept
                     ExitFromPending();
 
                 });
-            this.bPlayers = g.AddButton()
+            this.bPlayers = menu.AddButton()
                 .SetTitle("UserMenu.players")
                 .SetIcon(BraceIcons.fa_group)
                 .OnClick(async () =>
@@ -106,7 +106,7 @@ namespace BraceVisualConcept
                     ExitFromPending();
 
                 });
-            g.AddButton()
+            menu.AddButton()
                 .SetTitle("UserMenu.website")
                 .HideAlert()
                 .SetIcon(BraceIcons.fa_at)
@@ -117,7 +117,7 @@ namespace BraceVisualConcept
                     this.returnFromBrowser = true;
                     webDialog.ShowLink(AppConfig.WEBSITE_URL + linkGet);
                 });
-            g.AddButton().SetTitle("UserMenu.documentation")
+            menu.AddButton().SetTitle("UserMenu.documentation")
                 .HideAlert()
                 .SetIcon(BraceIcons.fa_book)
                 .OnClick(() =>
@@ -128,7 +128,7 @@ namespace BraceVisualConcept
             // Donations and news appear only on the Desktop platform.
             if (this.Platform == Platforms.Desktop)
             {
-                g.AddButton().SetTitle("UserMenu.donate")
+                menu.AddButton().SetTitle("UserMenu.donate")
                 .HideAlert()
                 .SetIcon(BraceIcons.fa_heart)
                 .OnClick(() =>
@@ -136,7 +136,7 @@ namespace BraceVisualConcept
                     this.returnFromBrowser = true;
                     webDialog.ShowLink(AppConfig.DONATIONS_URL);
                 });
-                g.AddButton().SetTitle("UserMenu.news")
+                menu.AddButton().SetTitle("UserMenu.news")
                 .HideAlert()
                 .SetIcon(BraceIcons.fa_newspaper_o)
                 .OnClick(() =>
@@ -145,7 +145,7 @@ namespace BraceVisualConcept
                     webDialog.ShowLink(AppConfig.NEWS_URL);
                 });
             }
-            g.AddButton().SetTitle("UserMenu.about_us")
+            menu.AddButton().SetTitle("UserMenu.about_us")
                 .HideAlert()
                 .SetIcon(BraceIcons.fa_slideshare)
                 .OnClick(() =>
@@ -154,14 +154,14 @@ namespace BraceVisualConcept
                     webDialog.ShowLink(AppConfig.ABOUT_US_URL + linkGet);
                 });
 
-            g.AddButton().SetTitle("UserMenu.logout")
+            menu.AddButton().SetTitle("UserMenu.logout")
                 .HideAlert()
                 .SetIcon(BraceIcons.fa_sign_out)
                 .OnClick(() =>
                 {
                     logoutPopup.Show();
                 });
-            g.AddButton().SetTitle("UserMenu.delete_account")
+            menu.AddButton().SetTitle("UserMenu.delete_account")
                 .HideAlert()
                 .SetIcon(BraceIcons.fa_trash)
                 .OnClick(async () =>

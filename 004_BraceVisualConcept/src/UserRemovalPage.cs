@@ -49,18 +49,18 @@ namespace BraceVisualConcept
                     this.ExitFromPending();
                 });
 
-            ISectionBlock g = this.AddViewElement<ISectionBlock>()
+            ISectionBlock section = this.AddViewElement<ISectionBlock>()
                 .SetTitle("RemovalPage.disclaimer_title")
                 .SetIcon(BraceIcons.fa_info_circle);
 
-            ITextLabel f = this.AddViewElement<ITextLabel>()
+            ITextLabel disclaimer = this.AddViewElement<ITextLabel>()
                 .AddLine("RemovalPage.disclaimer1")
                 .AddLine("RemovalPage.disclaimer2")
                 .AddLine("RemovalPage.disclaimer3")
                 .AddLine("#")
                 .AddLine("RemovalPage.disclaimer4");
 
-            g.AddChild(f);
+            section.AddChild(disclaimer);
 
         }
 
