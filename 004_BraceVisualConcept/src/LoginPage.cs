@@ -57,10 +57,10 @@ namespace BraceVisualConcept
                 else
                 {
                     // define the two request
-                    PlayersRequestor req2 = new PlayersRequestor().DownloadPlayers();
+                    PlayersRequestor reqPlayers = new PlayersRequestor().DownloadPlayers();
                     // Players and teams are queued together with the user info, and all three are
                     // sent in one flush.
-                    TeamRequestor req3 = new TeamRequestor().DownloadTeams();
+                    TeamRequestor reqTeams = new TeamRequestor().DownloadTeams();
 
                     // send the request
                     EnterOnPending( 2 );
@@ -75,15 +75,15 @@ namespace BraceVisualConcept
                             // show a message
                             Toast?.SetText( req.ServerError.ToString() ).Show();
                         }
-                        else if(req2.ServerError != null)
+                        else if(reqPlayers.ServerError != null)
                         {
                             // show a message
-                            Toast?.SetText( req2.ServerError.ToString() ).Show();
+                            Toast?.SetText( reqPlayers.ServerError.ToString() ).Show();
                         }
-                        else if( req3.ServerError != null)
+                        else if( reqTeams.ServerError != null)
                         {
                             // show a message
-                            Toast?.SetText( req3.ServerError.ToString() ).Show();
+                            Toast?.SetText( reqTeams.ServerError.ToString() ).Show();
                         }
 
                         // move to the user menu page

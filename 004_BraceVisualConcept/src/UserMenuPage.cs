@@ -59,18 +59,18 @@ namespace BraceVisualConcept
                         this.EnterOnPending(1); //entro nel pending qui e non ad ogni FetchResponse perché sono uno di numerosi per come è fatta la funzione. In modo da non uscire ed entrare dal pending ad ogni FetchResponse che in questo caso sono diversi.
 
                         UserRequestor req = new UserRequestor().DownloadUserinfo();
-                        PlayersRequestor req2 = new PlayersRequestor().DownloadPlayers();
-                        TeamRequestor req3 = new TeamRequestor().DownloadTeams();
+                        PlayersRequestor reqPlayers = new PlayersRequestor().DownloadPlayers();
+                        TeamRequestor reqTeams = new TeamRequestor().DownloadTeams();
                         await PostRequestor.Instance.FetchResponse();
 
                         // Only the first failing request is reported; the counts and name below
                         // are refreshed from whatever AppInstance holds anyway.
                         if (req.ServerError != null)
                             Toast.SetText(req.ServerError.ToString()).Show();
-                        else if (req2.ServerError != null)
-                            Toast.SetText(req2.ServerError.ToString()).Show();
-                        else if (req3.ServerError != null)
-                            Toast.SetText(req3.ServerError.ToString()).Show();
+                        else if (reqPlayers.ServerError != null)
+                            Toast.SetText(reqPlayers.ServerError.ToString()).Show();
+                        else if (reqTeams.ServerError != null)
+                            Toast.SetText(reqTeams.ServerError.ToString()).Show();
 
                         this.bTeams?.ShowAlert().SetAlertText(BraceUtils.AppInstance.Instance.Teams.Count.ToString());
                         this.bPlayers?.ShowAlert().SetAlertText(BraceUtils.AppInstance.Instance.Players.Count.ToString());
