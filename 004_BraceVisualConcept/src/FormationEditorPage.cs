@@ -118,9 +118,9 @@ namespace BraceVisualConcept
         {
             if (AppInstance.Instance.OnBenchPlayerPicked != null && AppInstance.Instance.OnFieldPlayerPicked != null)
             {
-                var playerOut = SelectedFormation.DoSubstitution(AppInstance.Instance.OnBenchPlayerPicked.Id, AppInstance.Instance.OnFieldPlayerPicked!.Id);
+                var substituted = SelectedFormation.DoSubstitution(AppInstance.Instance.OnBenchPlayerPicked.Id, AppInstance.Instance.OnFieldPlayerPicked!.Id);
 
-                if (playerOut)
+                if (substituted)
                 {
                     AppInstance.Instance.OnBenchPlayerPicked = null;
                     AppInstance.Instance.OnFieldPlayerPicked = null;
