@@ -86,15 +86,15 @@ namespace BraceVisualConcept
         /// </summary>
         private void ShowDetails(int month, int year)
         {
-            var first_date = new DateTime(year, month, 1);
+            var firstDate = new DateTime(year, month, 1);
             // 32 iterations cover the longest month; the loop returns at the first day of the next
             // month, e.g. after 28 days for February 2023.
             for (int i = 0; i < 32; i++)
             {
-                var date = first_date.AddDays(i);
+                var date = firstDate.AddDays(i);
                 if (date.Month != month) return;
-                var eventColor = AppInstance.Instance.ReadEventsOnTheDay(date);
-                switch (eventColor)
+                var eventCode = AppInstance.Instance.ReadEventsOnTheDay(date);
+                switch (eventCode)
                 {
                     // Codes 1 to 3 use gold icons, 4 to 6 the same icons in silver, then bronze
                     // dumbbell for 7, pink cake for 8 and white pin for 9.
