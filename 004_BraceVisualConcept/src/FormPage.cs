@@ -94,7 +94,7 @@ namespace BraceVisualConcept
 
             if (sectionInUse != null) 
             {
-                sectionInUse.AddChild((element as IViewElement)!);
+                sectionInUse.AddChild(element);
             }
 
             return element;
