@@ -33,7 +33,7 @@ namespace BraceVisualConcept
 			layout.CircleColor = "#00ff00";
 			layout.CircleText = "✓";
 			// The green check circle shows only for selectable items that are currently selected.
-			if(item is PlayerSelectableItem && ((PlayerSelectableItem) item).Selected)
+			if(item is PlayerSelectableItem selectable && selectable.Selected)
 			{
 				layout.CircleVisible = true;
 			}
@@ -42,18 +42,18 @@ namespace BraceVisualConcept
 				layout.CircleVisible = false;
 			}
 
-			if(item is PlayerSelectableItem)
+			if(item is PlayerSelectableItem bookable)
 			{
 				// Yellow is tested before red, so a player flagged with both shows the yellow
 				// icon.
-				if(((PlayerSelectableItem) item).IsYellowBooked)
+				if(bookable.IsYellowBooked)
 				{
 					layout.ImageVisible = false;
 					layout.IconVisible = true;
 					layout.Icon = BraceIcons.fa_square_o;
 					layout.IconColor = "#cccc00";
 				}
-				else if(((PlayerSelectableItem) item).IsRedBooked)
+				else if(bookable.IsRedBooked)
 				{
 					layout.ImageVisible = false;
 					layout.IconVisible = true;
@@ -67,9 +67,9 @@ namespace BraceVisualConcept
 		protected override void OnItemSelected(PlayerItem item)
 		{
 			base.OnItemSelected(item);
-			if(item is PlayerSelectableItem)
+			if(item is PlayerSelectableItem selectable)
 			{
-				((PlayerSelectableItem) item).Selected = ! ((PlayerSelectableItem) item).Selected;
+				selectable.Selected = ! selectable.Selected;
 				List?.Update();
 			}
 		}
@@ -82,9 +82,9 @@ namespace BraceVisualConcept
 			{
 				foreach(PlayerItem item in List.GetList())
 				{
-					if(item is PlayerSelectableItem)
+					if(item is PlayerSelectableItem selectable)
 					{
-						summons.Add((PlayerSelectableItem) item);
+						summons.Add(selectable);
 					}
 				}
 			}
