@@ -27,7 +27,7 @@ namespace BraceVisualConcept
             AddViewElement<ITextInput>()
                 .SetTitle("TeamCreationPage.name")
                 .SetPlaceholder("TeamCreationPage.name_hint")
-                .SetLimit(30)
+                .SetLimit(AppConfig.TRC.TEAM_NAME_MAX_LENGTH)
                 .PostKey = "NAME";
             AddViewElement<IDateTimePicker>()
                 .SetDatePickering()

@@ -28,14 +28,14 @@ public class NoteCreationPage : FormPage
 		iTitle = AddViewElement<ITextInput>().
 			SetTitle($"{nameof(NoteCreationPage)}.note_title").
 			SetPlaceholder($"{nameof(NoteCreationPage)}.note_title_hint").
-			SetLimit(20);
+			SetLimit(AppConfig.NCR.NOTE_TITLE_MAX_LENGTH);
 		// The post keys name the fields in the form dictionary sent to the server.
 		iTitle.PostKey = "TITLE";
 
 		iContent = AddViewElement<ITextEditor>().
 			SetTitle($"{nameof(NoteCreationPage)}.note_content").
 			SetPlaceholder($"{nameof(NoteCreationPage)}.note_content_hint").
-			SetLimit(200);
+			SetLimit(AppConfig.NCR.NOTE_CONTENT_MAX_LENGTH);
 		iContent.PostKey = "CON";
 		iImage = AddViewElement<IImagePicker>().
 			SetTitle($"{nameof(NoteCreationPage)}.note_image");

@@ -30,12 +30,12 @@ public class PlayerCreationPage : FormPage
 		AddViewElement<ITextInput>().
 			SetTitle($"{nameof(PlayerCreationPage)}.name").
 			SetPlaceholder($"{nameof(PlayerCreationPage)}.name_hint").
-			SetLimit(30).
+			SetLimit(AppConfig.PRC.PLAYER_NAME_MAX_LENGTH).
 			PostKey = "NAME";
 		AddViewElement<ITextInput>().
 			SetTitle($"{nameof(PlayerCreationPage)}.surname").
 			SetPlaceholder($"{nameof(PlayerCreationPage)}.surname_hint").
-			SetLimit(30).
+			SetLimit(AppConfig.PRC.PLAYER_SURNAME_MAX_LENGTH).
 			PostKey = "SUR";
 		AddViewElement<IDateTimePicker>().
 			SetTitle($"{nameof(PlayerCreationPage)}.birthday").

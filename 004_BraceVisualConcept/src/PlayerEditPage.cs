@@ -29,9 +29,9 @@ namespace BraceVisualConcept
             // The PostKey values name the entries in the form dictionary sent to the requestor;
             // renaming one changes the posted key.
             this.AddViewElement<ITextInput>().SetTitle("PlayerCreation.name").SetPlaceholder("PlayerCreation.name_hint")
-                .SetLimit(30).SetText(AppInstance.Instance.SelectedPlayer.Name).PostKey = "NAME";
+                .SetLimit(AppConfig.PRC.PLAYER_NAME_MAX_LENGTH).SetText(AppInstance.Instance.SelectedPlayer.Name).PostKey = "NAME";
             this.AddViewElement<ITextInput>().SetTitle("PlayerCreation.surname").SetPlaceholder("PlayerCreation.surname_hint")
-                .SetLimit(30).SetText(AppInstance.Instance.SelectedPlayer.Surname).PostKey = "SUR";
+                .SetLimit(AppConfig.PRC.PLAYER_SURNAME_MAX_LENGTH).SetText(AppInstance.Instance.SelectedPlayer.Surname).PostKey = "SUR";
             // Birthday uses the date-only picker mode, so any time part of the stored value is not
             // editable here.
             this.AddViewElement<IDateTimePicker>().SetTitle("PlayerCreation.birthday").SetDatePickering()

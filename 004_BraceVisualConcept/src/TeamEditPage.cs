@@ -38,7 +38,7 @@ namespace BraceVisualConcept
                 .SetTitle("TeamEditPage.name")
                 .SetPlaceholder("TeamEditPage.name_hint")
                 .SetText(name)
-                .SetLimit(30)
+                .SetLimit(AppConfig.TRC.TEAM_NAME_MAX_LENGTH)
                 .PostKey = "NAME";
         }
 
