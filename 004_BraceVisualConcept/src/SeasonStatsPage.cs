@@ -138,7 +138,7 @@ namespace BraceVisualConcept
             Get("GS_corner")?.SetValue(stats.OnCornerGoalsScored.ToString()).SetSubtitle("#" + stats.GetScoredPercentage(stats.OnCornerGoalsScored).ToString("0.0") + "%");
             Get("GS_autogol")?.SetValue(stats.OnAutoGoalsScored.ToString()).SetSubtitle("#" + stats.GetScoredPercentage(stats.OnAutoGoalsScored).ToString("0.0") + "%");
 
-            if(ti.Id == -1)
+            if(ti.Id == AppConfig.TOURC.ALL_COMPETITIONS_ID)
             {
                 Get("GS_slot_1")?.SetTitle("SeasonStats.na").SetValue(Localization.GetText("SeasonStats.na")).HideContent();
                 Get("GS_slot_2")?.SetTitle("SeasonStats.na").SetValue(Localization.GetText("SeasonStats.na")).HideContent();
@@ -179,7 +179,7 @@ namespace BraceVisualConcept
             Get("GC_corner")?.SetValue(stats.OnCornerGoalsConceded.ToString()).SetSubtitle("#" + stats.GetConcededPercentage(stats.OnCornerGoalsConceded).ToString("0.0") + "%");
             Get("GC_autogol")?.SetValue(stats.OnAutoGoalsConceded.ToString()).SetSubtitle("#" + stats.GetConcededPercentage(stats.OnAutoGoalsConceded).ToString("0.0") + "%");
 
-            if (ti.Id == -1)
+            if (ti.Id == AppConfig.TOURC.ALL_COMPETITIONS_ID)
             {
                 Get("GC_slot_1")?.SetTitle("SeasonStats.na").SetValue(Localization.GetText("SeasonStats.na")).HideContent();
                 Get("GC_slot_2")?.SetTitle("SeasonStats.na").SetValue(Localization.GetText("SeasonStats.na")).HideContent();
