@@ -13,7 +13,7 @@ namespace BraceVisualConcept
     {
         protected override string PageName { get { return "TournamentListPage.title"; } }
         protected override string BottomButtonTitle { get { return "TournamentListPage.bottom_button"; } }
-        protected override string InfoMessage { get { return "#" + Localization.GetText("TournamentListPage.info_dialog", true, false, 5.ToString()); } }
+        protected override string InfoMessage { get { return "#" + Localization.GetText("TournamentListPage.info_dialog", true, false, AppConfig.TOURC.MaxTournamentNumber.ToString()); } }
 
         private IBinaryPopup? deletePopup;
 
@@ -101,11 +101,11 @@ namespace BraceVisualConcept
         {
             base.OnBottomButtonClick();
 
-            // The limit of 5 is written here, in the info message and in the toast; all three must
-            // change together.
-            if (AppInstance.Instance.GetTournaments(false, false).Count == 5)
+            // The limit, AppConfig.TOURC.MaxTournamentNumber, is used here, in the info message and
+            // in the toast.
+            if (AppInstance.Instance.GetTournaments(false, false).Count == AppConfig.TOURC.MaxTournamentNumber)
             {
-                Toast?.SetText("#" + Localization.GetText("TournamentListPage.toast_error", true, false, 5.ToString())).Show();
+                Toast?.SetText("#" + Localization.GetText("TournamentListPage.toast_error", true, false, AppConfig.TOURC.MaxTournamentNumber.ToString())).Show();
                 return;
             }
 
