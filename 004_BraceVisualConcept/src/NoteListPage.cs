@@ -6,12 +6,12 @@ using BraceServerInterface;
 
 namespace BraceVisualConcept;
 
+/// <summary>
+/// Notes attached to AppInstance.Instance.ReferenceItem. A left swipe deletes, a tap edits, and
+/// the bottom button creates a note.
+/// </summary>
 public class NoteListPage : ListPage<NoteItem>
 {
-	/// <summary>
-	/// Notes attached to AppInstance.Instance.ReferenceItem. A left swipe deletes, a tap edits, and
-	/// the bottom button creates a note.
-	/// </summary>
 	private IBinaryPopup deletePopup;
 	protected override string PageName => $"{nameof(NoteListPage)}.title";
 	protected override string BottomButtonTitle => $"{nameof(NoteListPage)}.bottom_button";
