@@ -86,7 +86,7 @@ namespace BraceVisualConcept
 
             // Children added here are also in ViewElements, because BasePage's AddViewElement does
             // not nest them.
-            ISectionBlock section = AddViewElement<ISectionBlock>().SetTitle("PlayerCreation.section").SetIcon(BraceIcons.fa_info_circle);;
+            ISectionBlock section = AddViewElement<ISectionBlock>().SetTitle("PlayerCreation.section").SetIcon(BraceIcons.fa_info_circle);
             section.AddChild(AddViewElement<IImagePicker>().SetTitle("PlayerCreation.image_title"));
             section.AddChild(AddViewElement<ITextInput>().SetTitle("PlayerCreation.name").SetPlaceholder("PlayerCreation.name_hint").SetLimit(10));
             section.AddChild(AddViewElement<ITextEditor>().SetTitle("PlayerCreation.name").SetPlaceholder("PlayerCreation.name_hint").SetLimit(200));
