@@ -54,10 +54,10 @@ namespace BraceVisualConcept
                 numberFilter.SetValue(number);
                 // A null result leaves the formation and the other filters unchanged, while the
                 // number filter still shows the new value.
-                var tmpFormation = FormationBuilder.UpdateFormationFromNumber(number, SelectedFormation);
-                if (tmpFormation != null)
+                var updatedFormation = FormationBuilder.UpdateFormationFromNumber(number, SelectedFormation);
+                if (updatedFormation != null)
                 {
-                    SelectedFormation = tmpFormation;
+                    SelectedFormation = updatedFormation;
                     formationFilter.SetList(GetFormationList(SelectedFormation.OnFieldPlayers.Count)).SetValue(SelectedFormation.Pattern);
                     field!.SetFormation(SelectedFormation);
                     EnableOnlyFormationChangeAnSave();
