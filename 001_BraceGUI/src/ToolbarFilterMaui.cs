@@ -94,7 +94,7 @@ namespace BraceGUI
         /// The list must be non-empty and stringList at least as long as list, since labels are
         /// looked up by the same index.
         /// </summary>
-        public new IToolbarFilter<T> SetList(List<T> list, List<String> stringList)
+        public IToolbarFilter<T> SetList(List<T> list, List<String> stringList)
         {
             this.list = list;
             this.stringList = stringList;
@@ -105,7 +105,7 @@ namespace BraceGUI
             return this;
         }
         
-        public new IToolbarFilter<T> SetList(List<T> list)
+        public IToolbarFilter<T> SetList(List<T> list)
         {
             this.list = list;
             stringList = new List<String>();
@@ -123,7 +123,7 @@ namespace BraceGUI
             return this;
         }
 
-        public new IToolbarFilter<T> AddTitle(String title)
+        public IToolbarFilter<T> AddTitle(String title)
         {
             littleTitle.Text = Localization.GetText(title);
             littleTitle.IsVisible = true;
@@ -131,7 +131,7 @@ namespace BraceGUI
             return this;
         }
 
-        public new IToolbarFilter<T> OnItemSelected(Action<T> handler)
+        public IToolbarFilter<T> OnItemSelected(Action<T> handler)
         {
             this.popup.OnItemSelected(handler);
             
@@ -141,7 +141,7 @@ namespace BraceGUI
         /// <summary>
         /// Until a value is set this returns the first item; the list must already be set.
         /// </summary>
-        public new T GetValue()
+        public T GetValue()
         {
             return list[indexSelected];
         }
@@ -150,7 +150,7 @@ namespace BraceGUI
         /// Matching uses Equals; with duplicates the last matching item's first index wins, which
         /// is the first index.
         /// </summary>
-        public new IToolbarFilter<T> SetValue(T value)
+        public IToolbarFilter<T> SetValue(T value)
         {
             indexSelected = -1;
 
