@@ -208,8 +208,7 @@ namespace BraceGUI
             else if (interfaceType.IsGenericType && interfaceType.GetGenericTypeDefinition() == typeof(IToolbarFilter<>))
             {
                 Type[] typeArguments = interfaceType.GetGenericArguments();
-                IViewElement filter = Activator.CreateInstance(typeof(ToolbarFilterMaui<>).MakeGenericType(typeArguments), baseLayout) as IViewElement;
-                element = filter;
+                element = Activator.CreateInstance(typeof(ToolbarFilterMaui<>).MakeGenericType(typeArguments), baseLayout) as IViewElement;
             }
 
             // "Bottom button" for the page
@@ -242,8 +241,7 @@ namespace BraceGUI
             else if (interfaceType.IsGenericType && interfaceType.GetGenericTypeDefinition() == typeof(ISelector<>))
             {
                 Type[] typeArguments = interfaceType.GetGenericArguments();
-                IViewElement selector = Activator.CreateInstance(typeof(SelectorMaui<>).MakeGenericType(typeArguments), baseLayout) as IViewElement;
-                element = selector;
+                element = Activator.CreateInstance(typeof(SelectorMaui<>).MakeGenericType(typeArguments), baseLayout) as IViewElement;
             }
             else if (interfaceType == typeof(IImagePicker))
                 element = new ImagePickerMaui();
