@@ -54,7 +54,7 @@ namespace BraceGUI
 				{
 					MyCell cell = new MyCell(layoutGenerator(item));
 					cell.LeftSwiped += OnLeftSwiped;
-					cell.Tapped += OnTappped;
+					cell.Tapped += OnTapped;
 					cells.Add(cell);
 				}
 
@@ -106,7 +106,7 @@ namespace BraceGUI
 						// the first call.
 						MyCell newCell = new MyCell(layoutGenerator(list[i]));
 						newCell.LeftSwiped += OnLeftSwiped;
-						newCell.Tapped += OnTappped;
+						newCell.Tapped += OnTapped;
 						cells.Add(newCell);
 						cells[i].Update(layoutGenerator(list[i]));
 						tableView.RowDefinitions.Add(new RowDefinition(120));
@@ -173,7 +173,7 @@ namespace BraceGUI
 			}
 		}
 
-		private void OnTappped(object obj, EventArgs e)
+		private void OnTapped(object obj, EventArgs e)
 		{
 			if (handlersEnabled)
 			{
