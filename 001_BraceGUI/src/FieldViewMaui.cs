@@ -111,8 +111,8 @@ namespace BraceGUI
                 if (concreteFormation != null &&
                     concreteFormation.Pattern == f.Pattern)
                 {
-                    int num = f.OnFieldPlayers.Count;
-                    for (int i = 0; i < num; ++i)
+                    int onFieldPlayersNum = f.OnFieldPlayers.Count;
+                    for (int i = 0; i < onFieldPlayersNum; ++i)
                     {
                         PlayerView pv = playerViews[i];
                         pv.SetIcon(BraceIcons.fa_circle);
