@@ -83,8 +83,8 @@ namespace BraceGUI
         /// </summary>
         public IButton OnClick(Action action)
         {
-            var TapGestureRecognizer = new TapGestureRecognizer();
-            TapGestureRecognizer.Tapped += (s, e) =>
+            var tapGestureRecognizer = new TapGestureRecognizer();
+            tapGestureRecognizer.Tapped += (s, e) =>
             {
                 // Checked at tap time, not when registering, so later enabling or disabling the
                 // handlers takes effect.
@@ -92,7 +92,7 @@ namespace BraceGUI
                     action();
             };
 
-            button.GestureRecognizers.Add(TapGestureRecognizer);
+            button.GestureRecognizers.Add(tapGestureRecognizer);
 
             return this;
         }
