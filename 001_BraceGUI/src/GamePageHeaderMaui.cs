@@ -545,25 +545,25 @@ public class GamePageHeaderMaui : ViewElementMaui, IGamePageHeader
                 InputTransparent = false,
             };
             (this.Content as VerticalStackLayout).Add(filterSpace);
-            Label view2 = new Label
+            Label bar = new Label
             {
                 BackgroundColor = Color.FromArgb("#004d44"),
             };
             // A header-coloured band covers the top 70% (63 of 90) and leaves the bottom 30% (27)
             // transparent. The filters therefore appear to sit across the header's lower edge.
-            filterSpace.SetLayoutBounds(view2, new Rect(0, 0, 1, 0.7));
-            filterSpace.SetLayoutFlags(view2, AbsoluteLayoutFlags.All);
-            filterSpace.Add(view2);
+            filterSpace.SetLayoutBounds(bar, new Rect(0, 0, 1, 0.7));
+            filterSpace.SetLayoutFlags(bar, AbsoluteLayoutFlags.All);
+            filterSpace.Add(bar);
 
 
 
-            Label viewT = new Label
+            Label space = new Label
             {
                 BackgroundColor = Colors.Transparent,
             };
-            filterSpace.SetLayoutBounds(viewT, new Rect(0, 1, 1, 0.3));
-            filterSpace.SetLayoutFlags(viewT, AbsoluteLayoutFlags.All);
-            filterSpace.Add(viewT);
+            filterSpace.SetLayoutBounds(space, new Rect(0, 1, 1, 0.3));
+            filterSpace.SetLayoutFlags(space, AbsoluteLayoutFlags.All);
+            filterSpace.Add(space);
 
             filterGrid = new Grid
             {
