@@ -8,7 +8,7 @@ public class MauiLoadingPopup : ILoadingPopup
 {
     private Page page;
     private SpinnerPopup spinner;
-    private bool spinnerJustCreated;
+    private bool spinnerShown;
 
     private static MauiLoadingPopup _instance;
 
@@ -28,7 +28,7 @@ public class MauiLoadingPopup : ILoadingPopup
 
     private MauiLoadingPopup()
     {
-        spinnerJustCreated = false;
+        spinnerShown = false;
     }
 
   public void SetPage(Page page)
@@ -40,11 +40,11 @@ public class MauiLoadingPopup : ILoadingPopup
     {
         // A second Show before Hide does nothing, so only one spinner is ever on screen. SetPage
         // must have been called first.
-        if (!spinnerJustCreated)
+        if (!spinnerShown)
         {
             spinner = new SpinnerPopup();
             spinner.CanBeDismissedByTappingOutsideOfPopup = false;
-            spinnerJustCreated = true;
+            spinnerShown = true;
             page.ShowPopup(spinner);
         }
 
@@ -55,7 +55,7 @@ public class MauiLoadingPopup : ILoadingPopup
     {
         // Cleared before Close so the next Show opens a new spinner even if closing throws, as
         // when Hide runs before any Show.
-        spinnerJustCreated = false;
+        spinnerShown = false;
         try
         {
             spinner.Close(null);
