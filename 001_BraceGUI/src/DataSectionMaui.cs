@@ -12,7 +12,7 @@ namespace BraceGUI
     {
         private Image icon;
         private Label title;
-        private ScrollView sc;
+        private ScrollView scrollView;
 
         public DataSectionMaui() : base()
         {
@@ -57,13 +57,13 @@ namespace BraceGUI
 
             grid.Add(flexLayout, 0, 0);
 
-            this.sc = new ScrollView() { Orientation = ScrollOrientation.Horizontal };
-            sc.VerticalOptions = LayoutOptions.Fill;
-            sc.HorizontalOptions = LayoutOptions.Fill;
+            this.scrollView = new ScrollView() { Orientation = ScrollOrientation.Horizontal };
+            scrollView.VerticalOptions = LayoutOptions.Fill;
+            scrollView.HorizontalOptions = LayoutOptions.Fill;
 
-            grid.Add(sc, 0, 1);
+            grid.Add(scrollView, 0, 1);
 
-            sc.Content = new HorizontalStackLayout()
+            scrollView.Content = new HorizontalStackLayout()
             {
                 Padding = new Thickness(5, 0)
             };
@@ -89,7 +89,7 @@ namespace BraceGUI
         /// </summary>
         public IDataSection AddDataBlock(IDataBlock dataBlock)
         {
-            ((HorizontalStackLayout)sc.Content).Add((DataBlockMaui)dataBlock);
+            ((HorizontalStackLayout)scrollView.Content).Add((DataBlockMaui)dataBlock);
             ((DataBlockMaui)dataBlock).VerticalOptions = LayoutOptions.Center;
             return this;
         }

@@ -15,19 +15,19 @@ public class ListPopup<T> : IListPopup<T>
     private List<Border> buttons;
     private Action<T> handler;
 
-    private VerticalStackLayout st;
+    private VerticalStackLayout stack;
 
     public ListPopup(AbsoluteLayout pageLayout)
     {
         sheet = new BottomSheet(400);
         sheet.CloseWhenTappedOutside = true;
 
-        st = new VerticalStackLayout()
+        stack = new VerticalStackLayout()
         {
             Padding = 10,
             Spacing = 15,
         };
-        sheet.SetContent(st);
+        sheet.SetContent(stack);
 
         pageLayout.SetLayoutBounds(sheet, new Rect(0, 1, 1, 1));
         pageLayout.SetLayoutFlags(sheet, AbsoluteLayoutFlags.All);
@@ -42,7 +42,7 @@ public class ListPopup<T> : IListPopup<T>
         // Removes the previous buttons so calling SetList again replaces rather than appends.
         if (buttons != null)
             foreach (var button in buttons)
-                st.Remove(button);
+                stack.Remove(button);
 
         buttons = new List<Border>();
 
@@ -72,7 +72,7 @@ public class ListPopup<T> : IListPopup<T>
         }
 
         foreach (var border in buttons)
-            st.Add(border);
+            stack.Add(border);
 
         return this;
     }
