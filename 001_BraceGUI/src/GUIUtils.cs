@@ -13,7 +13,7 @@ public static class GuiUtils
     /// </summary>
     public static Label CreateBaseLabel(bool bold = false, bool italic = false, bool autoScaling=false)
     {
-        Label lbl = new Label {TextColor = Color.FromArgb("#FFFFFF"),BackgroundColor=Colors.Transparent, FontSize = 16, VerticalTextAlignment = TextAlignment.Center,HorizontalTextAlignment=TextAlignment.Start};
+        Label lbl = new Label {TextColor = Color.FromArgb("#FFFFFF"),BackgroundColor=Colors.Transparent, FontSize = Dimensions.FONT_SIZE, VerticalTextAlignment = TextAlignment.Center,HorizontalTextAlignment=TextAlignment.Start};
         if (bold) lbl.FontAttributes = FontAttributes.Bold;
         // Plain assignment here replaces Bold rather than adding to it, which is why the next line
         // sets the combined value when both flags are true.
@@ -505,11 +505,11 @@ public static class GuiUtils
     public static Border CreateCardView()
     {
         Border bo = new Border() {StrokeThickness = 0, Background = Color.FromArgb("#404040") };
-        bo.Padding = new Thickness(20);
+        bo.Padding = new Thickness(Dimensions.CARD_VIEW_PADDING);
 
         bo.StrokeShape = new RoundRectangle()
         {
-            CornerRadius = new CornerRadius(20)
+            CornerRadius = new CornerRadius(Dimensions.CARD_VIEW_CORNER_RADIUS)
         };
 
         return bo;
@@ -521,7 +521,7 @@ public static class GuiUtils
         lbl.Text = text;
         lbl.VerticalTextAlignment = TextAlignment.Center;
         lbl.HorizontalTextAlignment = TextAlignment.Center;
-        lbl.FontSize = 12;
+        lbl.FontSize = Dimensions.BANNER_FONT_SIZE;
         lbl.MaxLines = 1;
         lbl.FontAutoScalingEnabled = true;
         // Throws if color is not a string Color.FromArgb can parse, e.g. "#RRGGBB", "#RGB" or
@@ -538,20 +538,20 @@ public static class GuiUtils
         lbl.TextColor = col;
 
         Border bo = new Border() {StrokeThickness = 0, Background = Color.FromArgb(color) };
-        bo.Padding = new Thickness(10,0);
+        bo.Padding = new Thickness(Dimensions.BANNER_PADDING,0);
 
         // A radius of 30 is larger than half of the 25-unit height, so the ends render fully
         // rounded as a pill shape.
         bo.StrokeShape = new RoundRectangle()
         {
-            CornerRadius = new CornerRadius(30)
+            CornerRadius = new CornerRadius(Dimensions.BANNER_CORNER_RADIUS)
         };
 
         // Caps the width so a long text cannot stretch the banner; with MaxLines = 1 the text
         // stays on one line instead of growing the 25-unit height.
-        bo.MaximumWidthRequest = 200;
+        bo.MaximumWidthRequest = Dimensions.BANNER_MAX_WIDTH;
 
-        bo.HeightRequest = 25;
+        bo.HeightRequest = Dimensions.BANNER_HEIGHT;
 
         bo.Content = lbl;
 
@@ -589,7 +589,7 @@ public static class GuiUtils
             CornerRadius = new CornerRadius(40,40,40,40)
         };
 
-        bo.HeightRequest = 40;
+        bo.HeightRequest = Dimensions.ALERT_HEIGHT;
 
         bo.Content = lbl;
 
@@ -622,7 +622,7 @@ public static class GuiUtils
             CornerRadius = new CornerRadius(40, 40, 40, 40)
         };
 
-        bo.HeightRequest = 40;
+        bo.HeightRequest = Dimensions.ALERT_HEIGHT;
 
         // Padding of 10 on each side leaves 20 of the 40-unit height for the icon, so the 40-size
         // glyph is scaled down to fit.
@@ -709,7 +709,7 @@ public static class GuiUtils
 
         // Uses the same dark fill as CreateCardView so popup buttons match the cards they sit on.
         Border bo = new Border() {StrokeThickness = 0, Background = Color.FromArgb("#404040") };
-        bo.Padding = new Thickness(8,10);
+        bo.Padding = new Thickness(Dimensions.POPUP_BUTTON_HORIZONTAL_PADDING,Dimensions.POPUP_BUTTON_VERTICAL_PADDING);
 
         bo.StrokeShape = new RoundRectangle()
         {
