@@ -16,13 +16,13 @@ public class BinaryPopup : IBinaryPopup
 
     public BinaryPopup(AbsoluteLayout pageLayout)
     {
-        sheet = new BottomSheet(180);
+        sheet = new BottomSheet(Dimensions.BINARY_POPUP_HEIGHT);
         sheet.CloseWhenTappedOutside = true;
 
         var layout = new VerticalStackLayout()
         {
             Padding = 10,
-            Spacing = 15,
+            Spacing = Dimensions.POPUP_SPACING,
         };
         sheet.SetContent(layout);
 

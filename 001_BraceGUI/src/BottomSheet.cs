@@ -22,8 +22,8 @@ public class BottomSheet : Grid
         AutomationProperties.SetName(this, "Popup background");
 
         // Height is capped at 300; -1 or any larger value gives 300, e.g. 400 becomes 300.
-        if (height == -1 || height > 300)
-            this.height = 300;
+        if (height == -1 || height > Dimensions.BOTTOM_SHEET_MAX_HEIGHT)
+            this.height = Dimensions.BOTTOM_SHEET_MAX_HEIGHT;
         else
             this.height = height;
 
@@ -65,10 +65,10 @@ public class BottomSheet : Grid
             VerticalOptions = LayoutOptions.Fill,
             HorizontalOptions = LayoutOptions.Fill,
             BackgroundColor = Color.FromArgb("#333333"),
-            Padding = new Thickness(18, 20),
+            Padding = new Thickness(Dimensions.BOTTOM_SHEET_HORIZONTAL_PADDING, Dimensions.BOTTOM_SHEET_VERTICAL_PADDING),
             StrokeShape = new RoundRectangle()
             {
-                CornerRadius = new CornerRadius(30, 30, 0, 0)
+                CornerRadius = new CornerRadius(Dimensions.BOTTOM_SHEET_CORNER_RADIUS, Dimensions.BOTTOM_SHEET_CORNER_RADIUS, 0, 0)
             },
             StrokeThickness = 0,
             TranslationY = this.height

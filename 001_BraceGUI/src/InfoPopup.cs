@@ -14,13 +14,13 @@ public class InfoPopup : IInfoPopup
 
     public InfoPopup(AbsoluteLayout pageLayout)
     {
-        sheet = new BottomSheet(250);
+        sheet = new BottomSheet(Dimensions.INFO_POPUP_HEIGHT);
         sheet.CloseWhenTappedOutside = true;
 
         var layout = new VerticalStackLayout()
         {
             Padding = 15,
-            Spacing = 15,
+            Spacing = Dimensions.POPUP_SPACING,
         };
         sheet.SetContent(layout);
 

@@ -19,13 +19,13 @@ public class ListPopup<T> : IListPopup<T>
 
     public ListPopup(AbsoluteLayout pageLayout)
     {
-        sheet = new BottomSheet(400);
+        sheet = new BottomSheet(Dimensions.LIST_POPUP_HEIGHT);
         sheet.CloseWhenTappedOutside = true;
 
         stack = new VerticalStackLayout()
         {
             Padding = 10,
-            Spacing = 15,
+            Spacing = Dimensions.POPUP_SPACING,
         };
         sheet.SetContent(stack);
 

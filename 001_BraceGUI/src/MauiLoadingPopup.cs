@@ -82,8 +82,8 @@ public class MauiLoadingPopup : ILoadingPopup
             {
                 IsRunning = true,
                 Color = Color.FromArgb("#00665a"),
-                HeightRequest = 50,
-                WidthRequest = 50
+                HeightRequest = Dimensions.SPINNER_SIZE,
+                WidthRequest = Dimensions.SPINNER_SIZE
             };
 
             stack.Add(indicator);
@@ -91,7 +91,7 @@ public class MauiLoadingPopup : ILoadingPopup
             VerticalOptions = Microsoft.Maui.Primitives.LayoutAlignment.End;
             HorizontalOptions = Microsoft.Maui.Primitives.LayoutAlignment.End;
             // Matches the indicator's 50 by 50 request.
-            Size = new Size(50, 50);
+            Size = new Size(Dimensions.SPINNER_SIZE, Dimensions.SPINNER_SIZE);
             Color = Colors.Transparent;
         }
     }

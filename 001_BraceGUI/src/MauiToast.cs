@@ -17,7 +17,7 @@ namespace BraceGUI
         public IToast SetText(string text)
         {
             // Text is localized first and shown briefly at size 14.
-            toast = Toast.Make(Localization.GetText(text), ToastDuration.Short, 14);
+            toast = Toast.Make(Localization.GetText(text), ToastDuration.Short, Dimensions.TOAST_FONT_SIZE);
             return this;
         }
 

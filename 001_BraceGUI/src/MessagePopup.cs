@@ -14,18 +14,18 @@ public class MessagePopup : IMessagePopup
 
     public MessagePopup(AbsoluteLayout pageLayout)
     {
-        sheet = new BottomSheet(200);
+        sheet = new BottomSheet(Dimensions.MESSAGE_POPUP_HEIGHT);
         sheet.CloseWhenTappedOutside = true;
 
         var layout = new VerticalStackLayout()
         {
             Padding = 15,
-            Spacing = 15,
+            Spacing = Dimensions.POPUP_SPACING,
         };
         sheet.SetContent(layout);
 
         title = GuiUtils.CreateBaseLabel(true, false);
-        title.FontSize = 18;
+        title.FontSize = Dimensions.POPUP_TITLE_FONT_SIZE;
         title.HorizontalTextAlignment = TextAlignment.Center;
         title.VerticalTextAlignment = TextAlignment.Center;
         title.MaxLines = 1;
