@@ -26,7 +26,7 @@ namespace BraceGUI
                 FontAutoScalingEnabled = true,
                 HeightRequest = 60,
                 HorizontalOptions = LayoutOptions.Fill,
-                Padding = new Thickness(5,0)
+                Padding = new Thickness(Dimensions.BOTTOM_BUTTON_PADDING_HORIZONTAL,0)
             };
                 
             Content = button;

@@ -25,13 +25,13 @@ namespace BraceGUI
                 {
                     BackgroundColor = Color.FromArgb("#004d44"),
                     MinimumWidthRequest = 150,
-                    HeightRequest = 40,
+                    HeightRequest = Dimensions.LOGIN_BUTTON_HEIGHT,
                     Margin = new Thickness(0, 10, 0, 0),
                     Padding = new Thickness(15, 0),
                     HorizontalOptions = LayoutOptions.Center,
                     StrokeShape = new RoundRectangle
                     {
-                        CornerRadius = new CornerRadius(10)
+                        CornerRadius = new CornerRadius(Dimensions.BUTTON_CORNER_RADIO)
                     },
                     StrokeThickness = 0,
                 };
@@ -47,14 +47,14 @@ namespace BraceGUI
                 this.button = new Border
                 {
                     BackgroundColor = Color.FromArgb("#00665a"),
-                    MinimumWidthRequest = 120,
-                    HeightRequest = 50,
+                    MinimumWidthRequest = Dimensions.BUTTON_MIN_WIDTH,
+                    HeightRequest = Dimensions.BUTTON_HEIGHT,
                     Margin = new Thickness(0, 10),
                     Padding = new Thickness(15, 0),
                     HorizontalOptions = LayoutOptions.Center,
                     StrokeShape = new RoundRectangle
                     {
-                        CornerRadius = new CornerRadius(10)
+                        CornerRadius = new CornerRadius(Dimensions.BUTTON_CORNER_RADIO)
                     },
                     StrokeThickness = 0,
                 };

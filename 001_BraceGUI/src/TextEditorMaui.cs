@@ -45,7 +45,7 @@ public class TextEditorMaui : FormElementMaui, ITextEditor
             TextColor = Color.FromRgba("#ffffff"),
             PlaceholderColor = Color.FromArgb("#4d4d4d"),
             HorizontalOptions = LayoutOptions.Fill,
-            HeightRequest = 140,
+            HeightRequest = Dimensions.EDITOR_HEIGHT,
             Margin = new Thickness(10, 0, 10, 5),
             Keyboard = Keyboard.Text
         };

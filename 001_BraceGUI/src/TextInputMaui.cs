@@ -54,7 +54,7 @@ public class TextInputMaui : FormElementMaui, ITextInput
             PlaceholderColor = Color.FromArgb("#4d4d4d"),
             HorizontalOptions = LayoutOptions.Fill,
             VerticalTextAlignment = TextAlignment.Center,
-            HeightRequest = 50,
+            HeightRequest = Dimensions.ENTRY_HEIGHT,
             Margin = new Thickness(10, 0, 10, 5),
             Keyboard = Keyboard.Text
         };

@@ -27,7 +27,7 @@ namespace BraceGUI
 
             var container = new StackLayout{Orientation = StackOrientation.Vertical, Spacing = 5};
 
-            HeightRequest = 70;
+            HeightRequest = Dimensions.TOOLBAR_FILTER_HEIGHT;
             Content = container;
             BackgroundColor = Colors.Transparent;
             
@@ -38,24 +38,24 @@ namespace BraceGUI
             
             littleTitle = GuiUtils.CreateBaseLabel(false, true);
             littleTitle.HorizontalTextAlignment = Microsoft.Maui.TextAlignment.Center;
-            littleTitle.FontSize = 12;
-            littleTitle.HeightRequest = 20;
+            littleTitle.FontSize = Dimensions.TOOLBAR_FILTER_TITLE_FONT_SIZE;
+            littleTitle.HeightRequest = Dimensions.TOOLBAR_FILTER_TITLE_HEIGHT;
             littleTitle.IsVisible = false;
             
             Color visualSelected = Color.FromArgb("#00665a");
             var frame = new Border()
             {
                 StrokeThickness = 0,
-                HeightRequest = 50,
+                HeightRequest = Dimensions.TOOLBAR_FILTER_BUTTON_HEIGHT,
                 BackgroundColor = visualSelected,
                 StrokeShape = new RoundRectangle
                 {
-                    CornerRadius = 10
+                    CornerRadius = Dimensions.TOOLBAR_FILTER_CORNER_RATIO
                 }
             };
 
             label = GuiUtils.CreateBaseLabel();
-            label.FontSize = 15;
+            label.FontSize = Dimensions.TOOLBAR_FILTER_FONT_SIZE;
             label.HorizontalTextAlignment = Microsoft.Maui.TextAlignment.Center;
             label.VerticalTextAlignment = Microsoft.Maui.TextAlignment.Center;
             label.MaxLines = 1;

@@ -40,7 +40,7 @@ namespace BraceGUI
             {
                 BackgroundColor = Color.FromArgb("#004d44"),
                 HorizontalOptions = LayoutOptions.Fill,
-                HeightRequest = 60 
+                HeightRequest = Dimensions.TOOLBAR_HEIGHT 
             };
 
             mainLayout.Add(abs);
