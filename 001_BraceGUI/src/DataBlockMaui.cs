@@ -23,8 +23,8 @@ namespace BraceGUI
 
         public DataBlockMaui() : base()
         {
-            WidthRequest = 160;
-            HeightRequest = 220;
+            WidthRequest = Dimensions.DATA_BLOCK_WIDTH;
+            HeightRequest = Dimensions.DATA_BLOCK_HEIGHT;
             
             Padding = new Thickness(5, 0);
             
@@ -44,17 +44,17 @@ namespace BraceGUI
                 },
                 RowDefinitions = new RowDefinitionCollection()
                 {
-                    new RowDefinition(new GridLength(0.26, GridUnitType.Star)),
-                    new RowDefinition(new GridLength(0.33, GridUnitType.Star)),
-                    new RowDefinition(new GridLength(0.27, GridUnitType.Star)),
-                    new RowDefinition(new GridLength(0.12, GridUnitType.Star)),
+                    new RowDefinition(new GridLength(Dimensions.DATA_BLOCK_TITLE_HEIGHT, GridUnitType.Star)),
+                    new RowDefinition(new GridLength(Dimensions.DATA_BLOCK_LOGO_HEIGHT, GridUnitType.Star)),
+                    new RowDefinition(new GridLength(Dimensions.DATA_BLOCK_VALUE_HEIGHT, GridUnitType.Star)),
+                    new RowDefinition(new GridLength(Dimensions.DATA_BLOCK_SUBTITLE_HEIGHT, GridUnitType.Star)),
                 }
             };
 
             border.Content = grid;
 
             this.titleLabel = GuiUtils.CreateBaseLabel(true, false, false);
-            this.titleLabel.FontSize = 14;
+            this.titleLabel.FontSize = Dimensions.DATA_BLOCK_TITLE_FONT_SIZE;
             this.titleLabel.HorizontalTextAlignment = TextAlignment.Center;
             this.titleLabel.HorizontalOptions = LayoutOptions.Fill;
             this.titleLabel.VerticalOptions = LayoutOptions.Fill;
@@ -72,14 +72,14 @@ namespace BraceGUI
             grid.Add(icon, 0, 1);
 
             this.valueLabel = GuiUtils.CreateBaseLabel(false, false, false);
-            this.valueLabel.FontSize = 30;
+            this.valueLabel.FontSize = Dimensions.DATA_BLOCK_VALUE_FONT_SIZE;
             this.valueLabel.HorizontalTextAlignment = TextAlignment.Center;
             this.valueLabel.HorizontalOptions = LayoutOptions.Fill;
             this.valueLabel.VerticalOptions = LayoutOptions.Fill;
             grid.Add(valueLabel, 0, 2);
 
             this.subtitleLabel = GuiUtils.CreateBaseLabel(false, false, false);
-            this.subtitleLabel.FontSize = 12;
+            this.subtitleLabel.FontSize = Dimensions.DATA_BLOCK_SUBTITLE_FONT_SIZE;
             this.subtitleLabel.HorizontalTextAlignment = TextAlignment.Center;
             this.subtitleLabel.HorizontalOptions = LayoutOptions.Fill;
             this.subtitleLabel.VerticalOptions = LayoutOptions.Fill;
@@ -96,7 +96,7 @@ namespace BraceGUI
 
         public IDataBlock SetIcon(BraceIcons icon)
         {
-            this.icon.Source = GuiUtils.CreateIcon(icon, 60);
+            this.icon.Source = GuiUtils.CreateIcon(icon, Dimensions.DATA_BLOCK_LOGO_FONT_SIZE);
             // Resets the remembered color to white, so SetIconColor must come after SetIcon or it
             // is lost.
             this.iconColor = Color.FromArgb("#ffffff");

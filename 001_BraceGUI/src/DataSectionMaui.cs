@@ -27,8 +27,8 @@ namespace BraceGUI
                 },
                 RowDefinitions = 
                 {
-                    new RowDefinition(new GridLength(60)),
-                    new RowDefinition(new GridLength(220))
+                    new RowDefinition(new GridLength(Dimensions.SECTION_TITLE_HEIGHT)),
+                    new RowDefinition(new GridLength(Dimensions.DATA_BLOCK_HEIGHT))
                 }
             };
 
@@ -79,7 +79,7 @@ namespace BraceGUI
 
         public IDataSection SetIcon(BraceIcons icon)
         {
-            this.icon.Source = GuiUtils.CreateIcon(icon, 20);
+            this.icon.Source = GuiUtils.CreateIcon(icon, Dimensions.SECTION_LOGO_SIZE);
             return this;
         }
 

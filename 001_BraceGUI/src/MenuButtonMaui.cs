@@ -82,7 +82,7 @@ namespace BraceGUI
             innerGrid.Add(logo, 0, 0);
 
             this.titleLabel = GuiUtils.CreateBaseLabel(false, false, false);
-            this.titleLabel.FontSize = 15;
+            this.titleLabel.FontSize = Dimensions.MENU_BUTTON_FONT_SIZE;
             this.titleLabel.MaxLines = 2;
             this.titleLabel.HorizontalTextAlignment = TextAlignment.Center;
             this.titleLabel.HorizontalOptions = LayoutOptions.Fill;
@@ -123,7 +123,7 @@ namespace BraceGUI
 
         public IMenuButton SetIcon(BraceIcons icon)
         {
-            this.logo.Source = GuiUtils.CreateIcon(icon, 60);
+            this.logo.Source = GuiUtils.CreateIcon(icon, Dimensions.MENU_BUTTON_ICON_SIZE);
             return this;
         }
 

@@ -85,7 +85,7 @@ namespace BraceGUI
             this.buttons.Add(menuButton);
             // The grid has no intrinsic height inside the AbsoluteLayout, so height is set by
             // hand: 180 per row plus 20, e.g. 3 rows give 560.
-            this.abs.HeightRequest = 20 + (rowCount * 180);
+            this.abs.HeightRequest = 20 + (rowCount * Dimensions.MENU_BUTTON_HEIGHT);
             return menuButton;
         }
 

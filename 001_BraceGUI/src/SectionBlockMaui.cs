@@ -35,7 +35,7 @@ public class SectionBlockMaui : ViewElementMaui, ISectionBlock
         //  Title
         FlexLayout titleLayout = new FlexLayout
         {
-            HeightRequest = 60,
+            HeightRequest = Dimensions.SECTION_TITLE_HEIGHT,
             Margin = new Thickness(5, 10),
             Direction = Microsoft.Maui.Layouts.FlexDirection.Row,
             HorizontalOptions = LayoutOptions.Fill,
@@ -78,7 +78,7 @@ public class SectionBlockMaui : ViewElementMaui, ISectionBlock
     }
     public ISectionBlock SetIcon(BraceIcons icon)
     {
-        this.icon.Source = GuiUtils.CreateIcon(icon, 20);
+        this.icon.Source = GuiUtils.CreateIcon(icon, Dimensions.SECTION_LOGO_SIZE);
         return this;
     }
     /// <summary>
