@@ -48,7 +48,7 @@ namespace BraceGUI
                 dayLabel.HorizontalTextAlignment = TextAlignment.Center;
                 dayLabel.FontSize = 12;
                 stack.Add(dayLabel);
-                stack.SetLayoutBounds(dayLabel, new Rect(1, 0, 20, 20));
+                stack.SetLayoutBounds(dayLabel, new Rect(1, 0, Dimensions.CALENDAR_DAY_LABEL_SIZE, Dimensions.CALENDAR_DAY_LABEL_SIZE));
                 stack.SetLayoutFlags(dayLabel, AbsoluteLayoutFlags.PositionProportional);
 
                 icon = new Image();
@@ -73,7 +73,7 @@ namespace BraceGUI
 
             public void SetIcon(BraceIcons icon, string color)
             {
-                this.icon.Source = GuiUtils.CreateIcon(icon, 40);
+                this.icon.Source = GuiUtils.CreateIcon(icon, Dimensions.CALENDAR_DAY_ICON_SIZE);
                 ((FontImageSource)this.icon.Source).Color = Color.FromArgb(color);
                 this.icon.IsVisible = true;
             }
@@ -101,7 +101,7 @@ namespace BraceGUI
                 ColumnDefinitions = new ColumnDefinitionCollection()            
             };
             daysBar.HorizontalOptions = LayoutOptions.Fill;
-            daysBar.HeightRequest = 20;
+            daysBar.HeightRequest = Dimensions.CALENDAR_DAYS_ROW_HEIGHT;
             stack.Add(daysBar);
 
             string[] days =

@@ -27,7 +27,7 @@ namespace BraceGUI
         {
             fieldLayout = new AbsoluteLayout
             {
-                HeightRequest = 600,
+                HeightRequest = Dimensions.FIELD_HEIGHT,
                 HorizontalOptions = LayoutOptions.Fill
             };
 
@@ -203,7 +203,7 @@ namespace BraceGUI
 
         public PlayerView()
         {
-            Padding = 5;
+            Padding = Dimensions.PLAYER_VIEW_PADDING;
 
             Grid grid = new Grid
             {
@@ -237,7 +237,7 @@ namespace BraceGUI
 
             nameLabel = GuiUtils.CreateBaseLabel();
             nameLabel.HorizontalTextAlignment = TextAlignment.Center;
-            nameLabel.FontSize = 12;
+            nameLabel.FontSize = Dimensions.PLAYER_VIEW_TEXT_SIZE;
             nameLabel.LineBreakMode = LineBreakMode.NoWrap;
             nameLabel.HorizontalOptions = LayoutOptions.Center;
             nameLabel.MaxLines = 1;

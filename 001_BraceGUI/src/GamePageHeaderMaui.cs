@@ -71,7 +71,7 @@ public class GamePageHeaderMaui : ViewElementMaui, IGamePageHeader
         iconsLayout = new AbsoluteLayout
         {
             Padding = new Thickness(15, 10),
-            HeightRequest = 60,
+            HeightRequest = Dimensions.HEADER_ICON_LAYOUT_HEIGHT,
             BackgroundColor = Color.FromArgb("#004d44")
         };
         absolute.SetLayoutBounds(iconsLayout, new Rect(0, 0, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
@@ -120,7 +120,7 @@ public class GamePageHeaderMaui : ViewElementMaui, IGamePageHeader
 
 
         homeScoreLabel = GuiUtils.CreateBaseLabel(true, false, false);
-        homeScoreLabel.FontSize = 40;
+        homeScoreLabel.FontSize = Dimensions.SCORER_FONT_SIZE;
         homeScoreLabel.HorizontalOptions = LayoutOptions.Fill;
         homeScoreLabel.VerticalOptions = LayoutOptions.Fill;
         homeScoreLabel.HorizontalTextAlignment = TextAlignment.Center;
@@ -129,7 +129,7 @@ public class GamePageHeaderMaui : ViewElementMaui, IGamePageHeader
         scores.Add(homeScoreLabel, 0, 0);
 
         Label minusLabel = GuiUtils.CreateBaseLabel(true, false, false);
-        minusLabel.FontSize = 40;
+        minusLabel.FontSize = Dimensions.SCORER_FONT_SIZE;
         minusLabel.HorizontalOptions = LayoutOptions.Fill;
         minusLabel.VerticalOptions = LayoutOptions.Fill;
         minusLabel.HorizontalTextAlignment = TextAlignment.Center;
@@ -144,7 +144,7 @@ public class GamePageHeaderMaui : ViewElementMaui, IGamePageHeader
         awayScoreLabel.VerticalOptions = LayoutOptions.Fill;
         awayScoreLabel.HorizontalTextAlignment = TextAlignment.Center;
         awayScoreLabel.VerticalTextAlignment = TextAlignment.Center;
-        awayScoreLabel.FontSize = 40;
+        awayScoreLabel.FontSize = Dimensions.SCORER_FONT_SIZE;
         awayScoreLabel.MaxLines = 1;
         scores.Add(awayScoreLabel, 2, 0);
 

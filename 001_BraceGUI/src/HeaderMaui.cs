@@ -37,7 +37,7 @@ namespace BraceGUI
         public HeaderMaui()
         {
             base.Content = stack = new VerticalStackLayout();
-            stack.Add(iconsLayout = new AbsoluteLayout() { HeightRequest = 60, HorizontalOptions = LayoutOptions.Fill, BackgroundColor = Color.FromArgb("#004d44") });
+            stack.Add(iconsLayout = new AbsoluteLayout() { HeightRequest = Dimensions.HEADER_ICON_LAYOUT_HEIGHT, HorizontalOptions = LayoutOptions.Fill, BackgroundColor = Color.FromArgb("#004d44") });
             // The receiver `stack` is read before `this.stack` is reassigned, so the inner padded
             // stack is added to the outer content stack. From here on `stack` means the inner
             // stack, where the title, subtitle and round image go, while `Content` stays the outer
@@ -93,19 +93,19 @@ namespace BraceGUI
             // This icon is kept so that SetRoundImage can restore the placeholder later.
             this.icon = icon;
 
-            roundImage = new MyRoundImage(150, 5, "#00665a");
+            roundImage = new MyRoundImage(Dimensions.HEADER_IMAGE_SIZE, 5, "#00665a");
 
             // A null or empty array shows the placeholder icon with a border instead of a picture.
             if (image == null)
             {
-                roundImage.SetIcon(GuiUtils.CreateIcon(icon, 80));
+                roundImage.SetIcon(GuiUtils.CreateIcon(icon, Dimensions.HEADER_ICON_SIZE));
                 roundImage.ShowIcon();
                 roundImage.ClearImage();
                 roundImage.ShowBorder();
             }
             else if (image.Length == 0)
             {
-                roundImage.SetIcon(GuiUtils.CreateIcon(icon, 80));
+                roundImage.SetIcon(GuiUtils.CreateIcon(icon, Dimensions.HEADER_ICON_SIZE));
                 roundImage.ShowIcon();
                 roundImage.ClearImage();
                 roundImage.ShowBorder();
@@ -129,14 +129,14 @@ namespace BraceGUI
             // by AddRoundImage.
             if (image == null)
             {
-                roundImage.SetIcon(GuiUtils.CreateIcon(icon, 80));
+                roundImage.SetIcon(GuiUtils.CreateIcon(icon, Dimensions.HEADER_ICON_SIZE));
                 roundImage.ShowIcon();
                 roundImage.ClearImage();
                 roundImage.ShowBorder();
             }
             else if (image.Length == 0)
             {
-                roundImage.SetIcon(GuiUtils.CreateIcon(icon, 80));
+                roundImage.SetIcon(GuiUtils.CreateIcon(icon, Dimensions.HEADER_ICON_SIZE));
                 roundImage.ShowIcon();
                 roundImage.ClearImage();
                 roundImage.ShowBorder();
@@ -156,7 +156,7 @@ namespace BraceGUI
             // This changes only the displayed icon, not the stored `icon` field. A later
             // SetRoundImage with a null or empty array shows the icon that was passed to
             // AddRoundImage.
-            roundImage.SetIcon(GuiUtils.CreateIcon(icon, 80));
+            roundImage.SetIcon(GuiUtils.CreateIcon(icon, Dimensions.HEADER_ICON_SIZE));
 
             return this;
         }

@@ -32,7 +32,7 @@ namespace BraceGUI
 
             Content = roundImage;
 
-            roundImage.SetIcon(GuiUtils.CreateIcon(BraceIcons.fa_image, 60));
+            roundImage.SetIcon(GuiUtils.CreateIcon(BraceIcons.fa_image, Dimensions.IMAGE_PICKER_ICON_SIZE));
 
             deleteAlert = new MyRoundImage(50, 0, "#4d4d4d");
             deleteAlert.SetIcon(GuiUtils.CreateIcon(BraceIcons.fa_trash, 25));

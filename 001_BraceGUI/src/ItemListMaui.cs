@@ -241,7 +241,7 @@ namespace BraceGUI
 				}
 				else if(layout.IconVisible)
 				{
-					var icon = GuiUtils.CreateIcon(layout.Icon, 80);
+					var icon = GuiUtils.CreateIcon(layout.Icon, Dimensions.LIST_ITEM_ICON_SIZE);
 					icon.Color = Color.FromArgb(layout.IconColor);
 					roundImage.SetIcon(icon);
 					roundImage.ShowIcon();
@@ -546,7 +546,7 @@ namespace BraceGUI
 					// A cell that has shown no icon yet has none to recolour.
 					if (layout.Icon != actualLayout.Icon || roundImage.GetIconColor() == null)
 					{
-						var icon = GuiUtils.CreateIcon(layout.Icon, 80);
+						var icon = GuiUtils.CreateIcon(layout.Icon, Dimensions.LIST_ITEM_ICON_SIZE);
 						icon.Color = Color.FromArgb(layout.IconColor);
 						roundImage.SetIcon(icon);
 					}
