@@ -25,7 +25,7 @@ namespace BraceGUI
             SemanticProperties.SetDescription(this, "Login form");
             AutomationProperties.SetName(this, "Login form");
             BackgroundColor = Colors.Transparent;
-            MaximumWidthRequest = 400;
+            MaximumWidthRequest = Dimensions.LOGIN_FORM_MAX_WIDTH;
 
             var card = GuiUtils.CreateCardView();
             card.HorizontalOptions = LayoutOptions.Fill;

@@ -222,9 +222,9 @@ namespace BraceGUI
             else if (interfaceType == typeof(ISectionBlock))
             {
                 if (pageType == typeof(LoginPage) || pageType == typeof(DebugPage))
-                    element = new LoginFormSection() { Margin = new Thickness(30, 70), HorizontalOptions = LayoutOptions.Fill };
+                    element = new LoginFormSection() { Margin = new Thickness(Dimensions.LOGIN_FORM_MARGIN, Dimensions.LOGIN_TOP_MARGIN), HorizontalOptions = LayoutOptions.Fill };
                 else
-                    element = new SectionBlockMaui() { Margin = new Thickness(18, 0), HorizontalOptions = LayoutOptions.Fill };
+                    element = new SectionBlockMaui() { Margin = new Thickness(Dimensions.PAGE_HORIZONTAL_PADDING, 0), HorizontalOptions = LayoutOptions.Fill };
 
                 contentStack.Add(element as ViewElementMaui);
             }
@@ -282,7 +282,7 @@ namespace BraceGUI
             // A collection of datablocks and line elements "data_section" for the page
             else if (interfaceType == typeof(IDataSection))
             {
-                element = new DataSectionMaui() { Margin = new Thickness(18, 0), HorizontalOptions = LayoutOptions.Fill };
+                element = new DataSectionMaui() { Margin = new Thickness(Dimensions.PAGE_HORIZONTAL_PADDING, 0), HorizontalOptions = LayoutOptions.Fill };
 
                 contentStack.Add(element as ViewElementMaui);
             }
@@ -292,7 +292,7 @@ namespace BraceGUI
             {
                 Type[] typeArguments = interfaceType.GetGenericArguments();
                 element = Activator.CreateInstance(typeof(ItemListMaui<>).MakeGenericType(typeArguments)) as IViewElement;
-                (element as ViewElementMaui).Margin = new Thickness(18, 0);
+                (element as ViewElementMaui).Margin = new Thickness(Dimensions.PAGE_HORIZONTAL_PADDING, 0);
                 (element as ViewElementMaui).HorizontalOptions = LayoutOptions.Fill;
 
                 contentStack.Add(element as ViewElementMaui);
@@ -301,7 +301,7 @@ namespace BraceGUI
             // A calendar view "calendar_view"
             else if (interfaceType == typeof(ICalendarView))
             {
-                element = new CalendarViewMaui() { Margin = new Thickness(18, 0), HorizontalOptions = LayoutOptions.Fill };
+                element = new CalendarViewMaui() { Margin = new Thickness(Dimensions.PAGE_HORIZONTAL_PADDING, 0), HorizontalOptions = LayoutOptions.Fill };
 
                 contentStack.Add(element as ViewElementMaui);
             }
