@@ -112,7 +112,7 @@ namespace BraceGUI
 
                         // The limit is 4 MB, 4 * 1024 * 1024 = 4,194,304 bytes; larger photos
                         // leave the current image and bytes unchanged.
-                        if (stream.Length > 1024 * 1024 * 4)
+                        if (stream.Length > AppConfig.MAX_IMAGE_SIZE)
                         {
                             new MauiToast().
                                 SetText("#" + BraceUtils.Localization.GetText("Errors.image_size_error") + (4).ToString() + " MB").
